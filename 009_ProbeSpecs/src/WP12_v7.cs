@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
+
+using Physics;
+
+using System.Collections.Concurrent;
+
+namespace ProbeSpecs
+{
+    /// <summary>
+    /// Has no members of its own. All behaviour comes from WP12_v6.
+    /// </summary>
+    public class WP12_v7 : WP12_v6
+    {
+        public WP12_v7()
+            : base()
+        { }
+    }
+}

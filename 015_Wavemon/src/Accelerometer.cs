@@ -1,0 +1,53 @@
+using SerialDev;
+using Utils;
+using WavemonCommands;
+
+namespace Wavemon
+{
+    /// <summary>
+    /// Same liveness tracking as the barometer, with a shorter 1000 ms timeout; reset to NotChecked
+    /// on disconnect.
+    /// </summary>
+    public class Accelerometer : DeviceLogicalComponent
+    {
+        // device
+        private WavemonDevice _wavemon;
+
+        private DataUtils.TriStateBool _is_alive = DataUtils.TriStateBool.NotChecked;
+        public DataUtils.TriStateBool is_alive { get { return _is_alive; } }
+
+        internal Accelerometer(WavemonDevice device) : base(device)
+        {
+            _wavemon = device;
+
+            _wavemon.comms.OnDisconnected += comms_OnDisconnected;
+        }
+
+        public DataUtils.TriStateBool CheckIsAlive()
+        {
+            DeviceTransaction transaction;
+            ReplyAccelerometerIsAlive reply;
+
+            transaction = new DeviceTransaction(_wavemon, new CommandAccelerometerIsAlive(), 1000, DeviceTransactionTimeout.TimeoutType.FIXED);
+            // We need a normal, blocking transaction...
+            if (transaction.RunBlocking(out reply) != TransactionResult.Success)
+                _is_alive = DataUtils.TriStateBool.NotChecked;
+            else
+            {
+                if (reply.result_ok)
+                    _is_alive = DataUtils.TriStateBool.Yes;
+                else
+                    _is_alive = DataUtils.TriStateBool.No;
+            }
+
+            return _is_alive;
+        }
+
+        // internal
+
+        private void comms_OnDisconnected()
+        {
+            _is_alive = DataUtils.TriStateBool.NotChecked;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using CommProtocol;
+using SerialDeviceDisk;
+
+
+namespace WavemonCommands
+{
+    public interface IWavemonCommandBool
+    {
+        /// <summary>
+        /// Sets the command's single boolean parameter.
+        /// </summary>
+        bool SetParam(bool value);
+    }
+}

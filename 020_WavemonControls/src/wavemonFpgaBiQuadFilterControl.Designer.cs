@@ -1,0 +1,65 @@
+namespace WavemonControls
+{
+    partial class wavemonFpgaBiQuadFilterControl
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            Dsp.BiQuadCoefficientsDTO biQuadCoefficientsDTO1 = new Dsp.BiQuadCoefficientsDTO();
+            this.biQuadCoefficientsControl1 = new Dsp.BiQuadCoefficientsControl();
+            this.SuspendLayout();
+            // 
+            // biQuadCoefficientsControl1
+            // 
+            biQuadCoefficientsDTO1.a0 = ((uint)(1u));
+            biQuadCoefficientsDTO1.a1 = ((uint)(0u));
+            biQuadCoefficientsDTO1.a2 = ((uint)(0u));
+            biQuadCoefficientsDTO1.b0 = ((uint)(0u));
+            biQuadCoefficientsDTO1.b1 = ((uint)(0u));
+            biQuadCoefficientsDTO1.b2 = ((uint)(0u));
+            this.biQuadCoefficientsControl1.Coefficients = biQuadCoefficientsDTO1;
+            this.biQuadCoefficientsControl1.Location = new System.Drawing.Point(3, 0);
+            this.biQuadCoefficientsControl1.Name = "biQuadCoefficientsControl1";
+            this.biQuadCoefficientsControl1.Size = new System.Drawing.Size(196, 100);
+            this.biQuadCoefficientsControl1.TabIndex = 4;
+            this.biQuadCoefficientsControl1.Title = "BiQuad Filter coefficients (HEX)";
+            // 
+            // wavemonFpgaBiQuadFilterControl
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this.biQuadCoefficientsControl1);
+            this.Name = "wavemonFpgaBiQuadFilterControl";
+            this.Size = new System.Drawing.Size(200, 102);
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+
+        private Dsp.BiQuadCoefficientsControl biQuadCoefficientsControl1;
+    }
+}
