@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace Utils
 {
-    public class EventHandlerExtensions
+    public static class EventHandlerExtensions
     {
         /// <summary>
         /// This has more overhead than simply "MyEvent(this, e)" but this version checks the event copy for null
@@ -16,7 +16,7 @@ namespace Utils
         /// <param name="evt"></param>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public static void SafeInvoke<T>(EventHandler<T> evt, object sender, T e)
+        public static void SafeInvoke<T>(this EventHandler<T> evt, object sender, T e)
             where T : EventArgs
         {
             // The local copy keeps the null check and the call on the same delegate, so a later
@@ -31,7 +31,7 @@ namespace Utils
                 t.Start();
             }
         }
-        public static void SafeInvoke<T>(Action<T> evt, T parameter)
+        public static void SafeInvoke<T>(this Action<T> evt, T parameter)
         {
             Action<T> event_copy = evt;
             if(event_copy != null)
@@ -43,7 +43,7 @@ namespace Utils
         /// <summary>
         /// Same pattern for a handler without arguments.
         /// </summary>
-        public static void SafeInvoke(Action evt)
+        public static void SafeInvoke(this Action evt)
         {
             Action event_copy = evt;
             if (event_copy != null)

@@ -3,11 +3,11 @@ using System.Text;
 //
 namespace Utils
 {
-	public class ExceptionUtils
+	public static class ExceptionUtils
 	{
         public static Action<string> OnProblemReported;
         //
-        public static void ReportProblem(Exception exc)
+        public static void ReportProblem(this Exception exc)
         {
             string exc_trace = GenerateExceptionTrace(exc);
             //

@@ -15,7 +15,7 @@ namespace Utils
     /// UI thread and any returned value is final. The re-entered call repeats the usability check
     /// on the UI thread.
     /// </summary>
-    public class GuiUtils
+    public static class GuiUtils
     {
         #region FORMS
 
@@ -1341,7 +1341,7 @@ namespace Utils
         /// subclasses such as FlowLayoutPanel are not recursed into. Exceptions from the container
         /// itself are reported.
         /// </summary>
-        public static void SetControlEnabledState(Control ctrl, bool enabled)
+        public static void SetControlEnabledState(this Control ctrl, bool enabled)
         {
             Type[] panel_like_types = new Type[] { typeof(GroupBox), typeof(Panel) };
 
@@ -1446,7 +1446,7 @@ namespace Utils
             GuiUtils.SetControlVisibility(ctrl, true);
         }
 
-        public static void SetControlVisibility(Control ctrl, bool is_visible)
+        public static void SetControlVisibility(this Control ctrl, bool is_visible)
         {
             if (UiElementCanBeManipulated(ctrl))
             {
@@ -1490,7 +1490,7 @@ namespace Utils
         /// such as CheckBox or RadioButton. Controls without one are left untouched. The property
         /// must be bool, otherwise the cast throws.
         /// </summary>
-        public static void SetControlCheckedState(Control ctrl, bool check)
+        public static void SetControlCheckedState(this Control ctrl, bool check)
         {
             if (UiElementCanBeManipulated(ctrl))
             {

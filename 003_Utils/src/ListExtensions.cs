@@ -50,7 +50,7 @@ namespace Utils
             return(condition_satisfied);
         }
         //
-        public static bool ContentMatchesInOrder<T>(List<T> list_a, List<T> list_b)
+        public static bool ContentMatchesInOrder<T>(this List<T> list_a, List<T> list_b)
         {
             bool condition_satisfied = false;
             //
@@ -70,7 +70,7 @@ namespace Utils
             return(condition_satisfied);
         }
         //
-        public static List<double> SquareItems(List<double> original)
+        public static List<double> SquareItems(this List<double> original)
         {
             var squared_list = new List<double>();
             //
@@ -80,7 +80,7 @@ namespace Utils
             return (squared_list);
         }
         //
-        public static List<double> SquareRootItems(List<double> original)
+        public static List<double> SquareRootItems(this List<double> original)
         {
             var squared_list = new List<double>();
 
@@ -91,7 +91,7 @@ namespace Utils
             return (squared_list);
         }
         //
-        public static List<double> MultiplyItems(List<double> original, double factor)
+        public static List<double> MultiplyItems(this List<double> original, double factor)
         {
             var multiplied_list = new List<double>();
 
@@ -101,7 +101,7 @@ namespace Utils
             return (multiplied_list);
         }
         //
-        public static bool AddItems(List<double> accum, List<double> new_data)
+        public static bool AddItems(this List<double> accum, List<double> new_data)
         {
             var success = false;
             //

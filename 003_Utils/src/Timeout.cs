@@ -3,13 +3,13 @@ using Diag = System.Diagnostics;
 using Threading = System.Threading;
 
 namespace Utils {
-	public class Timeout {
+	public class Waiter {
 		private long _max_wait_time_ms = 0;
 		private Diag.Stopwatch _stop_watch;
 		
 		
 		public static void BlockingWait(long msecs) {
-			(new Timeout(msecs)).WaitUntilCompletionBlocking();
+			(new Waiter(msecs)).WaitUntilCompletionBlocking();
 		}
 		public double msecs_elapsed {
 			get { return _stop_watch.Elapsed.TotalMilliseconds; }
@@ -30,7 +30,7 @@ namespace Utils {
 		}
 		
 		
-		public Timeout(long msecs) {
+		public Waiter(long msecs) {
 			// A negative budget becomes zero, so hit is true at once.
 			_max_wait_time_ms = Math.Max(0, msecs);
 			_stop_watch = new Diag.Stopwatch();
@@ -39,7 +39,7 @@ namespace Utils {
 		
 		public static bool WaitForConditionWithTimeout<T>(Func<T, bool> ConditionIsMet, T param, int timeout_ms) {
 			bool condition = false;
-			Timeout to = new Timeout(timeout_ms);
+			Waiter to = new Waiter(timeout_ms);
 			
 			// The condition is checked at least once, even when the timeout is zero.
 			do {
@@ -55,7 +55,7 @@ namespace Utils {
 
 		public static bool WaitForConditionWithTimeout(Func<bool> ConditionIsMet, int timeout_ms) {
 			bool condition = false;
-			Timeout to = new Timeout(timeout_ms);
+			Waiter to = new Waiter(timeout_ms);
 			
 			do {
 				condition = ConditionIsMet();

@@ -19,7 +19,9 @@ namespace Physics
 			///Magnetic field, measured in A/m, nT, µT,...
 			H = 1,
 			///Unknown emditions
-			Invalid = 2
+			Invalid = 2,
+			///Both E and H fields (names no single field)
+			EH = 3
 		}
 		///Which kind of magnitude it is used to quantify emdition.
 		public enum Magnitude : int
@@ -48,7 +50,17 @@ namespace Physics
 			/// Set as the default in FieldValue and in the FieldValueE constructors when no
 			/// detector is given. It does not match a valid detector in comparisons.
 			/// </summary>
-			Invalid
+			Invalid,
+			///Instant and average values of one channel (legacy log chart detector)
+			Both,
+			///Average over 4 s (legacy log chart detector)
+			Avg4s,
+			///Maximum since the last record (legacy log chart detector)
+			Max,
+			///Audio region detector channel (legacy log chart detector)
+			Region,
+			///Weighted peak (LF exposure reports)
+			WEIGHTED_PEAK
 		}
 		///Which kind of filtering was used to obtain the emdition.
 		public enum Filtering
@@ -62,7 +74,9 @@ namespace Physics
 			///Ground
 			GND,
 			///Unknown
-			Invalid
+			Invalid,
+			///Low-pass filtered, 10 Hz cut-off frequency
+			CUTOFF_FREQ_10Hz
 		}
 
 		//============================

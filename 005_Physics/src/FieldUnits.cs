@@ -27,7 +27,9 @@ namespace Physics
             H_field_strength_percent,
             mG,
             G,
-            H_power_density_percent = 16
+            H_power_density_percent = 16,
+            /// No unit: outside _units_str, so GetUnitString gives "Unknown unit" for it.
+            Invalid = 17
 
         };
 

@@ -14,25 +14,25 @@ namespace FileSystem
         }
     }
 
-    public class LocalFolderContentChangedEventArgs : EventArgs
+    public class WatchedFolderContentChangedEventArgs : EventArgs
     {
         public string path;
-        public LocalFolderContentChangedEventArgs(string new_folder_path)
+        public WatchedFolderContentChangedEventArgs(string new_folder_path)
         {
             path = new_folder_path;
         }
     }
 
-    public class LocalWatchedFile
+    public class WatchedFile
     {
         public event Action OnContentChanged;
         public string path { get { return _path; } }
         protected string _path = string.Empty;
 
         protected FileSystemWatcher _fs_watcher;
-        protected LocalWatchedFolder _folder_watch;
+        protected WatchedFolder _folder_watch;
 
-        public LocalWatchedFile(string path)
+        public WatchedFile(string path)
         {
             if (!string.IsNullOrEmpty(path) && !string.IsNullOrEmpty(System.IO.Path.GetFileName(path)))
             {
@@ -68,13 +68,13 @@ namespace FileSystem
                 }
                 if (_folder_watch == null)
                 {
-                    _folder_watch = new LocalWatchedFolder(System.IO.Path.GetDirectoryName(_path));
+                    _folder_watch = new WatchedFolder(System.IO.Path.GetDirectoryName(_path));
                     _folder_watch.OnLocalFolderContentChanged += _folder_watch_OnLocalFolderContentChanged;
                 }
             }
         }
 
-        private void _folder_watch_OnLocalFolderContentChanged(LocalFolderContentChangedEventArgs event_args)
+        private void _folder_watch_OnLocalFolderContentChanged(WatchedFolderContentChangedEventArgs event_args)
         {
             lock (this)
             {
@@ -103,10 +103,10 @@ namespace FileSystem
             }
         }
     }
-    public class LocalWatchedFolder
+    public class WatchedFolder
     {
         public event Action<LocalFolderChangedEventArgs> OnLocalFolderChanged;
-        public event Action<LocalFolderContentChangedEventArgs> OnLocalFolderContentChanged;
+        public event Action<WatchedFolderContentChangedEventArgs> OnLocalFolderContentChanged;
 
         public string path { get { return _path; } }
 
@@ -114,8 +114,18 @@ namespace FileSystem
 
         protected string _path;
 
-        public LocalWatchedFolder(string path)
+        protected bool _include_subdirectories;
+        protected string _filter;
+
+        public WatchedFolder(string path)
+            : this(path, false, "")
         {
+        }
+
+        public WatchedFolder(string path, bool include_subdirectories, string filter)
+        {
+            _include_subdirectories = include_subdirectories;
+            _filter = filter;
             if (path == null)
             {
                 throw new Exception("Invalid path");
@@ -165,7 +175,8 @@ namespace FileSystem
         {
             _fs_watcher = new System.IO.FileSystemWatcher();
             _fs_watcher.Path = _path;
-            _fs_watcher.Filter = "";
+            _fs_watcher.Filter = _filter;
+            _fs_watcher.IncludeSubdirectories = _include_subdirectories;
             _fs_watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite;
             _fs_watcher.EnableRaisingEvents = true;
             _fs_watcher.Changed += my_fs_watcher_Changed;
@@ -176,12 +187,12 @@ namespace FileSystem
 
         void my_fs_watcher_Changed(object sender, FileSystemEventArgs e)
         {
-            OnLocalFolderContentChanged.SafeInvoke(new LocalFolderContentChangedEventArgs(_path));
+            OnLocalFolderContentChanged.SafeInvoke(new WatchedFolderContentChangedEventArgs(_path));
         }
 
         void my_fs_watcher_Renamed(object sender, RenamedEventArgs e)
         {
-            OnLocalFolderContentChanged.SafeInvoke(new LocalFolderContentChangedEventArgs(_path));
+            OnLocalFolderContentChanged.SafeInvoke(new WatchedFolderContentChangedEventArgs(_path));
         }
     }
 }

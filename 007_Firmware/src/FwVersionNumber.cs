@@ -9,13 +9,14 @@ namespace Firmware
     /// to [0,9]; version 1.00.00 is represented as 1.00; 2.01.02 is represented as 2.01.02.
     /// version format: either "%d.%02d" or "%d.%02d.%02d".
     /// </summary>
-    public class FwVersionNumber : ICloneable, IComparable
+    public class VersionNumber : ICloneable, IComparable
     {
         private const UInt32 MAX_VALUE_FOR_SUBVERSIONS = 100; // both minor and revision must be lower than this
 
         private UInt32 _major;
         private UInt32 _minor;
         private UInt32 _revision;
+        private Char _suffix = ' ';     // ' ' = no suffix; comparisons ignore it
 
         public UInt32 major { get { return _major; } }
         public UInt32 minor { get { return _minor; } }
@@ -30,7 +31,13 @@ namespace Firmware
         // an ArgumentOutOfRangeException exception is thrown (both attributes can get a value of 0, though,
         // like in 1.00 or 2.00.00)
 
-        public FwVersionNumber(UInt32 major_, UInt32 minor_, UInt32 revision_ = 0) {
+        public VersionNumber() : this(0, 0, 0) { }
+
+        public VersionNumber(UInt32 major_, UInt32 minor_, UInt32 revision_, Char suffix_) : this(major_, minor_, revision_) {
+            _suffix = suffix_;
+        }
+
+        public VersionNumber(UInt32 major_, UInt32 minor_, UInt32 revision_ = 0) {
             if (minor_ >= MAX_VALUE_FOR_SUBVERSIONS) {
                 throw new ArgumentOutOfRangeException(string.Format("Minor version should be lower than {0}, was {1}", 
                     MAX_VALUE_FOR_SUBVERSIONS, minor_));
@@ -49,7 +56,7 @@ namespace Firmware
         // If the second token is above 100 and there is no third one, its last digit becomes the revision:
         // "001.203" gives p1 = 1, p2 = 20 and p3 = 3
 
-        public FwVersionNumber(string version_str)
+        public VersionNumber(string version_str)
         {
             UInt32 p1 = 0;
             UInt32 p2 = 0;
@@ -102,13 +109,14 @@ namespace Firmware
             _revision = p3;
         }
 
-        public FwVersionNumber(FwVersionNumber fwVersion)
+        public VersionNumber(VersionNumber fwVersion)
         {
             // No range check is needed, because every constructor keeps minor and revision below
             // 100.
             _major = fwVersion.major;
             _minor = fwVersion.minor;
             _revision = fwVersion.revision;
+            _suffix = fwVersion._suffix;
         }
         #endregion
 
@@ -153,7 +161,7 @@ namespace Firmware
         /// A null left side always gives false. A null right side sorts below any version, because
         /// CompareTo returns 1 for null.
         /// </summary>
-        public static bool operator <(FwVersionNumber v1, FwVersionNumber v2) {
+        public static bool operator <(VersionNumber v1, VersionNumber v2) {
             bool res = false;
 
             if (v1 != null)
@@ -162,7 +170,7 @@ namespace Firmware
             return res;
         }
 
-        public static bool operator <=(FwVersionNumber v1, FwVersionNumber v2) {
+        public static bool operator <=(VersionNumber v1, VersionNumber v2) {
             bool res = false;
 
             if (v1 != null)
@@ -171,7 +179,7 @@ namespace Firmware
             return res;
         }
 
-        public static bool operator >(FwVersionNumber v1, FwVersionNumber v2) {
+        public static bool operator >(VersionNumber v1, VersionNumber v2) {
             bool res = false;
 
             if (v1 != null)
@@ -180,7 +188,7 @@ namespace Firmware
             return res;
         }
 
-        public static bool operator >=(FwVersionNumber v1, FwVersionNumber v2) {
+        public static bool operator >=(VersionNumber v1, VersionNumber v2) {
             bool res = false;
 
             if (v1 != null)
@@ -189,7 +197,7 @@ namespace Firmware
             return res;
         }
 
-        public static bool operator ==(FwVersionNumber v1, FwVersionNumber v2) {
+        public static bool operator ==(VersionNumber v1, VersionNumber v2) {
             bool res;
             // Casting to object avoids calling this operator again on null checks.
             if (((object)v1 == null) && ((object)v2 == null))
@@ -202,7 +210,7 @@ namespace Firmware
             return res;
         }
 
-        public static bool operator !=(FwVersionNumber v1, FwVersionNumber v2) {
+        public static bool operator !=(VersionNumber v1, VersionNumber v2) {
             bool res;
             if (((object)v1 == null) && ((object)v2 == null))
                 res = false;
@@ -222,12 +230,12 @@ namespace Firmware
         {
             int res;
 
-            // Null sorts below every version. Any other non-FwVersionNumber throws.
+            // Null sorts below every version. Any other non-VersionNumber throws.
             if (obj == null) {
                 res = 1;
             }
             else {
-                FwVersionNumber tmp = obj as FwVersionNumber;
+                VersionNumber tmp = obj as VersionNumber;
                 if (tmp == null)
                     throw new ArgumentException("Object is not a FwVersion");
 
@@ -274,6 +282,8 @@ namespace Firmware
                 sb.Append(SPLITTER_CHAR);
                 sb.Append(revision.ToString("00"));
             }
+            if (_suffix != ' ')
+                sb.Append(_suffix);
 
             return sb.ToString();
         }

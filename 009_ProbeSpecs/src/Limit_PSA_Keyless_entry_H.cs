@@ -14,7 +14,7 @@ namespace ProbeSpecs
         const double SPEC_F_MAX_HZ = 150e3;
 
         public Limit_PSA_Keyless_entry_H() :
-            base(Limit.Id.PSA_Keyless_entry, Physics.EmData.Field.H, Physics.FieldUnits.Units.A_m, SPEC_F_MIN_HZ, SPEC_F_MAX_HZ)
+            base(Limit.Id.PSA_Keyless_entry, Physics.EmData.Field.H, Physics.FieldUnits.Units.A_m_H, SPEC_F_MIN_HZ, SPEC_F_MAX_HZ)
         { }
 
         protected override Boolean GetValueAtFreq(double f_hz, out double limit_value) 

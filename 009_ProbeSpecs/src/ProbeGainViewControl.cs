@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Utils;
 
-using C=Constants;
 
 namespace ProbeSpecs
 {

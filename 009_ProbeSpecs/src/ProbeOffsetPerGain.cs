@@ -3,9 +3,6 @@ using System.Linq;
 using System.Text;
 
 using Physics;
-using Physics.Specifications.Probe;
-using Physics.Quantities;
-using Physics.Specifications.Calculations;
 
 namespace ProbeSpecs
 {

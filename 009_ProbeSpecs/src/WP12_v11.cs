@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
 
 using Physics;
-using AppUtil;
 
 namespace ProbeSpecs
 {

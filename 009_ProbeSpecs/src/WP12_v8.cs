@@ -4,7 +4,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using Physics;
 
 using System.Collections.Concurrent;
-using AppUtil;
 
 namespace ProbeSpecs
 {

@@ -7,6 +7,30 @@ namespace SerialDeviceDisk
         bool SetParams(string path);
         bool GetPath(out string path);
     }
+    public interface ISerialDiskApiFileSizeCmd : ISerialDiskApiCmdWithPath
+    {
+    }
+    public interface ISerialDiskApiFileChecksumCmd : ISerialDiskApiCmdWithPath
+    {
+    }
+    public interface ISerialDiskApiFileDeleteCmd : ISerialDiskApiCmdWithPath
+    {
+    }
+    public interface ISerialDiskApiDiskFolderDeleteContentsCmd : ISerialDiskApiCmdWithPath
+    {
+    }
+    public interface ISerialDiskApiFolderItemsCountCmd : ISerialDiskApiCmdWithPath
+    {
+    }
+    public interface ISerialDiskApiDiskFormatCmd
+    {
+    }
+    public interface ISerialDiskApiDiskInfoCmd
+    {
+    }
+    public interface ISerialDiskApiBufferSizesCmd
+    {
+    }
     public interface ISerialDiskApiFileListCmd
     {
         bool SetParams(string path, int offset, int max_files);
@@ -26,6 +50,13 @@ namespace SerialDeviceDisk
     public interface ISerialDiskApiReplyBool
     {
         bool result_ok { get; }
+    }
+
+    public interface ISerialDiskApiFileDeleteReply : ISerialDiskApiReplyBool
+    {
+    }
+    public interface ISerialDiskApiDiskFolderDeleteContentsReply : ISerialDiskApiReplyBool
+    {
     }
 
     public interface ISerialDiskApiBufferSizesReply

@@ -69,7 +69,7 @@ namespace SerialDeviceDisk
 
 		protected string remote_update_path {
 			get { 
-				return Path.Combine (_disk.device_root, _device_update_folder);
+				return _disk.device_root.TrimEnd (_disk.remote_path_separator[0]) + _disk.remote_path_separator + _device_update_folder;
 			}
 		}
 
@@ -177,7 +177,7 @@ namespace SerialDeviceDisk
 							// Start the file download, since it's the one that takes
 							// longer, and we can follow up its progress
 
-							_disk.PutFile (new_firmware_file_path, Path.Combine (remote_update_path, new_firmware_file_name), FirmwareUpdaterOnFileDownloadComplete, OnFileDownloadProgressReported);
+							_disk.PutFile (new_firmware_file_path, remote_update_path + _disk.remote_path_separator + new_firmware_file_name, FirmwareUpdaterOnFileDownloadComplete, OnFileDownloadProgressReported);
 							DebugUtils.Trace("Firmware Updater: started downloading " + new_firmware_file_name);
 
 							update_started = true;
@@ -264,7 +264,7 @@ namespace SerialDeviceDisk
 		private void FirmwareUpdaterOnFileDownloadComplete(object sender, SerialDiskOpCompleteEventArgs args) {
 			// A transfer that reports success still fails unless the PC and device copies are
 			// confirmed synchronized.
-			if (args.transfer_ok && args.file_comparer.are_synchronized == DataUtils.TriStateBool.yes) {
+			if (args.transfer_ok && args.file_comparer.are_synchronized == DataUtils.TriStateBool.True) {
 				
 				RaiseFileDownloadCompleted (true);
 

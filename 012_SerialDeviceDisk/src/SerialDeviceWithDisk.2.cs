@@ -27,7 +27,7 @@ namespace SerialDeviceDisk
                                        int baudrate = 115200,
                                        int check_period_connected_msec = 1500,
                                        int check_period_disconnected_msec = 250)
-            : base(port_name, baudrate, check_period_connected_msec, check_period_disconnected_msec)
+            : base(fs_commands_assembly, port_name, baudrate, check_period_connected_msec, check_period_disconnected_msec)
         {
             // A null, empty or whitespace-only path is rejected before any directory call.
             if(string.IsNullOrEmpty(pc_mirror_path) || string.IsNullOrWhiteSpace(pc_mirror_path))
@@ -50,7 +50,7 @@ namespace SerialDeviceDisk
             // The disk gets this device and the two abstract callbacks, so subclasses supply the
             // PC checksum and the device timing estimate.
             _disk = new SerialDisk(this,
-                                   new LocalWatchedFolder(pc_mirror_path),
+                                   new WatchedFolder(pc_mirror_path),
                                    1000, 1000,
                                    device_root_path,
                                    _commands_assembly,

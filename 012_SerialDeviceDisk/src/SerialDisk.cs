@@ -275,7 +275,7 @@ namespace SerialDeviceDisk
         if (remote_path.StartsWith(_device_root_folder))
         {
           string rel_path = remote_path.Substring(_device_root_folder.Length);
-          local_path = System.IO.Path.Combine(this.local_folder_path, rel_path);
+          local_path = System.IO.Path.Combine(this.local_folder_path, rel_path.Replace(_remote_path_separator, System.IO.Path.DirectorySeparatorChar.ToString()));
           ok = true;
         }
       }
@@ -346,8 +346,8 @@ namespace SerialDeviceDisk
       if (_api.GetCmdFileDelete(path, out cmd))
       {
 
-        if (base.RunOperationBlocking<CommProtocol.Reply>(cmd, out answer, null, 5000) == SerialDev.TransactionResult.success)
-          ok = answer.reply_type == CommProtocol.Reply.ReplyType.ok;
+        if (base.RunOperationBlocking<CommProtocol.Reply>(cmd, out answer, null, 5000) == SerialDev.TransactionResult.Ok)
+          ok = answer.reply_type == CommProtocol.Reply.ReplyType.Ok;
       }
 
       return ok;
@@ -393,8 +393,8 @@ namespace SerialDeviceDisk
 
       if (_api.GetCmdFolderDeleteContents(remote_path, out cmd))
       {
-        if (base.RunOperationBlocking<CommProtocol.Reply>(cmd, out answer, null, timeout) == SerialDev.TransactionResult.success)
-          ok = answer.reply_type == CommProtocol.Reply.ReplyType.ok;
+        if (base.RunOperationBlocking<CommProtocol.Reply>(cmd, out answer, null, timeout) == SerialDev.TransactionResult.Ok)
+          ok = answer.reply_type == CommProtocol.Reply.ReplyType.Ok;
       }
 
       return ok;
@@ -415,7 +415,7 @@ namespace SerialDeviceDisk
         CommProtocol.Reply answer;
 
         //Execute it
-        if (base.RunOperationBlocking<CommProtocol.Reply>(cmd, out answer, null, 5000) == SerialDev.TransactionResult.success)
+        if (base.RunOperationBlocking<CommProtocol.Reply>(cmd, out answer, null, 5000) == SerialDev.TransactionResult.Ok)
         {
           //Explore data
           ISerialDiskApiBufferSizesReply buff = answer as ISerialDiskApiBufferSizesReply;
@@ -515,7 +515,7 @@ namespace SerialDeviceDisk
         SerialDev.DeviceTransaction op = new SerialDev.DeviceTransaction(_device, cmd, 10000);
 
         CommProtocol.Reply answer;
-        if (op.RunBlocking(out answer) == SerialDev.TransactionResult.success)
+        if (op.RunBlocking(out answer) == SerialDev.TransactionResult.Ok)
         {
           //Explore answer
           ISerialDiskApiFolderItemsCountReply answer_fp = answer as ISerialDiskApiFolderItemsCountReply;
@@ -572,7 +572,7 @@ namespace SerialDeviceDisk
           SerialDev.DeviceTransaction dt_folder = new SerialDev.DeviceTransaction(_device, cmd_files, 10000);
 
           CommProtocol.Reply answer;
-          if (dt_folder.RunBlocking(out answer) == SerialDev.TransactionResult.success)
+          if (dt_folder.RunBlocking(out answer) == SerialDev.TransactionResult.Ok)
           {
             //Explore answer
             ISerialDiskApiFileListReply answer_fp = answer as ISerialDiskApiFileListReply;
@@ -605,7 +605,7 @@ namespace SerialDeviceDisk
       // success with no items.
       if (ok && (num_elements_counted == expected_num_elements))
       {
-        _has_disk = DataUtils.TriStateBool.is_true;
+        _has_disk = DataUtils.TriStateBool.True;
         folder_content = new DiskFolderContent(remote_path, files, folders);
       }
 
@@ -722,9 +722,10 @@ namespace SerialDeviceDisk
           // Relative paths are placed under the root before comparing the parent folder with the
           // folder currently shown.
           if (!path.StartsWith(_device_root_folder))
-            path = System.IO.Path.Combine(_device_root_folder, path);
+            path = _device_root_folder.TrimEnd(_remote_path_separator[0]) + _remote_path_separator + path;
 
-          if (string.Compare(this._remote_folder_content.path, System.IO.Path.GetDirectoryName(path)) == 0)
+          string parent = path.Substring(0, path.LastIndexOf(_remote_path_separator));
+          if (string.Compare(this._remote_folder_content.path.TrimEnd(_remote_path_separator[0]), parent) == 0)
           {
             //If the parent folder is current, update it
             FolderGetContentNonBlocking(this._remote_folder_content.path);
@@ -746,7 +747,7 @@ namespace SerialDeviceDisk
         ISerialDiskApiDiskInfotReply answer_di = event_args.answer as ISerialDiskApiDiskInfotReply;
         if (answer_di != null)
         {
-          _has_disk = answer_di.disk_found ? DataUtils.TriStateBool.is_true : DataUtils.TriStateBool.is_false;
+          _has_disk = answer_di.disk_found ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
           _free_bytes = answer_di.free_bytes;
           _total_bytes = answer_di.total_bytes;
           _used_bytes = answer_di.used_bytes;
@@ -790,7 +791,7 @@ namespace SerialDeviceDisk
     private bool DiscardDiskStatsData()
     {
       _disk_stats_are_valid = false;
-      _has_disk = DataUtils.TriStateBool.undefined;
+      _has_disk = DataUtils.TriStateBool.Unknown;
       _total_bytes = 0;
       _free_bytes = 0;
       _used_bytes = 0;
@@ -844,7 +845,7 @@ namespace SerialDeviceDisk
       {
         _remote_folder_content = buf;
         _remote_folder_info_is_valid = true;
-        _has_disk = DataUtils.TriStateBool.is_true;
+        _has_disk = DataUtils.TriStateBool.True;
       }
 
       RaiseDataUpdatedEvent();

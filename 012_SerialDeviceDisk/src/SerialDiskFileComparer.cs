@@ -22,10 +22,10 @@ namespace SerialDeviceDisk
       {
         // Size is checked first: a different size settles the answer as false without needing
         // either checksum.
-        if (this.size_matches == Utils.DataUtils.TriStateBool.undefined)
-          return Utils.DataUtils.TriStateBool.undefined;
-        else if (this.size_matches == Utils.DataUtils.TriStateBool.is_false)
-          return Utils.DataUtils.TriStateBool.is_false;
+        if (this.size_matches == Utils.DataUtils.TriStateBool.Unknown)
+          return Utils.DataUtils.TriStateBool.Unknown;
+        else if (this.size_matches == Utils.DataUtils.TriStateBool.False)
+          return Utils.DataUtils.TriStateBool.False;
 
         return this.checksum_matches;
       }
@@ -40,18 +40,18 @@ namespace SerialDeviceDisk
       get
       {
         // A file missing on either side counts as a definite mismatch, not as unknown.
-        if (_file_pc.exists == Utils.DataUtils.TriStateBool.is_false || _file_device.exists == Utils.DataUtils.TriStateBool.is_false)
-          return Utils.DataUtils.TriStateBool.is_false;
+        if (_file_pc.exists == Utils.DataUtils.TriStateBool.False || _file_device.exists == Utils.DataUtils.TriStateBool.False)
+          return Utils.DataUtils.TriStateBool.False;
 
         // If either size has not been retrieved yet the result stays undefined instead of
         // guessing.
         if (!_file_pc.size_is_valid || !_file_device.size_is_valid)
-          return Utils.DataUtils.TriStateBool.undefined;
+          return Utils.DataUtils.TriStateBool.Unknown;
 
         if (_file_pc.size_bytes == _file_device.size_bytes)
-          return Utils.DataUtils.TriStateBool.is_true;
+          return Utils.DataUtils.TriStateBool.True;
 
-        return Utils.DataUtils.TriStateBool.is_false;
+        return Utils.DataUtils.TriStateBool.False;
       }
     }
 
@@ -64,16 +64,16 @@ namespace SerialDeviceDisk
       {
         // Same existence rule as size_matches, so the checksum result is also false when a file is
         // missing.
-        if (_file_pc.exists == Utils.DataUtils.TriStateBool.is_false || _file_device.exists == Utils.DataUtils.TriStateBool.is_false)
-          return Utils.DataUtils.TriStateBool.is_false;
+        if (_file_pc.exists == Utils.DataUtils.TriStateBool.False || _file_device.exists == Utils.DataUtils.TriStateBool.False)
+          return Utils.DataUtils.TriStateBool.False;
 
         if (!_file_pc.checksum_is_valid || !_file_device.checksum_is_valid)
-          return Utils.DataUtils.TriStateBool.undefined;
+          return Utils.DataUtils.TriStateBool.Unknown;
 
         if (Utils.Arrays.ByteArraysAreEqual(_file_pc.checksum, _file_device.checksum))
-          return Utils.DataUtils.TriStateBool.is_true;
+          return Utils.DataUtils.TriStateBool.True;
 
-        return Utils.DataUtils.TriStateBool.is_false;
+        return Utils.DataUtils.TriStateBool.False;
       }
     }
 
@@ -126,17 +126,17 @@ namespace SerialDeviceDisk
       {
         tries--;
 
-        if (_file_device.exists == Utils.DataUtils.TriStateBool.undefined)
+        if (_file_device.exists == Utils.DataUtils.TriStateBool.Unknown)
           _file_device.CheckExistence(5000);
 
-        if (_file_pc.exists == Utils.DataUtils.TriStateBool.undefined)
+        if (_file_pc.exists == Utils.DataUtils.TriStateBool.Unknown)
           _file_pc.CheckExistence(5000);
 
-        if (_file_device.exists == Utils.DataUtils.TriStateBool.is_false || _file_pc.exists == Utils.DataUtils.TriStateBool.is_false)
+        if (_file_device.exists == Utils.DataUtils.TriStateBool.False || _file_pc.exists == Utils.DataUtils.TriStateBool.False)
         {
           checksu_match_is_known = true;
         }
-        else if (_file_device.exists == Utils.DataUtils.TriStateBool.is_true && _file_pc.exists == Utils.DataUtils.TriStateBool.is_true)
+        else if (_file_device.exists == Utils.DataUtils.TriStateBool.True && _file_pc.exists == Utils.DataUtils.TriStateBool.True)
         {
           //Ok the file exists
           if (!_file_device.size_is_valid)

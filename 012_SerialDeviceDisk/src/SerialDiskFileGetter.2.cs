@@ -6,9 +6,8 @@ using System.IO;
 using System.ComponentModel;
 using SerialDev;
 using CommProtocol;
-using SerialDev.CommsImplementation;
+using static SerialDev.CommsImplementation;
 using Utils;
-using Utils.CodeDebug;
 using FileSystem;
 
 
@@ -88,7 +87,7 @@ namespace SerialDeviceDisk
                             bool transaction = false;
                             Command api_get = null;
                             DeviceTransactionTimeout timeout = new DeviceTransactionTimeout(2000,
-                                                                                            DeviceTransactionTimeout.TimeoutType.ALL);
+                                                                                            DeviceTransactionTimeout.TimeoutType.FromOperationStart);
                             
                             // A new read command is built on each pass from the current offset, so
                             // a failed chunk is simply requested again.
@@ -97,8 +96,8 @@ namespace SerialDeviceDisk
                                 if (this._disk.comms.MakeTransferIfConnected(api_get,  // request from device a transfer
                                                                              timeout,  // maximum wait
                                                                              new ReplyParser(this._disk.ParseResponse),   // parser which will return the reply in the same transaction
-                                                                             out reply) == TransactionResult.OK                         // store reply here
-                                    && reply.reply_type == Reply.ReplyType.API
+                                                                             out reply) == TransactionResult.Ok                         // store reply here
+                                    && reply.reply_type == Reply.ReplyType.Ok
                                 )
                                 {
                                     // A reply that is not a file-read reply gives null here, and

@@ -64,7 +64,7 @@ namespace SerialDeviceDisk
 		public bool size_is_valid {
 			get { 
 				// A zero-byte file that exists still counts as a valid size.
-				return (exists == DataUtils.TriStateBool.yes && _size_bytes >= 0);
+				return (exists == DataUtils.TriStateBool.True && _size_bytes >= 0);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace SerialDeviceDisk
 			get { 
 				// Relies on _checksum never being null; ForgetData sets it to an empty array for
 				// that reason.
-				return (exists == DataUtils.TriStateBool.yes && _checksum.Length != 0);
+				return (exists == DataUtils.TriStateBool.True && _checksum.Length != 0);
 			}
 		}
 
@@ -116,9 +116,9 @@ namespace SerialDeviceDisk
 		public bool CheckExistence(int timeout_msec = 5000) {
 			// Resetting first means a query that fails without touching _exists reports false
 			// rather than an earlier cached answer.
-			_exists = DataUtils.TriStateBool.unknown;
+			_exists = DataUtils.TriStateBool.Unknown;
 			RetrieveSize (timeout_msec); // Checking file size is enough to determine existence
-			return _exists != DataUtils.TriStateBool.unknown;
+			return _exists != DataUtils.TriStateBool.Unknown;
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace SerialDeviceDisk
 		/// These variables are usually related to file data that is subject to change.
 		/// </summary>
 		internal void ForgetData () {
-			_exists = DataUtils.TriStateBool.unknown;
+			_exists = DataUtils.TriStateBool.Unknown;
 			_size_bytes = -1;
 			// Empty rather than null so checksum_is_valid can read Length without a null check.
 			_checksum = new byte[0];

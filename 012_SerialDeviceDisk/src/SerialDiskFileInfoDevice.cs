@@ -32,20 +32,20 @@ namespace SerialDeviceDisk {
 			bool ok = false;
 
 			// 1 - Generate command requesting size of given file
-			DeviceTransactionTimeout timeout = new DeviceTransactionTimeout(timeout_msec, DeviceTransactionTimeout.TimeoutType.FIXED_TIME);
+			DeviceTransactionTimeout timeout = new DeviceTransactionTimeout(timeout_msec, DeviceTransactionTimeout.TimeoutType.FromOperationStart);
 			// The command must be built before anything is sent; a failure here leaves the
 			// existing state untouched.
 			if (!_disk.api.GetCmdFileSize (_path, out command_obj)) {
 				DebugUtils.Trace ("SerialDiskFileInfoDevice::RetrieveSize - Failed to generate command class");
 			} 
 			// 2 - Send command and verify integrity of the received reply
-			else if (_disk.comms.MakeTransferIfConnected (command_obj, timeout, _disk.ParseResponse, out reply_obj) != TransactionResult.OK) {
+			else if (_disk.comms.MakeTransferIfConnected (command_obj, timeout, _disk.ParseResponse, out reply_obj) != TransactionResult.Ok) {
 				DebugUtils.Trace ("SerialDiskFileInfoDevice::RetrieveSize - Failed to make transfer");
 			}
 			// 3 - Determine whether the returned object is and error or the expected reply 
 			// and update object state
 			else {
-				if (reply_obj.reply_type != Reply.ReplyType.OK) {
+				if (reply_obj.reply_type != Reply.ReplyType.Ok) {
 					DebugUtils.Trace ("SerialDiskFileInfoDevice::RetrieveSize - Got error response");
 				} else {
 					ISerialDiskApiFileSizeReply reply_file_info = reply_obj as ISerialDiskApiFileSizeReply;
@@ -61,7 +61,7 @@ namespace SerialDeviceDisk {
 					// Only an actual reply that is an error or of an unexpected type marks the
 					// file as missing.
 					_size_bytes = -1;
-					_exists = DataUtils.TriStateBool.no;
+					_exists = DataUtils.TriStateBool.False;
 				}
 			}
 
@@ -91,12 +91,12 @@ namespace SerialDeviceDisk {
 				&& _disk.api.GetCmdChecksum (_path, out command_obj)) 
 			{
 				// 2  - Generate command and timeout object
-				DeviceTransactionTimeout timeout = new DeviceTransactionTimeout(checksum_calculation_msec, DeviceTransactionTimeout.TimeoutType.FIXED_TIME);
+				DeviceTransactionTimeout timeout = new DeviceTransactionTimeout(checksum_calculation_msec, DeviceTransactionTimeout.TimeoutType.FromOperationStart);
 
 				// 3 - Send command and verify integrity of the received reply
 				Reply reply_checksum = null;
-				if (_disk.comms.MakeTransferIfConnected(command_obj, timeout, _disk.ParseResponse, out reply_checksum) == TransactionResult.OK) {
-					if (reply_checksum.reply_type == Reply.ReplyType.OK) {
+				if (_disk.comms.MakeTransferIfConnected(command_obj, timeout, _disk.ParseResponse, out reply_checksum) == TransactionResult.Ok) {
+					if (reply_checksum.reply_type == Reply.ReplyType.Ok) {
 						// If the reply is not an ISerialDiskApiFileChecksumReply the cast yields
 						// null and ProcessTransaction will throw.
 						ok = ProcessTransaction (reply_checksum as ISerialDiskApiFileChecksumReply);
@@ -124,9 +124,9 @@ namespace SerialDeviceDisk {
 
 			// Unlike the PC side, a device-reported size of 0 is treated as a missing file.
 			if (_size_bytes > 0)
-				_exists = DataUtils.TriStateBool.yes;
+				_exists = DataUtils.TriStateBool.True;
 			else
-				_exists = DataUtils.TriStateBool.no;
+				_exists = DataUtils.TriStateBool.False;
 			
 			return true;
 		}
@@ -141,7 +141,7 @@ namespace SerialDeviceDisk {
 			// Simply get the file and copy the checksum to local variables
 			_checksum = reply_checksum.checksum;
 			// A checksum reply implies the file exists, whatever state was stored before.
-			_exists = DataUtils.TriStateBool.yes;
+			_exists = DataUtils.TriStateBool.True;
 
 
 			return true;

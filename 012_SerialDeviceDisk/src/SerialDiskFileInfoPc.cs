@@ -51,7 +51,7 @@ namespace SerialDeviceDisk {
 			RetrieveSize ();
 
 			// Establish subscription to file/folder state changes (API functions)
-			if (exists == DataUtils.TriStateBool.yes) {
+			if (exists == DataUtils.TriStateBool.True) {
 				_file_watch = new WatchedFile (path);
 				_file_watch.OnContentChanged += _file_watch_OnContentChanged;
 			} else {
@@ -72,10 +72,10 @@ namespace SerialDeviceDisk {
 			if (!size_is_valid) {
 				FileInfo fi = new FileInfo (_path);
 				if (fi.Exists) {
-					_exists = DataUtils.TriStateBool.yes;
+					_exists = DataUtils.TriStateBool.True;
 					_size_bytes = fi.Length;
 				} else {
-					_exists = DataUtils.TriStateBool.no;
+					_exists = DataUtils.TriStateBool.False;
 					_size_bytes = -1;
 				}
 			}
@@ -110,7 +110,7 @@ namespace SerialDeviceDisk {
 			// whether this file was the one created.
 			if (File.Exists (_path)) {
 				// File created
-				_exists = DataUtils.TriStateBool.yes;
+				_exists = DataUtils.TriStateBool.True;
 				_file_watch = new WatchedFile (path);
 				_file_watch.OnContentChanged += _file_watch_OnContentChanged;
 			}
@@ -135,7 +135,7 @@ namespace SerialDeviceDisk {
 			ForgetData ();
 			// Cached size and checksum are dropped so the next read recomputes them, while
 			// existence is forced to yes because a content change implies the file is there.
-			_exists = DataUtils.TriStateBool.yes;
+			_exists = DataUtils.TriStateBool.True;
 		}
 			
 		/// <summary>
@@ -185,7 +185,7 @@ namespace SerialDeviceDisk {
 				ForgetData ();
 				// Size and checksum are cleared because the file just changed, but it is known to
 				// exist now that a chunk was written.
-				_exists = DataUtils.TriStateBool.yes;
+				_exists = DataUtils.TriStateBool.True;
 
 				write_ok = true;
 			} catch (System.Exception ex) {

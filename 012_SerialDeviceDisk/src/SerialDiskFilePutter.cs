@@ -5,9 +5,8 @@ using System.ComponentModel;
 using System.IO;
 using FileSystem;
 using SerialDev;
-using SerialDev.CommsImplementation;
+using static SerialDev.CommsImplementation;
 using Utils;
-using Utils.CodeDebug;
 using CommProtocol;
 
 namespace SerialDeviceDisk
@@ -120,7 +119,7 @@ namespace SerialDeviceDisk
                             DebugUtils.Trace("SerialDiskFilePutter - ERROR: Failed to verify integrity after downloading. Will delete remote file");
                             this._disk.DeleteFileNonBlocking(remote_path, null);
                         }
-                        else if (file_comparer.are_synchronized == DataUtils.TriStateBool.Null)
+                        else if (file_comparer.are_synchronized == DataUtils.TriStateBool.Unknown)
                         {// download done, but comparer was not able to establish integrity
                             DebugUtils.Trace("SerialDiskFilePutter - ERROR: failed to establish file integrity after downloading. Will delete remote file");
                             this._disk.DeleteFileNonBlocking(remote_path, null);
@@ -194,13 +193,13 @@ namespace SerialDeviceDisk
                     if (this._disk.api.GetCmdFileWrite(remote_path, offset, transfer_data, out api_command))
                     {
                         DeviceTransactionTimeout timeout = new DeviceTransactionTimeout(2000,
-                                                                                        DeviceTransactionTimeout.TimeoutType.ALL);
+                                                                                        DeviceTransactionTimeout.TimeoutType.FromOperationStart);
 
                         if (this._disk.comms.MakeTransferIfConnected(api_command,                                         // request from device a transfer
                                                                      timeout,                                             // maximum wait
                                                                      new ReplyParser(_disk.ParseResponse),   // parser which will return the reply in the same transaction
-                                                                     out reply) == TransactionResult.OK                           // store reply here
-                                                                     && reply.reply_type == Reply.ReplyType.API
+                                                                     out reply) == TransactionResult.Ok                           // store reply here
+                                                                     && reply.reply_type == Reply.ReplyType.Ok
                                 )
                         {
                             // Gives null for a reply of another kind, and the comparison below
@@ -243,7 +242,7 @@ namespace SerialDeviceDisk
         private bool DeleteRemoteFileIfExists(SerialDiskFileComparer comparer)
         {
             // An unknown existence is checked first, so a delete is not sent needlessly.
-            if (comparer.device.exists == DataUtils.TriStateBool.Null)
+            if (comparer.device.exists == DataUtils.TriStateBool.Unknown)
             {
                 comparer.device.CheckExistence(5000);
             }

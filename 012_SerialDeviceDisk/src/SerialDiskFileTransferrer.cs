@@ -180,7 +180,7 @@ namespace SerialDeviceDisk
             bool ok = false;
             // 8.3 name rule; the extension length includes the dot, so 4 allows three characters.
             int extension_size = Path.GetExtension(remote_path).Length;
-            int name_size = Path.GetFileName(remote_path).Length - extension_size;
+            int name_size = remote_path.Substring(remote_path.LastIndexOf(_disk.remote_path_separator) + 1).Length - extension_size;
 
             if (String.IsNullOrEmpty(local_file_path) || String.IsNullOrEmpty(remote_path))
             { 

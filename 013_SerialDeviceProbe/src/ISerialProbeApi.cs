@@ -18,6 +18,18 @@ namespace SerialDeviceProbe {
         bool result_ok { get; }
     }
 
+    public interface ISerialProbeApiAdjustmentSetReply : ISerialProbeApiReplyBool {
+    }
+
+    public interface ISerialProbeApiClassSetReply : ISerialProbeApiReplyBool {
+    }
+
+    public interface ISerialProbeApiDateSetReply : ISerialProbeApiReplyBool {
+    }
+
+    public interface ISerialProbeApiVersionSetReply : ISerialProbeApiReplyBool {
+    }
+
     public interface ISerialProbeApiAdjustmentGetCmd : ISerialProbeApiCmdOnlyProbeNum {
     }
 

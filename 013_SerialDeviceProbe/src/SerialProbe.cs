@@ -220,7 +220,7 @@ namespace SerialDeviceProbe
             Reply reply;
             ISerialProbeApiAdjustmentGetReply adj_get_reply;            
             if (_api.GetCmdAdjustmentGet(_probe_num, out cmd) &&
-                RunOperationBlocking(cmd, out reply, null, 5000) == TransactionResult.SUCCESS)
+                RunOperationBlocking(cmd, out reply, null, 5000) == TransactionResult.Ok)
             {
                 adj_get_reply = reply as ISerialProbeApiAdjustmentGetReply;
                 if (adj_get_reply != null && adj_get_reply.adjustment != null)
@@ -251,7 +251,7 @@ namespace SerialDeviceProbe
             Reply reply;
             Command cmd;
             if (_api.GetCmdAdjustmentSet(_probe_num, adjustment, out cmd) &&
-                RunOperationBlocking(cmd, out reply, null, 30000) == TransactionResult.SUCCESS)
+                RunOperationBlocking(cmd, out reply, null, 30000) == TransactionResult.Ok)
             {
                 //This is redundant, checks if what was written is actually what is stored in
                 // the probe
@@ -285,7 +285,7 @@ namespace SerialDeviceProbe
             if (_api.GetCmdProbeCorrectionFactorsGet(_probe_num, out cmd))
             {
                 TransactionResult res = RunOperationBlocking(cmd, out dbg_reply, null, 5000);
-                if (res == TransactionResult.SUCCESS)
+                if (res == TransactionResult.Ok)
                 {
                     reply = dbg_reply as ISerialProbeApiCorrectionFactorsGetReply;
                     if (reply != null)
@@ -306,7 +306,7 @@ namespace SerialDeviceProbe
                         }
                     }
                 }
-                else if (TransactionResult.E_COMMAND_REPLY == res)
+                else if (TransactionResult.ErrorReponseFromDevice == res)
                 {
                     if(_correction != invalid_cf)
                     {
@@ -333,7 +333,7 @@ namespace SerialDeviceProbe
             Reply reply;
             if (_api.GetCmdProbeCorrectionFactorsSet(_probe_num, pcf, out cmd))
             {
-                if (RunOperationBlocking(cmd, out reply, null, 30000) != TransactionResult.SUCCESS)
+                if (RunOperationBlocking(cmd, out reply, null, 30000) != TransactionResult.Ok)
                 {DebugUtils.Trace("SerialProbe - WriteProbeCorrectionFactorsBlocking - Failed to write.");}
                 else
                 {
@@ -377,7 +377,7 @@ namespace SerialDeviceProbe
             if (_api.GetCmdOffsetGet(_probe_num, out cmd))
             {
                 Reply reply;
-                if (RunOperationBlocking(cmd, out reply, on_complete_user_delegate, 15000) == TransactionResult.SUCCESS)
+                if (RunOperationBlocking(cmd, out reply, on_complete_user_delegate, 15000) == TransactionResult.Ok)
                 {
                     ISerialProbeApiOffsetGetReply offset_reply = reply as ISerialProbeApiOffsetGetReply;
 
@@ -406,7 +406,7 @@ namespace SerialDeviceProbe
             // The length check runs first, so an empty serial is never sent; a null serial throws
             // here.
             if (new_serial.Length > 0 && _api.GetCmdSerialSet(_probe_num, new_serial, out cmd) &&
-                RunOperationBlocking( cmd, out reply, null, 5000) == TransactionResult.SUCCESS)
+                RunOperationBlocking( cmd, out reply, null, 5000) == TransactionResult.Ok)
             {
                 // Success means the transaction completed, even when the reply is not a serial-set
                 // reply.
@@ -446,7 +446,7 @@ namespace SerialDeviceProbe
             // parse is never sent to the probe.
             if (_api.GetCmdDateSet(_probe_num, date_str, out cmd) &&
                 DateTime.TryParse(date_str, out new_date) &&
-                RunOperationBlocking(cmd, out reply, null, 10000) == TransactionResult.SUCCESS)
+                RunOperationBlocking(cmd, out reply, null, 10000) == TransactionResult.Ok)
             {
                 UpdateProbeInfoBlocking(); //we need to check that it was succesfully updated
                 // The stored date is always zero-padded yyyy-MM-dd text, so a date string that
@@ -467,7 +467,7 @@ namespace SerialDeviceProbe
             Reply dummy;
             Command cmd;
             if (_api.GetCmdClassSet(_probe_num, new_class.value_uint, out cmd) &&
-                RunOperationBlocking(cmd, out dummy, null, 10000) == TransactionResult.SUCCESS)
+                RunOperationBlocking(cmd, out dummy, null, 10000) == TransactionResult.Ok)
             {
                 UpdateProbeInfoBlocking(); //we need to check if the new value was stores in the probe
                 // Raised even when the reload found nothing new, so listeners are notified after
@@ -485,7 +485,7 @@ namespace SerialDeviceProbe
             Reply dummy;
             Command cmd;
             if (_api.GetCmdVersionSet(_probe_num, new_version.value_uint, out cmd) &&
-                RunOperationBlocking(cmd, out dummy, null, 10000) == TransactionResult.SUCCESS)
+                RunOperationBlocking(cmd, out dummy, null, 10000) == TransactionResult.Ok)
             {
                 UpdateProbeInfoBlocking(); //we need to check that the new property was stored in the probe
                 // Raised even when the reload found nothing new, so listeners are notified after
@@ -610,7 +610,7 @@ namespace SerialDeviceProbe
                 DeviceTransaction info_trans = new DeviceTransaction(_device, cmd, 10000);
                 // The link is checked again right before the transaction, so a link that dropped
                 // after the first check clears the data instead of sending.
-                if (!is_connected || info_trans.RunBlocking(out reply) != TransactionResult.SUCCESS)
+                if (!is_connected || info_trans.RunBlocking(out reply) != TransactionResult.Ok)
                 {
                     DebugUtils.Trace("Probe Info: failed to retrieve data");
                     DiscardAllProbeData();

@@ -127,7 +127,7 @@ namespace SerialDev
                         try
                         {
                             //first - handle logic around waiting for a port
-                            if (timeout.type == DeviceTransactionTimeout.TimeoutType.IndependentTotal)
+                            if (timeout.type == DeviceTransactionTimeout.TimeoutType.FromCmdSent)
                             {
                                 // In this mode, waiting for the port does not use up the timeout.
                                 // It keeps retrying in 500 ms slices for as long as needed. It

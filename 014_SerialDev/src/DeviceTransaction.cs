@@ -19,25 +19,25 @@ namespace SerialDev
         protected SerialDevice _device;
         protected Thread _thread = null;
         protected DeviceTransactionTimeout _timeout;
-        public DeviceTransaction(SerialDevice device, Command cmd, Int32 timeout_msec)
-            : this(device, cmd, timeout_msec, DeviceTransactionTimeout.TimeoutType.FromCmdSent)
+        public DeviceTransaction(SerialDevice device, Command command, Int32 timeout_ms)
+            : this(device, command, timeout_ms, DeviceTransactionTimeout.TimeoutType.FromCmdSent)
         {
         }
 
-        public DeviceTransaction(SerialDevice device, Command cmd)
-            : this(device, cmd, 2000, DeviceTransactionTimeout.TimeoutType.FromCmdSent)
+        public DeviceTransaction(SerialDevice device, Command command)
+            : this(device, command, 2000, DeviceTransactionTimeout.TimeoutType.FromCmdSent)
         {
         }
 
-        public DeviceTransaction(SerialDevice device, Command cmd, Int32 timeout_msec, DeviceTransactionTimeout.TimeoutType type )
-            : this(device, cmd, new DeviceTransactionTimeout(timeout_msec, type))
+        public DeviceTransaction(SerialDevice device, Command command, Int32 timeout_ms, DeviceTransactionTimeout.TimeoutType timeout_type )
+            : this(device, command, new DeviceTransactionTimeout(timeout_ms, timeout_type))
         {
         }
 
-        public DeviceTransaction(SerialDevice device, Command cmd, DeviceTransactionTimeout timeout)
+        public DeviceTransaction(SerialDevice device, Command command, DeviceTransactionTimeout timeout)
         {
             _answer = null;
-            _cmd = cmd;
+            _cmd = command;
             _device = device;
             _timeout = timeout;
         }

@@ -14,7 +14,7 @@ namespace SerialDev
         {
             // Because the answer can be null, reply_type is left at its default value and
             // is_success then depends on what that default is.
-            get { return reply_type == Reply.ReplyType.Success; }
+            get { return reply_type == Reply.ReplyType.Ok; }
         }
 
         public DeviceTransactionEventArgs()

@@ -13,7 +13,7 @@ namespace Wavemon
         // device
         private WavemonDevice _wavemon;
 
-        private DataUtils.TriStateBool _is_alive = DataUtils.TriStateBool.NotChecked;
+        private DataUtils.TriStateBool _is_alive = DataUtils.TriStateBool.Unknown;
         public DataUtils.TriStateBool is_alive { get { return _is_alive; } }
 
         internal Accelerometer(WavemonDevice device) : base(device)
@@ -28,16 +28,16 @@ namespace Wavemon
             DeviceTransaction transaction;
             ReplyAccelerometerIsAlive reply;
 
-            transaction = new DeviceTransaction(_wavemon, new CommandAccelerometerIsAlive(), 1000, DeviceTransactionTimeout.TimeoutType.FIXED);
+            transaction = new DeviceTransaction(_wavemon, new CommandAccelerometerIsAlive(), 1000, DeviceTransactionTimeout.TimeoutType.FromOperationStart);
             // We need a normal, blocking transaction...
-            if (transaction.RunBlocking(out reply) != TransactionResult.Success)
-                _is_alive = DataUtils.TriStateBool.NotChecked;
+            if (transaction.RunBlocking(out reply) != TransactionResult.Ok)
+                _is_alive = DataUtils.TriStateBool.Unknown;
             else
             {
                 if (reply.result_ok)
-                    _is_alive = DataUtils.TriStateBool.Yes;
+                    _is_alive = DataUtils.TriStateBool.True;
                 else
-                    _is_alive = DataUtils.TriStateBool.No;
+                    _is_alive = DataUtils.TriStateBool.False;
             }
 
             return _is_alive;
@@ -47,7 +47,7 @@ namespace Wavemon
 
         private void comms_OnDisconnected()
         {
-            _is_alive = DataUtils.TriStateBool.NotChecked;
+            _is_alive = DataUtils.TriStateBool.Unknown;
         }
     }
 }

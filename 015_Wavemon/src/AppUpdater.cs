@@ -29,7 +29,7 @@ namespace Wavemon
 		//************************************************************************
 		//			PUBLIC PROPERTIES
 		//************************************************************************
-		public bool can_update
+		public override bool can_update
 		{
 			get
 			{
@@ -45,12 +45,12 @@ namespace Wavemon
 		{
 		}
 
-		public FirmFileValidation NewFirmwareFileIsValid(string new_firmware_file_path_pc)
+		public override FirmFileValidation NewFirmwareFileIsValid(string new_firmware_file_path_pc)
 		{
-			FirmFileValidation is_valid = FirmFileValidation.FileDoesNotExist;
+			FirmFileValidation is_valid = FirmFileValidation.FileNotFound;
 			if (!File.Exists(new_firmware_file_path_pc))
 			{
-				is_valid = FirmFileValidation.FileDoesNotExist;
+				is_valid = FirmFileValidation.FileNotFound;
 			}
 			else
 			{
@@ -62,31 +62,31 @@ namespace Wavemon
 
 				if (!exeb_pic24_wvc.bin_info_parsed && !exeb_pic24.IsWellFormatted())
 				{
-					is_valid = FirmFileValidation.IsNotValidFirmBinary;
+					is_valid = FirmFileValidation.InvalidFileFormat;
 				}
 				else if (!exeb_pic24_wvc.bin_info_parsed)
 				{
 					DebugUtils.Trace(string.Format("FirmwareUpdater ERROR - Binary {0} does not contain the mandatory product mark for this device ({1})", new_firmware_file_path_pc, wavemon.sys_info.model.product_specs.product_id.ToString()));
-					is_valid = FirmFileValidation.ProductMarkWrong;
+					is_valid = FirmFileValidation.ValidFormatInvalidProduct;
 				}
 				else if (exeb_pic24_wvc.bin_info_parsed && (WavemonProductSpecs.GetProductByName(exeb_pic24_wvc.product_str) != wavemon.sys_info.model.product_specs.product_id))
 				{
 					DebugUtils.Trace(string.Format("FirmwareUpdater ERROR - Binary {0} contains a product mark ({1}) incorrect for this device ({2}) ", new_firmware_file_path_pc, exeb_pic24_wvc.product_str, wavemon.sys_info.model.product_specs.product_id.ToString()));
-					is_valid = FirmFileValidation.ProductMarkWrong;
+					is_valid = FirmFileValidation.ValidFormatInvalidProduct;
 				}
 				else
 				{
-					is_valid = FirmFileValidation.Ok;
+					is_valid = FirmFileValidation.FileOk;
 				}
 			}
 			return is_valid;
 		}
 
-		public bool UpdateStart(string new_firmware_file_path_pc, bool override_file_validation, out FirmFileValidation file_validation)
+		public override bool UpdateStart(string new_firmware_file_path_pc, bool override_file_validation, out FirmFileValidation file_validation)
 		{
 			string file_name_in_device = string.Empty;
 			bool update_started = false;
-			file_validation = FirmFileValidation.IsNotValidFirmBinary;
+			file_validation = FirmFileValidation.InvalidFileFormat;
 
 			if (false == can_update)
 			{
@@ -102,13 +102,13 @@ namespace Wavemon
 				PrintFileValidationTraces(file_validation);
 				// Only a product-mark mismatch can be overridden by the user; structurally invalid
 				// binaries never can.
-				if ((true == override_file_validation) && (FirmFileValidation.ProductMarkWrong == file_validation))
+				if ((true == override_file_validation) && (FirmFileValidation.ValidFormatInvalidProduct == file_validation))
 				{
-					file_validation = FirmFileValidation.Overriden;
+					file_validation = FirmFileValidation.ValidationOverriden;
 					DebugUtils.Trace("FirmwareUpdater - WARNING: new file validation was overriden by user, the device may result unusable");
 				}
 
-				if ((FirmFileValidation.Ok == file_validation) || (FirmFileValidation.Overriden == file_validation))
+				if ((FirmFileValidation.FileOk == file_validation) || (FirmFileValidation.ValidationOverriden == file_validation))
 				{
 					file_name_in_device = Path.GetFileName(new_firmware_file_path_pc);
 					// PC names not matching the pattern fall back to the default device name.
@@ -135,7 +135,7 @@ namespace Wavemon
 						RaiseUpdateStarted(file_name_in_device);
 						// Transfer is asynchronous; the update continues in
 						// OnFileDownloadCompleteHandleUpdate.
-						_disk.PutFile(new_firmware_file_path_pc, Path.Combine(remote_update_path, file_name_in_device),
+						_disk.PutFile(new_firmware_file_path_pc, _disk.device_root + DEVICE_UPDATE_FOLDER + _disk.remote_path_separator + file_name_in_device,
 							OnFileDownloadCompleteHandleUpdate, OnFileDownloadProgressReported);
 						DebugUtils.Trace("App Updater - started downloading " + file_name_in_device);
 

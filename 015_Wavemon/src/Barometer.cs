@@ -14,7 +14,7 @@ namespace Wavemon
         // device
         private WavemonDevice _wavemon;
 
-        private DataUtils.TriStateBool _is_alive = DataUtils.TriStateBool.NotChecked;
+        private DataUtils.TriStateBool _is_alive = DataUtils.TriStateBool.Unknown;
         public DataUtils.TriStateBool is_alive { get { return _is_alive; } }
 
         internal Barometer(WavemonDevice device): base(device)
@@ -34,14 +34,14 @@ namespace Wavemon
 
             // Lazily probes the sensor once per connection; a failed transaction leaves it
             // NotChecked so the probe is retried next call.
-            if (_is_alive == DataUtils.TriStateBool.NotChecked)
+            if (_is_alive == DataUtils.TriStateBool.Unknown)
                 CheckIsAlive();
 
-            if (_is_alive == DataUtils.TriStateBool.Yes)
+            if (_is_alive == DataUtils.TriStateBool.True)
             {
-                transaction = new DeviceTransaction(_wavemon, new CommandBarometerGetAltitudeInMeters(), 2000, DeviceTransactionTimeout.TimeoutType.FIXED);
+                transaction = new DeviceTransaction(_wavemon, new CommandBarometerGetAltitudeInMeters(), 2000, DeviceTransactionTimeout.TimeoutType.FromOperationStart);
                 // Blocking for now...
-                if (transaction.RunBlocking(out reply) == TransactionResult.Success)
+                if (transaction.RunBlocking(out reply) == TransactionResult.Ok)
                 {
                     // altitude_m stays 0 whenever the return value is false.
                     altitude_m = reply.altitude;
@@ -61,16 +61,16 @@ namespace Wavemon
             DeviceTransaction transaction;
             ReplyBarometerIsAlive reply;
 
-            transaction = new DeviceTransaction(_wavemon, new CommandBarometerIsAlive(), 2000, DeviceTransactionTimeout.TimeoutType.FIXED);
+            transaction = new DeviceTransaction(_wavemon, new CommandBarometerIsAlive(), 2000, DeviceTransactionTimeout.TimeoutType.FromOperationStart);
             // We need a normal, blocking transaction...
-            if (transaction.RunBlocking(out reply) != TransactionResult.Success)
-                _is_alive = DataUtils.TriStateBool.NotChecked;
+            if (transaction.RunBlocking(out reply) != TransactionResult.Ok)
+                _is_alive = DataUtils.TriStateBool.Unknown;
             else
             {
                 if (reply.result_ok)
-                    _is_alive = DataUtils.TriStateBool.Yes;
+                    _is_alive = DataUtils.TriStateBool.True;
                 else
-                    _is_alive = DataUtils.TriStateBool.No;
+                    _is_alive = DataUtils.TriStateBool.False;
             }
 
             return _is_alive;
@@ -80,7 +80,7 @@ namespace Wavemon
 
         private void comms_OnDisconnected()
         {
-            _is_alive = DataUtils.TriStateBool.NotChecked;
+            _is_alive = DataUtils.TriStateBool.Unknown;
         }
     }
 }

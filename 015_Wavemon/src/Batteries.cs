@@ -103,13 +103,13 @@ namespace Wavemon
 
             if (_wavemon.comms.is_connected)
             {
-                if (transaction.RunBlocking<ReplyBatGetVoltage>(out reply_mV) == TransactionResult.Success)
+                if (transaction.RunBlocking<ReplyBatGetVoltage>(out reply_mV) == TransactionResult.Ok)
                 {
                     new_mV = reply_mV.mV;
                 }
 
                 transaction = new DeviceTransaction(_wavemon, new CommandBatGetTemperature());
-                if (transaction.RunBlocking<ReplyBatGetTemperature>(out reply_C) == TransactionResult.Success)
+                if (transaction.RunBlocking<ReplyBatGetTemperature>(out reply_C) == TransactionResult.Ok)
                 {
                     new_C = reply_C.temperature_C;
                 }

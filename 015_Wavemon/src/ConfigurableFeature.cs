@@ -21,9 +21,9 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_on = DataUtils.TriStateBool.NotChecked;
+                DataUtils.TriStateBool is_on = DataUtils.TriStateBool.Unknown;
 
-                if (is_available == DataUtils.TriStateBool.Yes)
+                if (is_available == DataUtils.TriStateBool.True)
                     is_on = _is_on;
 
                 return is_on;
@@ -46,11 +46,11 @@ namespace Wavemon
 
             // Setting is refused until a read has succeeded on this connection, so writes never go
             // to a feature whose state is unknown.
-            if (_wavemon != null && _wavemon.is_connected && is_available == DataUtils.TriStateBool.Yes && has_been_checked)
+            if (_wavemon != null && _wavemon.is_connected && is_available == DataUtils.TriStateBool.True && has_been_checked)
             {
                 command = new V();
                 command.SetParam(enabled);
-                if (RunOperationBlocking(command, out reply) == TransactionResult.Success)
+                if (RunOperationBlocking(command, out reply) == TransactionResult.Ok)
                 {
                     // Reads back after setting so is_on reflects what the device actually applied.
                     GetBlocking();
@@ -81,13 +81,13 @@ namespace Wavemon
         // overrides - inherited
         protected override void ClearData()
         {
-            _is_on = DataUtils.TriStateBool.NotChecked;
+            _is_on = DataUtils.TriStateBool.Unknown;
         }      
 
         protected override Boolean ParseReply(U reply)
         {
             // The reply's result flag carries the on/off state itself.
-            _is_on = reply.result_ok ? DataUtils.TriStateBool.Yes : DataUtils.TriStateBool.No;
+            _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
             return true;
         }
 
@@ -105,11 +105,11 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.NotChecked;
+                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.Unknown;
 
                 if (sys_info_available)
                 {
-                    is_available = DataUtils.TriStateBool.Yes;
+                    is_available = DataUtils.TriStateBool.True;
                 }
 
                 return is_available;
@@ -127,16 +127,16 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.NotChecked;
+                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.Unknown;
 
                 if (sys_info_available)
                 {
                     // Demo mode needs firmware at or above the model's demo-mode version; older
                     // firmware reports No rather than NotChecked.
                     if (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_FOR_DEMO_MODE)
-                        is_available = DataUtils.TriStateBool.Yes;
+                        is_available = DataUtils.TriStateBool.True;
                     else
-                        is_available = DataUtils.TriStateBool.No;
+                        is_available = DataUtils.TriStateBool.False;
                 }
 
                 return is_available;
@@ -154,11 +154,11 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.NotChecked;
+                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.Unknown;
 
                 if (sys_info_available)
                 {
-                    is_available = DataUtils.TriStateBool.Yes;
+                    is_available = DataUtils.TriStateBool.True;
                 }
 
                 return is_available;
@@ -176,12 +176,12 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.No;
+                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.False;
 
                 // Availability mirrors the GPS-enabled setting: unknown while that is unknown, No
                 // when GPS is disabled.
-                if (!sys_info_available || _wavemon.settings == null || _wavemon.settings.gps_enabled == null || _wavemon.settings.gps_enabled.is_on == DataUtils.TriStateBool.NotChecked)
-                    is_available = DataUtils.TriStateBool.NotChecked;
+                if (!sys_info_available || _wavemon.settings == null || _wavemon.settings.gps_enabled == null || _wavemon.settings.gps_enabled.is_on == DataUtils.TriStateBool.Unknown)
+                    is_available = DataUtils.TriStateBool.Unknown;
                 else
                     is_available = _wavemon.settings.gps_enabled.is_on;
 
@@ -198,16 +198,16 @@ namespace Wavemon
 
         private void gps_enabled_OnDataUpdated(Object obj)
         {
-            if (is_available == DataUtils.TriStateBool.Yes)
+            if (is_available == DataUtils.TriStateBool.True)
             {
-                if (is_on == DataUtils.TriStateBool.NotChecked)
+                if (is_on == DataUtils.TriStateBool.Unknown)
                     GetNonBlocking();
             }
             else
             {
-                if (_is_on != DataUtils.TriStateBool.NotChecked)
+                if (_is_on != DataUtils.TriStateBool.Unknown)
                 {
-                    _is_on = DataUtils.TriStateBool.NotChecked;
+                    _is_on = DataUtils.TriStateBool.Unknown;
                     this.RaiseDataUpdatedEvent();
                 }
             }
@@ -220,14 +220,14 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.No;
+                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.False;
 
                 // Unlike the others, this does not check the connection; it relies on sys_info
                 // being valid.
                 if (!_wavemon.sys_info.fw_version_is_valid)
-                    is_available = DataUtils.TriStateBool.NotChecked;
+                    is_available = DataUtils.TriStateBool.Unknown;
                 else if (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_DOUBLE_TAP)
-                    is_available = DataUtils.TriStateBool.Yes;
+                    is_available = DataUtils.TriStateBool.True;
 
                 return is_available;
             }
@@ -244,12 +244,12 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.No;
+                DataUtils.TriStateBool is_available = DataUtils.TriStateBool.False;
 
                 if (!_wavemon.sys_info.fw_version_is_valid)
-                    is_available = DataUtils.TriStateBool.NotChecked;
+                    is_available = DataUtils.TriStateBool.Unknown;
                 else if (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_AVG_ON_LEDS)
-                    is_available = DataUtils.TriStateBool.Yes;
+                    is_available = DataUtils.TriStateBool.True;
 
                 return is_available;
             }
@@ -301,7 +301,7 @@ namespace Wavemon
 
             // Fetches the initial state right away if the feature is already known to be
             // available.
-            if (is_available == DataUtils.TriStateBool.Yes)
+            if (is_available == DataUtils.TriStateBool.True)
                 GetNonBlocking();
         }
 
@@ -313,11 +313,11 @@ namespace Wavemon
 
             if (sys_info_available)
             {
-                if (is_available == DataUtils.TriStateBool.Yes)
+                if (is_available == DataUtils.TriStateBool.True)
                 {
                     transaction = new DeviceTransaction(_wavemon, new T());
 
-                    if (transaction.RunBlocking(out reply) == TransactionResult.Success)
+                    if (transaction.RunBlocking(out reply) == TransactionResult.Ok)
                     {
                         if (ParseReply(reply))
                         {

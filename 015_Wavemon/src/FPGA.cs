@@ -59,7 +59,7 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool enabled = DataUtils.TriStateBool.Undefined;
+                DataUtils.TriStateBool enabled = DataUtils.TriStateBool.Unknown;
                 if (_dds_mode.loaded)
                 {
                     if (_dds_mode.value == DDS_ENABLED)
@@ -393,9 +393,9 @@ namespace Wavemon
 
         private void UpdateDataThread()
         {
-            DataUtils.TriStateBool required = DataUtils.TriStateBool.Undefined;
-            DataUtils.TriStateBool programmed = DataUtils.TriStateBool.Undefined;
-            DataUtils.TriStateBool scratchpad_ok = DataUtils.TriStateBool.Undefined;
+            DataUtils.TriStateBool required = DataUtils.TriStateBool.Unknown;
+            DataUtils.TriStateBool programmed = DataUtils.TriStateBool.Unknown;
+            DataUtils.TriStateBool scratchpad_ok = DataUtils.TriStateBool.Unknown;
             VersionNumber version = new VersionNumber();
 
             // The results are gathered into locals and published after the lock is released. The
@@ -404,9 +404,9 @@ namespace Wavemon
             {
                 if (_wavemon.comms.is_connected == false || _wavemon.sys_info.data_is_valid == false)
                 {
-                    required = DataUtils.TriStateBool.Undefined;
-                    programmed = DataUtils.TriStateBool.Undefined;
-                    scratchpad_ok = DataUtils.TriStateBool.Undefined;
+                    required = DataUtils.TriStateBool.Unknown;
+                    programmed = DataUtils.TriStateBool.Unknown;
+                    scratchpad_ok = DataUtils.TriStateBool.Unknown;
                     version = new VersionNumber();
                 }
                 else if (string.Compare(_wavemon.sys_info.product_name, WavemonProductSpecsLF.PRODUCT_NAME) != 0)
@@ -422,9 +422,9 @@ namespace Wavemon
 
                     // If the flag cannot be read, programmed is left Undefined. The scratchpad
                     // test still runs.
-                    if (false == _wavemon.sys_info.GetSysFlagBlocking(WavemonSystem.Flag.FLAG_SLIP, out bool flag_value, 4000))
+                    if (false == _wavemon.sys_info.GetSysFlagBlocking(WavemonSystem.Flag.FPGA_OK, out bool flag_value, 4000))
                     {
-                        programmed = DataUtils.TriStateBool.Undefined;
+                        programmed = DataUtils.TriStateBool.Unknown;
                     }
                     else
                     {
@@ -620,7 +620,7 @@ namespace Wavemon
         {
             bool success = false;
             ReplyFpgaRead reply;
-            if (RunOperationBlocking(new CommandFpgaRead((uint)this.address), out reply) == TransactionResult.Success)
+            if (RunOperationBlocking(new CommandFpgaRead((uint)this.address), out reply) == TransactionResult.Ok)
             {
                 // The value is taken from the reply as it stands. Loaded, the timestamp and the
                 // events follow only if the reply's address matches this register.
@@ -636,7 +636,7 @@ namespace Wavemon
         {
             bool success = false;
             ReplyFpgaWrite reply;
-            if (RunOperationBlocking(new CommandFpgaWrite((uint)this.address, value), out reply) == TransactionResult.Success)
+            if (RunOperationBlocking(new CommandFpgaWrite((uint)this.address, value), out reply) == TransactionResult.Ok)
             {
                 // The device must echo both the address and the value. On a mismatch the cached
                 // value stays as it was and the call returns false.

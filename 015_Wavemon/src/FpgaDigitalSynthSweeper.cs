@@ -77,7 +77,7 @@ namespace Wavemon
         {
             bool ret = false;
 
-            if (_wavemon.comms.is_connected && _fpga.scratch_ok == DataUtils.TriStateBool._TRUE)
+            if (_wavemon.comms.is_connected && _fpga.scratch_ok == DataUtils.TriStateBool.True)
             {
                 Thread thread = new Thread(DoRun);
                 thread.Start();
@@ -101,7 +101,7 @@ namespace Wavemon
             List<double> test_points;
             
             if (_wavemon.comms.is_connected && 
-                _fpga.scratch_ok == DataUtils.TriStateBool._TRUE &&
+                _fpga.scratch_ok == DataUtils.TriStateBool.True &&
                 ChooseTestsPoints(out test_points))
             {
                 // Find a suitable probe
@@ -142,8 +142,8 @@ namespace Wavemon
                             ProbeSampleSet sample_set;
                             ProbeSample rms_sample = null, peak_sample = null;
                             if (!probe.GetSampleBlocking(out sample_set) ||
-                                 !sample_set.GetIfUnique(Physics.EmData.DetectorType.RMS, out rms_sample) ||
-                                 !sample_set.GetIfUnique(Physics.EmData.DetectorType.PEAK, out peak_sample))
+                                 !sample_set.GetIfUnique(Physics.EmData.DetectorType.Rms, out rms_sample) ||
+                                 !sample_set.GetIfUnique(Physics.EmData.DetectorType.Peak, out peak_sample))
                                 failure = true;
                             else
                             {

@@ -10,7 +10,7 @@ using Utils;
 namespace Wavemon
 {
     /// <summary>
-    /// FPGA update, allowed only on WAVEMON_RF products; packages are FPGA plus four digits .BIN in
+    /// FPGA update, allowed only on the LF product (the one that has the FPGA); packages are FPGA plus four digits .BIN in
     /// the FPGA folder.
     /// </summary>
     public class FpgaUpdater : SerialDeviceFirmwareUpdater
@@ -23,11 +23,11 @@ namespace Wavemon
 
         protected WavemonDevice wavemon { get { return _device as WavemonDevice; } }
 
-        public new Boolean can_update
+        public override Boolean can_update
         {
             get
             {
-                return base.can_update && wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.WAVEMON_RF;
+                return base.can_update && wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.LF;
             }
         }
 
@@ -41,7 +41,7 @@ namespace Wavemon
         /// </summary>
         protected override Boolean PrepareUpdate(String new_firmware_file_name)
         {
-            String FPGA_update_folder = Path.Combine(wavemon.disk.device_root, DEVICE_UPDATE_FOLDER);
+            String FPGA_update_folder = wavemon.disk.device_root + DEVICE_UPDATE_FOLDER;
             DiskFolderContent folder_content;
             Boolean ok = false;
 
@@ -61,7 +61,7 @@ namespace Wavemon
                         DebugUtils.Trace("FpgaUpdater - Warning - Found strange file in FPGA updates folder: " + file);
                     else if (String.Compare(file, new_firmware_file_name, true) <= 0)
                         DebugUtils.Trace("FpgaUpdater - Found older FPGA BIN in folder, won't remove: " + file);
-                    else if (wavemon.disk.DeleteFileBlocking(Path.Combine(wavemon.disk.device_root, DEVICE_UPDATE_FOLDER, file)))
+                    else if (wavemon.disk.DeleteFileBlocking(FPGA_update_folder + wavemon.disk.remote_path_separator + file))
                         DebugUtils.Trace("FpgaUpdater - Found newer FPGA BIN in device, it was deleted: " + file);
                     else
                     {
@@ -83,7 +83,7 @@ namespace Wavemon
 
             // The update counts only if the transfer succeeded and the file comparer confirms both
             // copies match.
-            if (args.transfer_ok && args.file_comparer.are_synchronized == DataUtils.TriStateBool.Yes)
+            if (args.transfer_ok && args.file_comparer.are_synchronized == DataUtils.TriStateBool.True)
             {
                 DebugUtils.Trace("FPGA update: download complete. Reseting device");
                 fpga_updated = true;

@@ -40,7 +40,7 @@ namespace Wavemon
 
       // Placeholder position; callers never see it, because it is only returned once a read marks
       // the position valid.
-      _position = new GpsData( 0,0, Coordinate.InputFormat.DECIMAL_DEGREE, float.MaxValue );
+      _position = new GpsData( 0,0, Coordinate.InputFormat.DD_dddddd, float.MaxValue );
 
       if( _wavemon.comms.is_connected )
         UpdateInfo();
@@ -90,11 +90,11 @@ namespace Wavemon
     {
       bool result = false;
 
-      if( _wavemon.settings.gps_on.is_on == DataUtils.TriStateBool.yes)
+      if( _wavemon.settings.gps_on.is_on == DataUtils.TriStateBool.True)
       {
         ReplyGpsDataGet reply;
 
-        if( new DeviceTransaction( _wavemon , new CommandGpsDataGet() ).RunBlocking<ReplyGpsDataGet>( out reply ) == TransactionResult.COMPLETED )
+        if( new DeviceTransaction( _wavemon , new CommandGpsDataGet() ).RunBlocking<ReplyGpsDataGet>( out reply ) == TransactionResult.Ok )
         {
           lock( _position_lock )
           {
@@ -117,10 +117,10 @@ namespace Wavemon
     {
       bool result = false;
 
-      if( _wavemon.settings.gps_on.is_on == DataUtils.TriStateBool.yes)
+      if( _wavemon.settings.gps_on.is_on == DataUtils.TriStateBool.True)
       {
         ReplyGpsSatsGet reply;
-        if (new DeviceTransaction(_wavemon, new CommandGpsSatsGet()).RunBlocking<ReplyGpsSatsGet>(out reply) == TransactionResult.COMPLETED)
+        if (new DeviceTransaction(_wavemon, new CommandGpsSatsGet()).RunBlocking<ReplyGpsSatsGet>(out reply) == TransactionResult.Ok)
         {
           result = true;
           _num_sats = reply.Sats;

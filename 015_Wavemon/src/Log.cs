@@ -167,7 +167,7 @@ namespace Wavemon
 					var fold = folder_content.subfolders[i];
 					// Only four-character numeric names count as year folders.
 					if (fold.Length == 4 && int.TryParse(fold, out dummy))
-						remote_folder_years.Add(Path.Combine(LOG_BASE_REMOTE_PATH, fold));
+						remote_folder_years.Add(LOG_BASE_REMOTE_PATH + _wavemon.disk.remote_path_separator + fold);
 				}
 				// sort from most recent to least recent
 				remote_folder_years.Sort(delegate(string a, string b) { return -1 * a.CompareTo(b); });
@@ -192,7 +192,7 @@ namespace Wavemon
 					// Month and day folders both use two-digit names, so this one helper serves
 					// both levels.
 					if (sub_fold.Length == 2 && int.TryParse(sub_fold, out dummy))
-						remote_folders.Add(Path.Combine(base_path, sub_fold));
+						remote_folders.Add(base_path + _wavemon.disk.remote_path_separator + sub_fold);
 				}
 				// sort from most recent to least recent
 				remote_folders.Sort(delegate(string a, string b) { return -1 * a.CompareTo(b); });
@@ -214,7 +214,7 @@ namespace Wavemon
 					var file = folder_content.files[i];
 					// The extension match ignores case.
 					if (string.Compare(Path.GetExtension(file), LOG_FILE_EXTENSION, ignoreCase: true) == 0)
-						session_files.Add(Path.Combine(base_path, file));
+						session_files.Add(base_path + _wavemon.disk.remote_path_separator + file);
 				}
 				// sort from most recent to least recent
 				session_files.Sort(delegate(string a, string b) { return -1 * a.CompareTo(b); });

@@ -60,7 +60,7 @@ namespace Wavemon
       // stale.
       ClearData();
 
-      if (transaction_result == TransactionResult.Success)
+      if (transaction_result == TransactionResult.Ok)
       {
         // Reply is a comma-separated list; Split always yields at least one element, so even an
         // empty reply reaches Parse once.
@@ -121,7 +121,7 @@ namespace Wavemon
       // An empty list sends an empty string to the device.
       TransactionResult transaction_result = RunOperationBlocking<ReplyLogIntervalsSet>(new CommandLogIntervalsSet(serialized_log_intervals), out reply);
 
-      if (transaction_result == TransactionResult.Success)
+      if (transaction_result == TransactionResult.Ok)
       {
         RaiseDataUpdatedEvent();
         success = true;

@@ -74,7 +74,7 @@ namespace Wavemon
 		private int _log_version;
 		private string _model_description_in_log = string.Empty;
 		private string _device_serial = string.Empty;
-		private WavemonModel _model = new WavemonModelUnknown(WavemonSpecs.WavemonProductSpecs.Product.None);
+		private WavemonModel _model = new WavemonModelUnknown(WavemonSpecs.WavemonProductSpecs.Product.Invalid);
 
 		//************************************************************************
 		//			CONSTRUCTORS

@@ -90,12 +90,13 @@ namespace Wavemon
 		{
 			double arr_E_inst = 0, arr_E_avg = 0, arr_H_inst = 0, arr_H_avg = 0;
 
-			// Sample 0 feeds the E-field graph: instant and average for Both or Avg4s detectors,
+			// Sample 0 feeds the E-field graph: instant and average for Both, Avg4s or v4 detectors,
 			// and the max value for Max detectors.
 			if (_samples.Count > 0)
 			{
 				//	sonda 0 single ch: canal 0 es indiferente del campo
-				if ((EmData.DetectorType.Both == _samples[0].detector_type) || (EmData.DetectorType.Avg4s == _samples[0].detector_type))
+				if ((EmData.DetectorType.Both == _samples[0].detector_type) || (EmData.DetectorType.Avg4s == _samples[0].detector_type) ||
+					IsHeaderDetector(_samples[0].detector_type))
 				{
 					arr_E_inst = _samples[0].value_instant;
 					arr_E_avg = _samples[0].value_avg_max_since_last_record;
@@ -110,7 +111,7 @@ namespace Wavemon
 			if (_samples.Count > 1)
 			{
 				//	sonda 1 single ch: canal 0 ó 1 pero el detector es AVG4s
-				if ((_samples[0].detector_type == EmData.DetectorType.Both) ||
+				if ((_samples[0].detector_type == EmData.DetectorType.Both) || IsHeaderDetector(_samples[1].detector_type) ||
 					((_samples[1].detector_type == EmData.DetectorType.Avg4s) && (2 >= _samples.Count)))
 				{
 					arr_H_inst = _samples[1].value_instant;
@@ -128,6 +129,15 @@ namespace Wavemon
 			return new LogRecordGraphicData(_date, arr_E_inst, arr_E_avg, arr_H_inst, arr_H_avg);
 		}
 
+		/// <summary>
+		/// Detectors named by a v4 header's columns (_DC, _PEAK, else RMS): sample 0 gives the first
+		/// series and sample 1 the second, as for the legacy Both detector.
+		/// </summary>
+		private static bool IsHeaderDetector(EmData.DetectorType detector)
+		{
+			return (EmData.DetectorType.Dc == detector) || (EmData.DetectorType.Rms == detector) || (EmData.DetectorType.Peak == detector);
+		}
+
 		//***************************************
 		//	CONSTRUCTORS
 		//***************************************
@@ -136,7 +146,7 @@ namespace Wavemon
 			_samples = new System.Collections.Generic.List<LogRecordSample>();
 			// The default GPS position is a placeholder; has_gps_data stays false until
 			// ParseGpsData succeeds.
-			_gps = new GpsData(0, 0, Coordinate.InputFormat.DEC, float.MaxValue);
+			_gps = new GpsData(0, 0, Coordinate.InputFormat.DD_dddddd, float.MaxValue);
 		}
 
 		/// <summary>
@@ -147,8 +157,8 @@ namespace Wavemon
 			: this()
 		{
 			_date = time;
-			_samples.Add(new LogRecordSample(Physics.EmData.Field.E, Physics.FieldUnits.Units.VPerM, E_inst, E_avg, E_avg, 0));
-			_samples.Add(new LogRecordSample(Physics.EmData.Field.H, Physics.FieldUnits.Units.AperM, H_inst, H_avg, H_avg, 0));
+			_samples.Add(new LogRecordSample(Physics.EmData.Field.E, Physics.FieldUnits.Units.V_m, E_inst, E_avg, E_avg, 0));
+			_samples.Add(new LogRecordSample(Physics.EmData.Field.H, Physics.FieldUnits.Units.A_m_H, H_inst, H_avg, H_avg, 0));
 		}
 
 		//***************************************
@@ -163,7 +173,7 @@ namespace Wavemon
 				double.TryParse(long_str, System.Globalization.NumberStyles.Number, System.Globalization.NumberFormatInfo.InvariantInfo, out lon) &&
 				double.TryParse(height_str, System.Globalization.NumberStyles.Number, System.Globalization.NumberFormatInfo.InvariantInfo, out height))
 			{
-				_gps = new GpsData(lat, lon, height, Coordinate.InputFormat.WGS84, float.MaxValue);
+				_gps = new GpsData(lat, lon, height, Coordinate.InputFormat.DD_dddddd, float.MaxValue);
 				_has_gps = true;
 			}
 		}

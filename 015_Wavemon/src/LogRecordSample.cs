@@ -18,7 +18,7 @@ namespace Wavemon
 			get { return _unit; }
 		}
 
-		private EmData.Field _field = Physics.EmData.Field.None;
+		private EmData.Field _field = Physics.EmData.Field.Invalid;
 		public EmData.Field field
 		{
 			get { return _field; }

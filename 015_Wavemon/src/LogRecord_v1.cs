@@ -45,7 +45,7 @@ namespace Wavemon
 				{
 					double instant = 0, avg = 0;
 					int alarm = 0;
-					Units unit = Units.VPerM;
+					Units unit = Units.V_m;
 
 					// Short-circuit evaluation stops at the first failure, so part_index may not
 					// advance past all four fields; the loop then stops adding samples because
@@ -63,11 +63,11 @@ namespace Wavemon
 						switch (header.record_description.probe[i].field)
 						{
 							case EmData.Field.E:
-								unit = Units.VPerM;
+								unit = Units.V_m;
 								break;
 
 							case EmData.Field.H:
-								unit = Units.AperM;
+								unit = Units.A_m_H;
 								break;
 
 							default:

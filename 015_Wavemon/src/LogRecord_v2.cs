@@ -76,15 +76,15 @@ namespace Wavemon
 					// skipped as well.
 					if (false == parse_error)
 					{
-						Units unit = Units.VPerM;
+						Units unit = Units.V_m;
 						switch (header.record_description.probe[i].field)
 						{
 							case EmData.Field.E:
-								unit = Units.VPerM;
+								unit = Units.V_m;
 								break;
 
 							case EmData.Field.H:
-								unit = Units.AperM;
+								unit = Units.A_m_H;
 								break;
 
 							default:

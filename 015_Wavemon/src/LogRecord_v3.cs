@@ -47,7 +47,7 @@ namespace Wavemon
                         double avg_val;
                         double avg_max_val;
                         Int32 alarm;
-                        FieldUnits.Units  units = FieldUnits.Units.PCNT_FSD;      // OK to default to this for legacy logfiles
+                        FieldUnits.Units  units = FieldUnits.Units.E_field_strength_percent;      // OK to default to this for legacy logfiles
 
                         // The index advances even when parsing fails, so later fields stay
                         // aligned.
@@ -73,10 +73,10 @@ namespace Wavemon
                             switch( header.record_description.probe[i].field )
                             {
                                 case EmData.Field.E:
-                                    units = FieldUnits.Units.PCNT_FSD;
+                                    units = FieldUnits.Units.E_field_strength_percent;
                                     break;
                                 case EmData.Field.H:
-                                    units = FieldUnits.Units.PCNT_FSD_MAGNETIC;
+                                    units = FieldUnits.Units.H_field_strength_percent;
                                     break;
                                 default:
                                     parse_error = true;

@@ -76,7 +76,7 @@ namespace Wavemon
                 {
                     // If probe not detected, ad log records fir each expected measurement type
                     for( Int32 i = 0; i < probe.per_data_type.Count; ++i )
-                        _samples.Add( new LogRecordSample( EmData.Field.NONE, EmData.DetectorType.NONE, FieldUnits.Units.NONE, 0, 0, 0 ) );
+                        _samples.Add( new LogRecordSample( EmData.Field.Invalid, EmData.DetectorType.Invalid, FieldUnits.Units.Invalid, 0, 0, 0 ) );
                 }
                 else
                 {
@@ -158,7 +158,7 @@ namespace Wavemon
         private bool ParseUnitsFromString( LogHeader header, EmData.Field field, String unit_str, out FieldUnits.Units unit )
         {
             Boolean valid = false;
-            unit = FieldUnits.Units.NONE;
+            unit = FieldUnits.Units.Invalid;
 
             // Each %-style unit is only valid for the matching field. For example, "%E" on an H
             // probe returns false.
@@ -166,7 +166,7 @@ namespace Wavemon
             {
                 if ( field == EmData.Field.E )
                 {
-                    unit = FieldUnits.Units.PCNT_FSD;
+                    unit = FieldUnits.Units.E_field_strength_percent;
                     valid = true;
                 }
             }
@@ -174,7 +174,7 @@ namespace Wavemon
             {
                 if ( field == EmData.Field.H )
                 {
-                    unit = FieldUnits.Units.PCNT_FSD_MAGNETIC;
+                    unit = FieldUnits.Units.H_field_strength_percent;
                     valid = true;
                 }
             }
@@ -182,12 +182,12 @@ namespace Wavemon
             {
                 if ( field == EmData.Field.E )
                 {
-                    unit = FieldUnits.Units.W_M2_FOR_SVM80;
+                    unit = FieldUnits.Units.E_power_density_percent;
                     valid = true;
                 }
                 else if ( field == EmData.Field.H )
                 {
-                    unit = FieldUnits.Units.A_M;
+                    unit = FieldUnits.Units.H_power_density_percent;
                     valid = true;
                 }
             }
@@ -197,23 +197,23 @@ namespace Wavemon
                 {
                     if ( field == EmData.Field.E )
                     {
-                        unit = FieldUnits.Units.PCNT_FSD;
+                        unit = FieldUnits.Units.E_field_strength_percent;
                         valid = true;
                     }
                     else if ( field == EmData.Field.H )
                     {
-                        unit = FieldUnits.Units.PCNT_FSD_MAGNETIC;
+                        unit = FieldUnits.Units.H_field_strength_percent;
                         valid = true;
                     }
                 }
                 else if ( field == EmData.Field.E )
                 {
-                    unit = FieldUnits.Units.W_M2_FOR_SVM80;
+                    unit = FieldUnits.Units.E_power_density_percent;
                     valid = true;
                 }
                 else if ( field == EmData.Field.H )
                 {
-                    unit = FieldUnits.Units.A_M;
+                    unit = FieldUnits.Units.H_power_density_percent;
                     valid = true;
                 }
             }

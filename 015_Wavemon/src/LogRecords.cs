@@ -44,7 +44,7 @@ namespace Wavemon
             else
             {
                 int inst = -1, max = -1, avg = -1, avg_max = -1;
-                dtype = EmData.DetectorType.INVALID;
+                dtype = EmData.DetectorType.Invalid;
 
                 for (int i = start; i <= end; i++)
                 {
@@ -53,17 +53,17 @@ namespace Wavemon
                     // Suffix order matters: the detector type comes from _DC or _PEAK, and
                     // anything else is treated as RMS.
                     if (column_names[i].LastIndexOf("_DC") >= 0)
-                        new_dtype = EmData.DetectorType.HOLD;
+                        new_dtype = EmData.DetectorType.Dc;
                     else if (column_names[i].LastIndexOf("_PEAK") >= 0)
-                        new_dtype = EmData.DetectorType.MAX_HOLD;
+                        new_dtype = EmData.DetectorType.Peak;
                     else // _RMS
-                        new_dtype = EmData.DetectorType.RMS;
+                        new_dtype = EmData.DetectorType.Rms;
 
                     // A new entry starts whenever the detector type changes; e.g.
                     // E_DC..E_DC_MAX_AVG then E_RMS.. gives a HOLD entry followed by an RMS entry.
                     if (dtype != new_dtype) // change of group
                     {
-                        if (dtype != EmData.DetectorType.INVALID)
+                        if (dtype != EmData.DetectorType.Invalid)
                             data_per_probe.Add(new LogHeaderDataPerDataType(dtype, inst, max, avg, avg_max));
                         inst = -1;
                         max = -1;
@@ -84,7 +84,7 @@ namespace Wavemon
                         inst = i;
                 }
 
-                if (dtype != EmData.DetectorType.INVALID)
+                if (dtype != EmData.DetectorType.Invalid)
                     data_per_probe.Add(new LogHeaderDataPerDataType(dtype, inst, max, avg, avg_max));
             }
 
@@ -255,7 +255,7 @@ namespace Wavemon
             else
             {
                 int index_units = -1, index_alarm = -1;
-                EmData.Field field = EmData.Field.INVALID;
+                EmData.Field field = EmData.Field.Invalid;
 
                 // The first column of a group fixes the field; any other prefix is an error.
                 if (column_names[start].StartsWith("E_"))

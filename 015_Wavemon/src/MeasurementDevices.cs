@@ -88,7 +88,7 @@ namespace Wavemon
         Probe probe;
         if (_wavemon.measurement_devices.GetProbe(i, out probe))
         {
-          if (probe.definition.p_type != Probes.ProbeType.Unknown)
+          if (probe.definition.p_type != Probes.ProbeType.NOT_DEFINED)
             has_probes = true;
         }
       }
@@ -104,7 +104,7 @@ namespace Wavemon
 
       DeviceTransaction probe_init_transaction = new DeviceTransaction(_wavemon, new CommandProbesInit(), 20000);
       ReplyProbesInit probe_init_reply;
-      if (probe_init_transaction.RunBlocking<ReplyProbesInit>(out probe_init_reply) == TransactionResult.Success)
+      if (probe_init_transaction.RunBlocking<ReplyProbesInit>(out probe_init_reply) == TransactionResult.Ok)
         success = true;
 
       // No matter if the transaction succeeded or not, update any possible probe info
@@ -272,7 +272,7 @@ namespace Wavemon
         Probe probe;
         // Unknown-type probes are skipped, so defined entries are compacted; index i in this list
         // need not match device slot i.
-        if (_wavemon.measurement_devices.GetProbe(i, out probe) && probe.definition.p_type != Probes.ProbeType.Unknown)
+        if (_wavemon.measurement_devices.GetProbe(i, out probe) && probe.definition.p_type != Probes.ProbeType.NOT_DEFINED)
           defined_probe_definitions.Add(probe.definition);
       }
 
@@ -280,7 +280,7 @@ namespace Wavemon
       probe_status = new List<Tuple<ProbeStatus,string>>();
       // Starts true only for a known model with probes and equal counts; any per-index problem
       // below then clears it.
-      if (_wavemon.sys_info.model.model_id != WavemonModels.WavemonModel.Id.WC00000000 && connected_model_probes.Count > 0
+      if (_wavemon.sys_info.model.model_id != WavemonModels.WavemonModel.Id.Invalid && connected_model_probes.Count > 0
         && defined_probe_definitions.Count == connected_model_probes.Count)
       {
         all_probes_ok = true;     // Basic assumption
@@ -368,7 +368,7 @@ namespace Wavemon
       ReplyProbesGetMaxNum reply;
 
       DeviceTransaction max_num_probes_transaction = new DeviceTransaction(_wavemon, new CommandProbesGetMaxNum(), 1000);
-      if (max_num_probes_transaction.RunBlocking<ReplyProbesGetMaxNum>(out reply) == TransactionResult.Success)
+      if (max_num_probes_transaction.RunBlocking<ReplyProbesGetMaxNum>(out reply) == TransactionResult.Ok)
       {
         _max_num_probes = reply.max_num_probes;
         success = true;

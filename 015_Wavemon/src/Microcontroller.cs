@@ -54,7 +54,7 @@ namespace Wavemon
                 {
                     // Fixed 1000 ms timeout; the reply is handled asynchronously in
                     // update_info_OnTransactionComplete.
-                    DeviceTransaction device_transaction = new DeviceTransaction(_wavemon, new WavemonCommands.CommandUcModel(), 1000, DeviceTransactionTimeout.TimeoutType.FIXED);
+                    DeviceTransaction device_transaction = new DeviceTransaction(_wavemon, new WavemonCommands.CommandUcModel(), 1000, DeviceTransactionTimeout.TimeoutType.FromOperationStart);
                     device_transaction.OnOperationComplete += update_info_OnTransactionComplete;
                     device_transaction.RunNonBlocking();
                 }

@@ -37,7 +37,7 @@ namespace Wavemon
 			ReplyProbeAlarmLevelsGet reply;
 
 			//Send command and wait for notifications
-			if( RunOperationBlocking( new CommandProbeAlarmLevelsGet( this.probe_num ), out reply ) == TransactionResult.VALIDATED )
+			if( RunOperationBlocking( new CommandProbeAlarmLevelsGet( this.probe_num ), out reply ) == TransactionResult.Ok )
 			{
 				// Index 0 is alarm_0, index 1 alarm_1, matching SetBlocking.
 				_values = new List<float>();
@@ -67,7 +67,7 @@ namespace Wavemon
 			// here.
 			if( new_alarms.Count == 2 
                 //Send command and wait for validation
-				&& RunOperationBlocking( new CommandProbeAlarmLevelsSet( this.probe_num, new_alarms[0], new_alarms[1] ), out reply ) == TransactionResult.VALIDATED )
+				&& RunOperationBlocking( new CommandProbeAlarmLevelsSet( this.probe_num, new_alarms[0], new_alarms[1] ), out reply ) == TransactionResult.Ok )
 			{
 				// Keeps the levels the reply confirms, not the requested ones, in a new list, so
 				// lists already taken from values keep their old contents.

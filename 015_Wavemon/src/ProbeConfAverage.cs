@@ -28,7 +28,7 @@ namespace Wavemon
       bool success = false;
 
       TransactionResult transaction_result = RunOperationBlocking<ReplyProbeAvgGet>(new CommandProbeAvgGet(base.probe_num), out reply);
-      if (transaction_result == TransactionResult.Success)
+      if (transaction_result == TransactionResult.Ok)
       {
         _avg_type = reply.avg_type;
         _interval_s = reply.interval_s;
@@ -48,7 +48,7 @@ namespace Wavemon
       // Longer 10000 ms timeout for the set command; stored values come from the device reply, not
       // from the requested arguments.
       TransactionResult transaction_result = RunOperationBlocking<ReplyProbeAvgSet>(new CommandProbeAvgSet(base.probe_num, new_avg_type, new_interval_s), out reply, null, 10000);
-      if (transaction_result == TransactionResult.Success)
+      if (transaction_result == TransactionResult.Ok)
       {
         _avg_type = reply.avg_type;
         _interval_s = reply.interval_s;

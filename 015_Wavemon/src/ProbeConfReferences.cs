@@ -37,7 +37,7 @@ namespace Wavemon
             bool ok = false;
             TransactionResult result = base.RunOperationBlocking(new CommandProbeAlarmReferencesGet(probe_num),
                 out ReplyProbeAlarmReferencesGet reply);
-            if (result == TransactionResult.Success)
+            if (result == TransactionResult.Ok)
             {
                 _values = new List<string>();
                 _values.Add(reply.reference_0);
@@ -60,7 +60,7 @@ namespace Wavemon
             {
                 TransactionResult sendRes = base.RunOperationBlocking(new CommandProbeAlarmReferencesSet(probe_num, new_signals[0], new_signals[1]),
                     out ReplyProbeAlarmReferencesSet reply);
-                if(sendRes == TransactionResult.Success)
+                if(sendRes == TransactionResult.Ok)
                 {
                     // The stored values are the ones the device echoes back, not the requested
                     // ones.

@@ -19,17 +19,17 @@ namespace Wavemon
       {
         // NA stays when the version is valid but below the powerline minimum, unlike the signals
         // feature which reports no.
-        DataUtils.TriStateBool result = DataUtils.TriStateBool.NA;
+        DataUtils.TriStateBool result = DataUtils.TriStateBool.Unknown;
 
         if (!_wavemon.sys_info.fw_version_is_valid)
         {
-          result = DataUtils.TriStateBool.no;
+          result = DataUtils.TriStateBool.False;
         }
         else
         {
           if (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_POWERLINE)
           {
-            result = DataUtils.TriStateBool.yes;
+            result = DataUtils.TriStateBool.True;
           }
         }
 
@@ -51,7 +51,7 @@ namespace Wavemon
       {
         // The cached value comes from the device reply, not the requested string, so it holds what
         // the device accepted.
-        if( RunOperationBlocking< ReplyPowerlineSet >( new CommandPowerlineSet( new_powerline ) , out reply , null , 5000 ) == TransactionResult.COMPLETED )
+        if( RunOperationBlocking< ReplyPowerlineSet >( new CommandPowerlineSet( new_powerline ) , out reply , null , 5000 ) == TransactionResult.Ok )
         {
           _powerline = reply.powerline;
           RaiseDataUpdatedEvent();

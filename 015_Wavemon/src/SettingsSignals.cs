@@ -17,20 +17,20 @@ namespace Wavemon
     {
       get
       {
-        DataUtils.TriStateBool result = DataUtils.TriStateBool.no;
+        DataUtils.TriStateBool result = DataUtils.TriStateBool.False;
 
         // Any exception while reading sys_info or model specs leaves the result at no.
         try
         {
           if (!_wavemon.sys_info.fw_version_is_valid)
           {
-            result = DataUtils.TriStateBool.no;
+            result = DataUtils.TriStateBool.False;
           }
           else
           {
             if (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_SIGNALS)
             {
-              result = DataUtils.TriStateBool.yes;
+              result = DataUtils.TriStateBool.True;
             }
           }
         }
@@ -57,7 +57,7 @@ namespace Wavemon
       // a null list throws.
       if( new_signals.Count == 2 )
       {
-        if (RunOperationBlocking<ReplySignalsSet>(new CommandSignalsSet(new_signals[0], new_signals[1]), out reply, null, 5000) == TransactionResult.COMPLETED)
+        if (RunOperationBlocking<ReplySignalsSet>(new CommandSignalsSet(new_signals[0], new_signals[1]), out reply, null, 5000) == TransactionResult.Ok)
         {
           // A new list replaces the old one, so a list taken earlier from values is never changed
           // by an update.

@@ -12,16 +12,16 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool available = DataUtils.TriStateBool.FALSE;
+                DataUtils.TriStateBool available = DataUtils.TriStateBool.False;
                 // Returns UNKNOWN until a valid firmware version is known, so the caller can tell
                 // "not yet read" apart from "not supported".
                 if ( !_wavemon.sys_info.fw_version_is_valid )
                 {
-                    available = DataUtils.TriStateBool.UNKNOWN;
+                    available = DataUtils.TriStateBool.Unknown;
                 }
                 else if ( _wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_SNOOZE )
                 {
-                    available = DataUtils.TriStateBool.TRUE;
+                    available = DataUtils.TriStateBool.True;
                 }
 
                 return available;

@@ -56,7 +56,7 @@ namespace Wavemon
 		{ 
 			get
 			{
-				var device_serial_state = DataUtils.TriStateBool.DontKnow;
+				var device_serial_state = DataUtils.TriStateBool.Unknown;
 
 				if (data_is_valid == true)
 				{
@@ -160,7 +160,7 @@ namespace Wavemon
 
 			flag_value = false;
 
-			success = transaction.RunBlocking(out result) == TransactionResult.success;
+			success = transaction.RunBlocking(out result) == TransactionResult.Ok;
 			if (success == true)
 				success = result.results.TryGetValue(flag, out flag_value);
 
@@ -176,7 +176,7 @@ namespace Wavemon
 		{
 			_fw_version = new VersionNumber(0, 0, 0);
 			_bootloader_version = new VersionNumber(0, 0, 0);
-			_model = new WavemonModelUnknown(WavemonProductSpecs.Product.Unknown);
+			_model = new WavemonModelUnknown(WavemonProductSpecs.Product.Invalid);
 			_fw_compilation_date = DateTime.MinValue;
 			_device_serial = String.Empty;
 			_product_name = String.Empty;

@@ -53,9 +53,9 @@ namespace Wavemon
 				device: _wavemon,
 				command: new CommandDateTimeGet(),
 				timeout_ms: 1000,
-				timeout_type: DeviceTransactionTimeout.TimeoutType.TimeoutPerTransaction);
+				timeout_type: DeviceTransactionTimeout.TimeoutType.FromCmdSent);
 
-			if (command.RunBlocking(out ReplyDateTimeGet date_time) == TransactionResult.success)
+			if (command.RunBlocking(out ReplyDateTimeGet date_time) == TransactionResult.Ok)
 			{
 				date_time_out = date_time.date_time;
 				success = true;
@@ -81,9 +81,9 @@ namespace Wavemon
 				device: _wavemon,
 				command: new CommandDateTimeSet(new_date_time),
 				timeout_ms: 1000,
-				timeout_type: DeviceTransactionTimeout.TimeoutType.TimeoutPerTransaction);
+				timeout_type: DeviceTransactionTimeout.TimeoutType.FromCmdSent);
 
-			if (command.RunBlocking(out ReplyDateTimeSet _) == TransactionResult.success &&
+			if (command.RunBlocking(out ReplyDateTimeSet _) == TransactionResult.Ok &&
 				RtcDateTimeGet(out var recovered_date_time))
 			{
 				// A 3 second tolerance covers the time spent on the set and read-back round trip.
@@ -112,9 +112,9 @@ namespace Wavemon
 				device: _wavemon,
 				command: new CommandTimestampMsGet(),
 				timeout_ms: 1000,
-				timeout_type: DeviceTransactionTimeout.TimeoutType.TimeoutPerTransaction);
+				timeout_type: DeviceTransactionTimeout.TimeoutType.FromCmdSent);
 
-			if (command.RunBlocking(out ReplyTimestampMsGet timestamp) == TransactionResult.success)
+			if (command.RunBlocking(out ReplyTimestampMsGet timestamp) == TransactionResult.Ok)
 			{
 				timestamp_ms_out = timestamp.timestamp_ms;
 				success = true;
@@ -142,9 +142,9 @@ namespace Wavemon
 				device: _wavemon,
 				command: new CommandWaitUs(us, repetitions),
 				timeout_ms: (int)Math.Ceiling(estimated_ms + 1000),
-				timeout_type: DeviceTransactionTimeout.TimeoutType.TimeoutPerTransaction);
+				timeout_type: DeviceTransactionTimeout.TimeoutType.FromCmdSent);
 
-			if (command.RunBlocking(out ReplyWaitUs wait_reply) == TransactionResult.success)
+			if (command.RunBlocking(out ReplyWaitUs wait_reply) == TransactionResult.Ok)
 			{
 				us_waited_out = wait_reply.elapsed_us;
 				success = true;

@@ -2,7 +2,7 @@ using CommProtocol;
 using Utils;
 using RJCP.IO.Ports;
 using SerialDev;
-using SerialDev.CommsImplementation;
+using static SerialDev.CommsImplementation;
 using SerialDeviceDisk;
 using System;
 using System.Collections.Generic;
@@ -143,13 +143,13 @@ namespace Wavemon
         {
             bool answers_ping = false;
             uint echo_parameter = new uint();
-            Command command = new CommandEcho(echo_parameter);
+            Command command = new CommandEcho(echo_parameter.ToString());
             try
             {
                 Reply reply;
                 ReplyEcho typed_reply;
                 // Returns false while comms is still null rather than throwing.
-                if ((comms != null) && ((comms.MakeTransfer(command, DEFAULT_TIMOUT_MS, DeviceTransactionTimeout.TimeoutType.NON_CRITICAL, ParseResponse, out reply) == TransactionResult.RESULT_OK) &&
+                if ((comms != null) && ((comms.MakeTransfer(command, DEFAULT_TIMOUT_MS, DeviceTransactionTimeout.TimeoutType.FromOperationStart, ParseResponse, out reply) == TransactionResult.Ok) &&
                     (reply.GetTypedReply(out typed_reply) && (typed_reply.result_str.Equals(echo_parameter.ToString())))))
                 {
                     answers_ping = true;

@@ -98,7 +98,7 @@ namespace Wavemon
                                                                                                     out reply_adc,
                                                                                                     null,
                                                                                                     10000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 retval = ParseWriteAdcOpResult(reply_adc, out _);
             }
@@ -150,7 +150,7 @@ namespace Wavemon
                                                                                                 out reply_limit,
                                                                                                 on_complete_user_delegate,
                                                                                                 5000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 // The data-updated event is raised only when the limit the device echoes back
                 // differs from the cached one. The cache takes the device's value, not the
@@ -178,7 +178,7 @@ namespace Wavemon
                                 out reply_limit,
                                 null,
                                 5000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 // Unlike SetLimitBlocking, no event is raised here. The caller learns of the
                 // change through the out flag.
@@ -256,8 +256,8 @@ namespace Wavemon
                                                         samples_reply.rms_y,
                                                         samples_reply.rms_z,
                                                         Physics.FieldValueE.Units_E.V_m,
-                                                        Physics.EmData.DetectorType.RMS,
-                                                        Physics.EmData.Filtering.NONE);
+                                                        Physics.EmData.DetectorType.Rms,
+                                                        Physics.EmData.Filtering.Variable);
                             samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
                             samples.SetTimestamp(samples_reply.stamp_ms);
                         break;
@@ -273,8 +273,8 @@ namespace Wavemon
                                                         samples_reply.rms_y,
                                                         samples_reply.rms_z,
                                                         (Physics.FieldValueH.Units_H)16,
-                                                        Physics.EmData.DetectorType.RMS,
-                                                        Physics.EmData.Filtering.NONE);
+                                                        Physics.EmData.DetectorType.Rms,
+                                                        Physics.EmData.Filtering.Variable);
                             samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
                             samples.SetTimestamp(samples_reply.stamp_ms);
                         break;
@@ -291,9 +291,9 @@ namespace Wavemon
                                                         samples_reply.p_x,
                                                         samples_reply.p_y,
                                                         samples_reply.p_z,
-                                                        Physics.FieldValueE.Units_E.NONE,
-                                                        Physics.EmData.DetectorType.PEAK,
-                                                        Physics.EmData.Filtering.NONE);
+                                                        Physics.FieldValueE.Units_E.V_m,
+                                                        Physics.EmData.DetectorType.Peak,
+                                                        Physics.EmData.Filtering.Variable);
                             samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.p_signal, samples_reply.p_noise));
                             samples.SetTimestamp(samples_reply.stamp_ms);
                         break;
@@ -312,8 +312,8 @@ namespace Wavemon
                                                             samples_reply.dc_x,
                                                             samples_reply.dc_y,
                                                             samples_reply.dc_z,
-                                                            (current_limit == ProbeSpecs.Limit.Id.TRMS_10V)? Physics.FieldValueH.Units_H.A_m : Physics.FieldValueH.Units_H.nT,
-                                                            Physics.EmData.DetectorType.RMS_DC,
+                                                            (current_limit == ProbeSpecs.Limit.Id.TRMS_10V)? Physics.FieldValueH.Units_H.A_m_H : Physics.FieldValueH.Units_H.nT,
+                                                            Physics.EmData.DetectorType.Dc,
                                                             Physics.EmData.Filtering.CUTOFF_FREQ_10Hz);
                                 samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
                                 samples.SetTimestamp(samples_reply.stamp_ms);
@@ -336,9 +336,9 @@ namespace Wavemon
                                                             samples_reply.rms_x,
                                                             samples_reply.rms_y,
                                                             samples_reply.rms_z,
-                                                            (current_limit == ProbeSpecs.Limit.Id.TRMS_10V) ? Physics.FieldValueH.Units_H.A_m : Physics.FieldValueH.Units_H.nT,
-                                                            Physics.EmData.DetectorType.RMS,
-                                                            Physics.EmData.Filtering.NONE);
+                                                            (current_limit == ProbeSpecs.Limit.Id.TRMS_10V) ? Physics.FieldValueH.Units_H.A_m_H : Physics.FieldValueH.Units_H.nT,
+                                                            Physics.EmData.DetectorType.Rms,
+                                                            Physics.EmData.Filtering.Variable);
                                 samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
 
                                 // This probe gives two samples per reading, RMS first and then
@@ -348,9 +348,9 @@ namespace Wavemon
                                                                     samples_reply.p_x,
                                                                     samples_reply.p_y,
                                                                     samples_reply.p_z,
-                                                                    (current_limit == ProbeSpecs.Limit.Id.TRMS_10V) ? Physics.FieldValueH.Units_H.A_m : Physics.FieldValueH.Units_H.nT,
-                                                                    Physics.EmData.DetectorType.PEAK,
-                                                                    Physics.EmData.Filtering.NONE);
+                                                                    (current_limit == ProbeSpecs.Limit.Id.TRMS_10V) ? Physics.FieldValueH.Units_H.A_m_H : Physics.FieldValueH.Units_H.nT,
+                                                                    Physics.EmData.DetectorType.Peak,
+                                                                    Physics.EmData.Filtering.Variable);
                                 samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
                                 samples.SetTimestamp(samples_reply.stamp_ms);
                             }
@@ -378,7 +378,7 @@ namespace Wavemon
                                                                                                 out reply_calib,
                                                                                                 null,
                                                                                                 5000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 bool new_calib_data;
                 // The offset is re-read from the device after auto-zero so the cached adjustment
@@ -415,7 +415,7 @@ namespace Wavemon
                                                                                                 out reply_calib,
                                                                                                 null,
                                                                                                 5000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 status = true;
             }
@@ -460,7 +460,7 @@ namespace Wavemon
         private bool DoGenericBlockingTransaction<T>(CommProtocol.Command cmd, out T reply) where T : WavemonCommands.ReplyWavemon
         {
             SerialDev.TransactionResult tr = RunOperationBlocking<T>(cmd, out reply, on_complete_user_delegate:null, 5000);
-            return (tr == SerialDev.TransactionResult.OK);
+            return (tr == SerialDev.TransactionResult.Ok);
         }
 
         private bool GetAdcDataBlocking(out bool new_data_found)
@@ -472,7 +472,7 @@ namespace Wavemon
                                                                                                 new WavemonCommands.CommandProbeAdcGet(_probe_num),
                                                                                                 out reply_adc,
                                                                                                 null, 5000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 retval = ParseReplyProbeAdcInfo(reply_adc, out new_data_found);
             }
@@ -551,7 +551,7 @@ namespace Wavemon
             bool retval = false;
             new_gain_data_found = false;
             SerialDev.TransactionResult tr = op_get_gain.RunBlocking<WavemonCommands.ReplyProbeGainGet>(out reply_gain);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 retval = ParseGainData(reply_gain, out new_gain_data_found);
             }
@@ -614,7 +614,7 @@ namespace Wavemon
                                                                                                 out reply_prob_limits,
                                                                                                 null,
                                                                                                 5000);
-            if (tr == SerialDev.TransactionResult.OK)
+            if (tr == SerialDev.TransactionResult.Ok)
             {
                 limits = reply_prob_limits.limits;
                 retval = true;
@@ -649,7 +649,7 @@ namespace Wavemon
                                                                                         on_complete_user_delegate:null,
                                                                                         5000);
 
-            return tr == SerialDev.TransactionResult.OK;
+            return tr == SerialDev.TransactionResult.Ok;
         }
     }
 

@@ -66,7 +66,7 @@ namespace Wavemon
 			var param_name = param.ToString();
 			var command = new CommandEepromVarSet(param_name, param_value);
 
-			if (this.RunOperationBlocking(command, out ReplyEepromVarSet result, null, 5000) == TransactionResult.success)
+			if (this.RunOperationBlocking(command, out ReplyEepromVarSet result, null, 5000) == TransactionResult.Ok)
 			{
 				// Success requires the unit to echo back the same value it stored, not just to
 				// acknowledge the command.
@@ -83,7 +83,7 @@ namespace Wavemon
 
 			var command = new CommandEepromVarGet(var);
 
-			if (this.RunOperationBlocking(command, out ReplyEepromVarGet result, null, 5000) == TransactionResult.success)
+			if (this.RunOperationBlocking(command, out ReplyEepromVarGet result, null, 5000) == TransactionResult.Ok)
 			{
 				param_value = result.var_value;
 				success = true;
@@ -97,7 +97,7 @@ namespace Wavemon
 			var command = new CommandReset();
 
 			// Succeeds only if the unit replies within 5 s. The reply is otherwise ignored.
-			bool success = (this.RunOperationBlocking(command, out ReplyReset result, null, 5000) == TransactionResult.success);
+			bool success = (this.RunOperationBlocking(command, out ReplyReset result, null, 5000) == TransactionResult.Ok);
 
 			return success;
 		}

@@ -327,7 +327,7 @@ namespace WaveMon_Reader
 
                 // If sync is still unknown, checks it now with a 5000 timeout. After that it may
                 // still be INDETERMINATE.
-                if (e.file_comparer.are_synchronized == DataUtils.TriStateBool.INDETERMINATE)
+                if (e.file_comparer.are_synchronized == DataUtils.TriStateBool.Unknown)
                 {
                     // Do a blocking check
                     e.file_comparer.SyncCheckBlocking(5000); // Sync check should be fast
@@ -336,7 +336,7 @@ namespace WaveMon_Reader
                 // The chart is shown only when the files are confirmed synchronized. On FALSE or
                 // INDETERMINATE the panel stays hidden, but the wait cursor is still cleared
                 // below.
-                if (e.file_comparer.are_synchronized == DataUtils.TriStateBool.TRUE)
+                if (e.file_comparer.are_synchronized == DataUtils.TriStateBool.True)
                 {
                     GuiUtils.ShowControl(panelMeasurement);
                     wait(200);
@@ -555,7 +555,7 @@ namespace WaveMon_Reader
                     // whenever it exists.
                     if (_wavemon.measurement_devices.GetProbe(1, out probe))
                     {
-                        if (probe.definition.p_type != ProbeSpecs.Probes.ProbeType.None)
+                        if (probe.definition.p_type != ProbeSpecs.Probes.ProbeType.NOT_DEFINED)
                         {
                             if ( (probe.conf_avg.SetBlocking(ProbeSpecs.Probes.AvgType.INTERVAL, avgTime)) == false ) everything_was_saved = false;
                             this.buttonParametersSave.Text += ".";
@@ -615,7 +615,7 @@ namespace WaveMon_Reader
                     }
                     if (_wavemon.measurement_devices.GetProbe(1, out probe))
                     {
-                        if (probe.definition.p_type != ProbeSpecs.Probes.ProbeType.None)
+                        if (probe.definition.p_type != ProbeSpecs.Probes.ProbeType.NOT_DEFINED)
                         {
                             if ( (probe.conf_alarms.SetBlocking(thresholdsFloatList)) == false ) everything_was_saved = false;
                             this.buttonParametersSave.Text += ".";
@@ -643,7 +643,7 @@ namespace WaveMon_Reader
                 }
                 if(_wavemon.measurement_devices.GetProbe(1, out probe))
                 {
-                    if (probe.definition.p_type != ProbeSpecs.Probes.ProbeType.None)
+                    if (probe.definition.p_type != ProbeSpecs.Probes.ProbeType.NOT_DEFINED)
                     {
                         if ( (probe.conf_references.SetBlocking(current_references_list)) == false ) everything_was_saved = false;
                     }
@@ -696,11 +696,11 @@ namespace WaveMon_Reader
                 _SnoozeHasToBeSaved = false;
             }
 
-            bool doubleTapIsOn = _wavemon.settings.double_tap.is_on == DataUtils.TriStateBool.TRUE;
-            bool doubleTapIsOff = _wavemon.settings.double_tap.is_on == DataUtils.TriStateBool.FALSE;
+            bool doubleTapIsOn = _wavemon.settings.double_tap.is_on == DataUtils.TriStateBool.True;
+            bool doubleTapIsOff = _wavemon.settings.double_tap.is_on == DataUtils.TriStateBool.False;
             // An unknown device state always triggers a write, even if the checkbox matches
             // nothing yet.
-            if ( (_wavemon.settings.double_tap.is_on == DataUtils.TriStateBool.INDETERMINATE ) ||
+            if ( (_wavemon.settings.double_tap.is_on == DataUtils.TriStateBool.Unknown ) ||
                  (doubleTapIsOn == true && this.checkBoxDoubleTap.Checked == false) ||
                  (doubleTapIsOff == true && this.checkBoxDoubleTap.Checked == true) )
             {

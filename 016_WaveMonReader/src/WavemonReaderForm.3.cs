@@ -17,7 +17,7 @@ using WavemonSpecs;
 using Firmware;
 using Utils;
 
-using Corporate.Bravevik;
+using static Corporate.Bravevik;
 
 using Network;
 
@@ -228,7 +228,7 @@ namespace WaveMon_Reader
 		{
 			// The RF model accepts thresholds down to 10 percent. Every other model has a minimum
 			// of 25.
-			if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.WAVEMON_RF)
+			if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.Broadband)
 			return 10;
             else
                 return 25;
@@ -244,7 +244,7 @@ namespace WaveMon_Reader
             (radioButtonAlarm0Instant.Checked ==	radioButtonAlarm1Instant.Checked))
 			{
                 textBoxParametersThreshold1.Text = textBoxParametersThreshold0.Text;
-                if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.WAVEMON_RF)
+                if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.Broadband)
                     MessageBox.Show(Properties.Resources.Alarm_threshold_2_has_to_be_higher_than_alarm_threshold_1_when);
                 else
                     MessageBox.Show(Properties.Resources.Alarm_threshold_2_has_to_be_higher_than_alarm_threshold_1);
@@ -356,12 +356,12 @@ namespace WaveMon_Reader
 			{
 				return;
 			}
-			if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.WAVEMON_LF)
+			if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.LF)
 			{
 				last_available_version = new VersionNumber((uint)Properties.Settings.Default.lastFirmware_LF_Major, (uint)Properties.Settings.Default.lastFirmware_LF_Minor, 0, ' ');
 				fw_file_path = Application.StartupPath + @"/content/WaveMonLF.BIN";
 			}
-			else	if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.WAVEMON_RF)
+			else	if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.Broadband)
 			{
 				last_available_version = new VersionNumber((uint)Properties.Settings.Default.lastFirmware_RF_Major, (uint)Properties.Settings.Default.lastFirmware_RF_Minor, 0, ' ');
 				fw_file_path = Application.StartupPath + @"/content/WaveMonBroadband.BIN";
@@ -486,7 +486,7 @@ namespace WaveMon_Reader
 
 		private void comboBoxLimitBroadband_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (_wavemon.sys_info.model.product_specs.product_id != WavemonProductSpecs.Product.WAVEMON_RF)
+			if (_wavemon.sys_info.model.product_specs.product_id != WavemonProductSpecs.Product.Broadband)
 			return;
 
             if (comboBoxLimitBroadbandAc.SelectedItem == null)
@@ -508,7 +508,7 @@ namespace WaveMon_Reader
 
 		private void comboBoxLimitLfDC_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (_wavemon.sys_info.model.product_specs.product_id != WavemonProductSpecs.Product.WAVEMON_LF)
+			if (_wavemon.sys_info.model.product_specs.product_id != WavemonProductSpecs.Product.LF)
 			return;
 
             // On LF, probe 0 takes the DC limit and probe 1 the AC limit.
@@ -523,7 +523,7 @@ namespace WaveMon_Reader
 
 		private void comboBoxLimitLfAC_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (_wavemon.sys_info.model.product_specs.product_id != WavemonProductSpecs.Product.WAVEMON_LF)
+			if (_wavemon.sys_info.model.product_specs.product_id != WavemonProductSpecs.Product.LF)
 			return;
 
             if (_wavemon.measurement_devices.GetProbe(1, out Probe probe))

@@ -1,10 +1,8 @@
 using GuiControls;
-using Specs;
 using UnitsNet;
 using Utils;
 using Wavemon;
 
-using VirtualComPortDevice;
 using WavemonCommands;
 using WaveMon_Reader.Properties;
 using Firmware;

@@ -8,23 +8,17 @@ using Utils;
 using UnitsNet;
 using System.Threading;
 using System.Globalization;
-using Corporate.Bravevik;
+using static Corporate.Bravevik;
 using Wavemon;
 using System.Media;
 using System.Windows.Forms.DataVisualization.Charting;
-using VirtualComPortDevice;
-using Wavemon.Comms;
 using WavemonCommands;
 using SerialDev;
 using SerialDeviceDisk;
-using SerialProgress;
 
-using static Wavemon.Logs.RecordEntry;
-using static Wavemon.Logs.Timestamp;
 
 using StringUtils = Utils.StringUtils;
 using DataUtils = Utils.DataUtils;
-using ACProbe = WavemonCommands.ReplyLimitsGet.ACProbe;
 
 
 namespace WaveMon_Reader
@@ -141,8 +135,8 @@ namespace WaveMon_Reader
                 {
                     switch (selected_probe.definition.p_type)
                     {
-                        case ProbeSpecs.Probes.ProbeType.BROADBAND_E_FIELD:
-                        case ProbeSpecs.Probes.ProbeType.BROADBAND_3_AXIS_E_FIELD:
+                        case ProbeSpecs.Probes.ProbeType.ELECTRIC_8:
+                        case ProbeSpecs.Probes.ProbeType.ELECTRIC_60:
 
                             GuiUtils.chartAddSerie(chartMeasurement, "E", Properties.Resources.E_field, ChartValueType.DateTime);
                             chartMeasurement.Series["E"].Color = Color.DodgerBlue;
@@ -166,7 +160,7 @@ namespace WaveMon_Reader
                             GuiUtils.SetControlCheckedState(checkBoxChartSeriesEFieldAvg, Properties.Settings.Default.chartEFieldAvgActivated);
                         break;
 
-                        case ProbeSpecs.Probes.ProbeType.BROADBAND_3_AXIS_H_FIELD:
+                        case ProbeSpecs.Probes.ProbeType.MAGNETIC_8:
 
                             GuiUtils.chartAddSerie(chartMeasurement, "H", Properties.Resources.H_field, ChartValueType.DateTime);
                             chartMeasurement.Series["H"].Color = Color.Green;
@@ -190,7 +184,7 @@ namespace WaveMon_Reader
 
 
 
-                        case ProbeSpecs.Probes.ProbeType.LOW_FREQ_ELECTRIC_FIELD:
+                        case ProbeSpecs.Probes.ProbeType.MAGNETIC_DC:
                             GuiUtils.SetControlVisibility(panelCheckBoxFieldsLF, false);
 
                             GuiUtils.chartAddSerie(chartMeasurement, "DC", Properties.Resources.DC_field, ChartValueType.DateTime);
@@ -204,7 +198,7 @@ namespace WaveMon_Reader
                             GuiUtils.SetControlCheckedState(checkBoxChartSeriesDCField, Properties.Settings.Default.chartDCFieldActivated);
                             break;
 
-                        case ProbeSpecs.Probes.ProbeType.LOW_FREQ_MAGNETIC_FIELD:
+                        case ProbeSpecs.Probes.ProbeType.MAGNETIC_400kHz:
                             GuiUtils.SetControlVisibility(panelCheckBoxFieldsLF, false);
 
                             GuiUtils.chartAddSerie(chartMeasurement, "AC", Properties.Resources.AC_field, ChartValueType.DateTime);
@@ -446,7 +440,7 @@ namespace WaveMon_Reader
             {
                 // The averaging group and the alarm average or instant choices are shown only for
                 // the WAVEMON product.
-                bool is_rsma = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.WAVEMON);
+                bool is_rsma = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.Broadband);
                 groupBoxParametersWaveMonAverage.Visible = is_rsma;
                 radioButtonAlarm0Avg.Visible = is_rsma;
                 radioButtonAlarm0Instant.Visible = is_rsma;
@@ -459,13 +453,13 @@ namespace WaveMon_Reader
             {
                 // Broadband limits need a WAVEMON product whose firmware is at least
                 // FW_VERSION_LIMITS.
-                bool show = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.WAVEMON) &&
+                bool show = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.Broadband) &&
                             (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_LIMITS);
                 groupBoxLimitsBroadband.Visible = show;
             }
 
             {
-                bool is_lfm = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.LFM);
+                bool is_lfm = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.LF);
                 groupBoxLimitsLf.Visible = is_lfm;
             }
         }

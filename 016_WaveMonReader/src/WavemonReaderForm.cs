@@ -250,7 +250,7 @@ namespace WaveMon_Reader
 
             // Ctrl, Alt (Keys.Menu) and D held together, in any order, toggle the maintenance
             // group.
-            _key_tracker.SubscribeToSequence(new List<Keys>() { Keys.ControlKey, Keys.Menu, Keys.D }, KeyTracker.MatchType.any_order, MaintenanceMenuSequenceDetected);
+            _key_tracker.SubscribeToSequence(new List<Keys>() { Keys.ControlKey, Keys.Menu, Keys.D }, KeyTracker.MatchType.Simultaneous, MaintenanceMenuSequenceDetected);
         }
 
         ~WavemonReaderForm()
@@ -383,7 +383,7 @@ namespace WaveMon_Reader
                 }
 
                 //Probe getting System refLimit
-                if (_wavemon.sys_info.model.product_specs.product_id == Product.SuperQ)
+                if (_wavemon.sys_info.model.product_specs.product_id == Product.LF)
                 {
                     //Limit Configuration Management for WSQ
                     List<string> valid_limits = new List<string>();
@@ -403,7 +403,7 @@ namespace WaveMon_Reader
                     GuiUtils.ComboBoxSetItems(comboBoxLimitLfDc, valid_limits, Limit.getName(probe1.current_limit));
                     comboBoxLimitLfDc.SelectedIndexChanged += new EventHandler(comboBoxLimitLfDC_SelectedIndexChanged);
                 }
-                else if ((_wavemon.sys_info.model.product_specs.product_id == Product.WM_X60)
+                else if ((_wavemon.sys_info.model.product_specs.product_id == Product.Broadband)
                     && (_wavemon.sys_info.fw_version >= _wavemon.sys_info.model.product_specs.FW_VERSION_LIMITS))
                 {
                     List<string> valid_limits = new List<string>();
@@ -427,7 +427,7 @@ namespace WaveMon_Reader
                 {
                     // Probe 2: 
                     // AC Limit: Detect and Paint
-                    if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.SuperQ)
+                    if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.LF)
                     {
                         //Limit Configuration Management for WSQ
                         List<string> valid_limits = new List<string>();
@@ -507,12 +507,12 @@ namespace WaveMon_Reader
                 // The warning shows only on WM_X60, when probe 1 is defined with the High feature
                 // and probe 2 is defined with the Low feature, and probe 2's limits do not include
                 // probe 1's current limit. Every other case, and every other product, hides it.
-                if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.WM_X60)
+                if (_wavemon.sys_info.model.product_specs.product_id == WavemonProductSpecs.Product.Broadband)
                 {
                     if ((probe1 != null))
                     {
                         if (probe1.definition.p_type !=
-                                ProbeSpecs.Probes.ProbeType.Undefined)
+                                ProbeSpecs.Probes.ProbeType.NOT_DEFINED)
                         {
                             if (probe1.definition.features.HasFeature(ProbeFeatures.Features.High)
                                     == TriStateBool.True)
@@ -520,7 +520,7 @@ namespace WaveMon_Reader
                                 if (probe2 != null)
                                 {
                                     if (probe2.definition.p_type !=
-                                        ProbeSpecs.Probes.ProbeType.Undefined)
+                                        ProbeSpecs.Probes.ProbeType.NOT_DEFINED)
                                     {
                                         if (probe2.definition.features.HasFeature(
                                             ProbeFeatures.Features.Low) == TriStateBool.True)
@@ -612,7 +612,7 @@ namespace WaveMon_Reader
             // leaves both the check and Tag untouched.
             checkBoxshowAvgLED.SetControlEnabledState(_wavemon.settings.avg_on_leds.is_available == TriStateBool.True);
 
-            if (_wavemon.settings.avg_on_leds.is_on != TriStateBool.Undefined)
+            if (_wavemon.settings.avg_on_leds.is_on != TriStateBool.Unknown)
             {
                 checkBoxshowAvgLED.SetControlCheckedState(_wavemon.settings.avg_on_leds.is_on == TriStateBool.True);
                 checkBoxshowAvgLED.Tag = checkBoxshowAvgLED.Checked;

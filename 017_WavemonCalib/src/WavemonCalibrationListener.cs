@@ -48,7 +48,10 @@ namespace WavemonCalib
     private System.Timers.Timer _clean_up_timer;
     
 
-    public WavemonCalibrationListener() : base(WAVEMON_FIBER_VID, WAVEMON_FIBER_PID,
+    private const string WAVEMON_CALIBRATOR_COMMANDS_ASSEMBLY_NAME = "WavemonCalibratorCommands";
+
+    public WavemonCalibrationListener() : base(WAVEMON_CALIBRATOR_COMMANDS_ASSEMBLY_NAME,
+                                               WAVEMON_FIBER_VID, WAVEMON_FIBER_PID,
                                                new int[] { WAVEMON_FIBER_BAUDRATE }, 0,
                                                PING_PERIOD_IF_CONNECTED_MS,
                                                PING_PERIOD_IF_DISCONNECTED_MS,

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using ProbeSpecs;
-using ProbeSpecs.Probes;
+using static ProbeSpecs.Probes;
 
 namespace WavemonCalibratorCommands
 {
@@ -169,18 +169,18 @@ namespace WavemonCalibratorCommands
                     wp_type = (ProbeType)wp_type_int;
                 }
             }
-            Physics.EmData.DetectorType detector = Physics.EmData.DetectorType.None;
+            Physics.EmData.DetectorType detector = Physics.EmData.DetectorType.Invalid;
             if (peak_regex.IsMatch(calib_data_str))
             {
                 detector = Physics.EmData.DetectorType.Peak;
             }
             else if (dc_regex.IsMatch(calib_data_str))
             {
-                detector = Physics.EmData.DetectorType.Averaging;
+                detector = Physics.EmData.DetectorType.Dc;
             }
             else
             {
-                detector = Physics.EmData.DetectorType.RMS;
+                detector = Physics.EmData.DetectorType.Rms;
             }
             // Text before the first "mV" is dropped so the patterns start at the value fields. The
             // check is > 0, not >= 0, so a record that starts with "mV" has no header and is
@@ -191,20 +191,20 @@ namespace WavemonCalibratorCommands
                 calib_data_str = calib_data_str.Substring(mv_prefix);
                 Regex E_regex = new Regex(E_pattern);
                 Regex H_regex = new Regex(H_pattern);
-                Physics.FieldUnits.Units units = Physics.FieldUnits.Units.V_per_m;
+                Physics.FieldUnits.Units units = Physics.FieldUnits.Units.V_m;
                 float[] vals = new float[6];
                 // E is tried before H. A record holding E values is stored in V/m, and one holding
                 // only H values in A/m.
                 if (E_regex.IsMatch(calib_data_str))
                 {
-                    units = Physics.FieldUnits.Units.V_per_m;
+                    units = Physics.FieldUnits.Units.V_m;
                     // Only the first match is used; any later matching group in the same record is
                     // ignored.
                     vals = ParseValues(E_regex.Matches(calib_data_str)[0].Value);
                 }
                 else if (H_regex.IsMatch(calib_data_str))
                 {
-                    units = Physics.FieldUnits.Units.A_per_m;
+                    units = Physics.FieldUnits.Units.A_m_H;
                     vals = ParseValues(H_regex.Matches(calib_data_str)[0].Value);
                 }
                 else
@@ -222,13 +222,13 @@ namespace WavemonCalibratorCommands
                     // a sample with a null field value is still added.
                     if (vals.Length >= 7) // Calibration from fw. 1.13 init sample returns total field
                     {
-                        reply_data = Physics.FieldValue.NewSample(vals[6], vals[1], vals[3], vals[5], units, detector, Physics.EmData.Filtering.Unfiltered);
+                        reply_data = Physics.FieldValue.NewSample(vals[6], vals[1], vals[3], vals[5], units, detector, Physics.EmData.Filtering.Variable);
                     }
                     else if (vals.Length >= 6)
                     {
                         // With no total in the reply, the total is the plain sum of the axes. For
                         // example, 22.1 + 14.5 + 7.7 = 44.3.
-                        reply_data = Physics.FieldValue.NewSample(vals[1] + vals[3] + vals[5], vals[1], vals[3], vals[5], units, detector, Physics.EmData.Filtering.Unfiltered);
+                        reply_data = Physics.FieldValue.NewSample(vals[1] + vals[3] + vals[5], vals[1], vals[3], vals[5], units, detector, Physics.EmData.Filtering.Variable);
                     }
                     ProbeSampleSet sample_set = new ProbeSampleSet();
                     sample_set.Add(new ProbeSample(reply_data, voltages));

@@ -20,9 +20,9 @@ namespace WavemonCommands
 
 
         /// <summary>
-        /// This method does not override the base, so calls from SetParameter use the base check.
+        /// Overrides the base check, so SetParameter accepts only "yyyy-MM-dd HH:mm:ss".
         /// </summary>
-        protected bool ParameterValueIsValid(string parameter)
+        protected override bool ParameterValueIsValid(string parameter)
         {
             return !string.IsNullOrEmpty(parameter) && DateTime.TryParseExact(parameter, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out _);
         }

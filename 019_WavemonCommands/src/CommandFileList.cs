@@ -1,5 +1,4 @@
 using SerialDeviceDisk;
-using Utl;
 
 namespace WavemonCommands
 {

@@ -1,4 +1,5 @@
 using CommProtocol;
+using SerialDeviceDisk;
 using WavemonSpecs;
 
 namespace WavemonCommands
@@ -6,7 +7,7 @@ namespace WavemonCommands
     /// <summary>
     /// Takes no parameters; the request is the command id alone.
     /// </summary>
-    public class CommandFormatSD : CommandWavemon
+    public class CommandFormatSD : CommandWavemon, ISerialDiskApiDiskFormatCmd
     {
         public const string CMD_ID = "FORMAT_SD";
 

@@ -14,11 +14,11 @@ namespace WavemonCommands
         {          
            SetParameter("probe_num", probe_num.ToString());
            // Any other field value leaves only probe_num set.
-           if(field == EmData.Field.FIELD_E)
+           if(field == EmData.Field.E)
             {
                 SetParameter("field", "FIELD_E");
             }
-            else if (field == EmData.Field.FIELD_H)
+            else if (field == EmData.Field.H)
             {
                 SetParameter("field", "FIELD_H");
             }           

@@ -42,7 +42,7 @@ namespace WavemonCommands
         )
       {
         // Coordinates are read as decimal degrees.
-        gps_data = new GpsData(latitude_dbl, longitude_dbl, Coordinate.InputFormat.FORMAT_DECIMAL);
+        gps_data = new GpsData(latitude_dbl, longitude_dbl, Coordinate.InputFormat.DD_dddddd);
       }
       return (gps_data != null);
     }

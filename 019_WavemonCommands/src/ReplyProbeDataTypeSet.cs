@@ -14,8 +14,8 @@ namespace WavemonCommands
                 // Error.
                 Probes.DataType r = Probes.DataType.Error;
                 if (string.Compare(result_str, "TIME") == 0) { r = Probes.DataType.Time; }
-                else if (string.Compare(result_str, "FREQ") == 0) { r = Probes.DataType.Freq; }
-                else if (string.Compare(result_str, "FREQLOG") == 0) { r = Probes.DataType.FreqLog; }
+                else if (string.Compare(result_str, "FREQ") == 0) { r = Probes.DataType.Frequency; }
+                else if (string.Compare(result_str, "FREQLOG") == 0) { r = Probes.DataType.FrequencyLogarithmic; }
                 return r;
             }
         }

@@ -146,7 +146,7 @@ namespace WavemonCommands
                 float z;
                 if (!GetParam(TAG_RMS_NOISE_Z, out z))
                 { z = 0.0f; }
-                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.Millivolt);
+                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.mV);
             }
         }
         public ProbeVoltages rms_signal
@@ -162,7 +162,7 @@ namespace WavemonCommands
                 float z;
                 if (!GetParam(TAG_RMS_mV_Z, out z))
                 { z = 0.0f; }
-                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.Millivolt);
+                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.mV);
             }
         }
         public ProbeVoltages p_noise
@@ -178,7 +178,7 @@ namespace WavemonCommands
                 float z;
                 if (!GetParam(TAG_P_NOISE_Z, out z))
                 { z = 0.0f; }
-                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.Millivolt);
+                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.mV);
             }
         }
         public ProbeVoltages p_signal
@@ -194,7 +194,7 @@ namespace WavemonCommands
                 float z;
                 if (!GetParam(TAG_P_mV_Z, out z))
                 { z = 0.0f; }
-                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.Millivolt);
+                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.mV);
             }
         }
         public ProbeVoltages dc_noise
@@ -210,7 +210,7 @@ namespace WavemonCommands
                 float z;
                 if (!GetParam(TAG_DC_NOISE_Z, out z))
                 { z = 0.0f; }
-                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.Millivolt);
+                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.mV);
             }
         }
         public ProbeVoltages dc_signal
@@ -226,7 +226,7 @@ namespace WavemonCommands
                 float z;
                 if (!GetParam(TAG_DC_mV_Z, out z))
                 { z = 0.0f; }
-                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.Millivolt);
+                return new ProbeVoltages((double)x, (double)y, (double)z, Voltage.Unit.mV);
             }
         }
         public float dc_power

@@ -54,15 +54,15 @@ namespace WavemonControls
 			// An edit counts only while the feature is available and checked and the control is
 			// visible and enabled. Otherwise SaveConfig returns true without writing.
 			if (_feature!=null && 
-				_feature.is_available == TriStateBool.Yes &&
+				_feature.is_available == TriStateBool.True &&
 				_feature.has_been_checked == true && 
 				this.Visible && 
 				this.Enabled
 				)
 			{
 				// An is_on value other than Yes or No never counts as an edit.
-				if  ((toggleSwitchOnOff.Checked == true  && _feature.is_on == TriStateBool.No) ||
-					 (toggleSwitchOnOff.Checked == false && _feature.is_on == TriStateBool.Yes)
+				if  ((toggleSwitchOnOff.Checked == true  && _feature.is_on == TriStateBool.False) ||
+					 (toggleSwitchOnOff.Checked == false && _feature.is_on == TriStateBool.True)
 					)
 				{
 					// Config changed
@@ -121,7 +121,7 @@ namespace WavemonControls
 			lock (this)
 			{
 				// Enabled if feature available
-				bool enable_control = this.Visible && _feature != null && _feature.has_been_checked && _feature.is_available == TriStateBool.Yes;
+				bool enable_control = this.Visible && _feature != null && _feature.has_been_checked && _feature.is_available == TriStateBool.True;
 
 				labelDescription.Text = _text;
 				this.Enabled = enable_control;
@@ -131,7 +131,7 @@ namespace WavemonControls
 				// as a user change.
 				toggleSwitchOnOff.CheckedChanged -= toggleSwitch_on_off_CheckedChanged;
 				// A disabled control always shows off.
-				toggleSwitchOnOff.Checked = (enable_control && _feature.is_on == TriStateBool.Yes);
+				toggleSwitchOnOff.Checked = (enable_control && _feature.is_on == TriStateBool.True);
 				toggleSwitchOnOff.CheckedChanged += toggleSwitch_on_off_CheckedChanged;
 			}
 		}

@@ -14,7 +14,7 @@ using System.Windows.Forms;
 using Utils;
 using WavemonControls.Properties;
 using Wavemon;
-using Corporate.Bravevik;
+using static Corporate.Bravevik;
 
 namespace WavemonControls
 {
@@ -308,8 +308,8 @@ namespace WavemonControls
 			{
 				// Both flags are false while disconnected or when the device state is anything but
 				// TRUE.
-				needs_fpga = (_wavemon != null && _wavemon.comms.is_connected && _wavemon.fpga.required == DataUtils.TriStateBool.TRUE);
-				has_fpga = (_wavemon != null && _wavemon.comms.is_connected && _wavemon.fpga.scratch_ok == DataUtils.TriStateBool.TRUE);
+				needs_fpga = (_wavemon != null && _wavemon.comms.is_connected && _wavemon.fpga.required == DataUtils.TriStateBool.True);
+				has_fpga = (_wavemon != null && _wavemon.comms.is_connected && _wavemon.fpga.scratch_ok == DataUtils.TriStateBool.True);
 				if (has_fpga == true)
 				{
 					device_fpga_version = new VersionNumber(_wavemon.fpga.version);
@@ -640,7 +640,7 @@ namespace WavemonControls
                 // Only an invalid product mark can be overridden. The user must confirm with Yes,
                 // and the retry then passes true. Any other validation failure only shows a
                 // message.
-                if (result == SerialDeviceFirmwareUpdater.FirmFileValidation.INVALID_PRODUCT_MARK_IN_FILE)
+                if (result == SerialDeviceFirmwareUpdater.FirmFileValidation.ValidFormatInvalidProduct)
                 {
                     DebugUtils.Trace("Wavemon app update - Failed to start update due to invalid product mark found in file.");
                     if (MessageBox.Show(Resources.UpdateFileLooksWrong, Resources.PleaseConfirm, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
-using Corporate.Bravevik;
+using static Corporate.Bravevik;
 using Firmware;
 using SerialDev;
 using SerialDeviceDisk;
@@ -373,7 +373,7 @@ namespace WavemonControls
         }
 
         /// <summary>
-        /// First tries without overriding the product check. Only WrongProductCode lets the user
+        /// First tries without overriding the product check. Only ValidFormatInvalidProduct lets the user
         /// confirm and retry with the override. Any other validation failure shows a generic
         /// message and stops.
         /// </summary>
@@ -387,7 +387,7 @@ namespace WavemonControls
             {
                 ok = true;
             }
-            else if (reason == SerialDeviceFirmwareUpdater.FirmFileValidation.WrongProductCode)
+            else if (reason == SerialDeviceFirmwareUpdater.FirmFileValidation.ValidFormatInvalidProduct)
             {//just warn the user, in case he wants to update a wrong file
                 Utils.DebugUtils.Trace("Wavemon app update - Failed to start update due to invalid product mark found in file.");
                 if (MessageBox.Show("The selected file does not appear to be a correct firmware file for the current device." + Environment.NewLine +

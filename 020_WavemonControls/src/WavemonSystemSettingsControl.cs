@@ -4,11 +4,11 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Corporate.Bravevik;
+using static Corporate.Bravevik;
 using GuiControls;
 using Utils;
 using Wavemon;
-using Wavemon.MeasurementDevices;
+using static Wavemon.MeasurementDevices;
 
 namespace WavemonControls
 {
@@ -214,10 +214,10 @@ namespace WavemonControls
             Color d = System.Drawing.Color.LightGray;
             switch (this._wavemon.sys_info.device_serial_is_valid)
             {
-                case DataUtils.TriStateBool.INVALID:
+                case DataUtils.TriStateBool.False:
                     d = Corporate.Bravevik.Colors.WRONG_DATA;
                     break;
-                case DataUtils.TriStateBool.VALID:
+                case DataUtils.TriStateBool.True:
                     d = System.Drawing.Color.White;
                     break;
             }

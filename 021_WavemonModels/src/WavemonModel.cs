@@ -47,7 +47,7 @@ namespace WavemonModels
             string postfix2 = string.Empty;
             switch (product)
             {
-                case WavemonProductSpecs.Product.BroadbandRF:
+                case WavemonProductSpecs.Product.Broadband:
                     tmp2 = "Broadband";
                     // Order matters: each later range check assumes the earlier ones failed, and
                     // the 40 GHz range comes before the 60 GHz ranges.
@@ -69,7 +69,7 @@ namespace WavemonModels
                         postfix2 = "v2";
                     }
                     break;
-                case WavemonProductSpecs.Product.LF_H:
+                case WavemonProductSpecs.Product.LF:
                     tmp2 = "LF";
                     break;
                 default:

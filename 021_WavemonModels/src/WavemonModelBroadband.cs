@@ -7,7 +7,7 @@ namespace WavemonModels
     /// </summary>
     public abstract class WavemonModelBroadband : WavemonModel
     {
-        public WavemonModelBroadband(WavemonModel.Id id, string description) : base(WavemonProductSpecs.Product.BroadbandRF, id, description)
+        public WavemonModelBroadband(WavemonModel.Id id, string description) : base(WavemonProductSpecs.Product.Broadband, id, description)
         { }
     }
 
@@ -17,7 +17,7 @@ namespace WavemonModels
     /// </summary>
     public abstract class WavemonModelLF : WavemonModel
     {
-        public WavemonModelLF(WavemonModel.Id id, uint sensor_400k_class, string description) : base(WavemonProductSpecs.Product.LF_H, id, description)
+        public WavemonModelLF(WavemonModel.Id id, uint sensor_400k_class, string description) : base(WavemonProductSpecs.Product.LF, id, description)
         {
             // No channel mapping is given, so every axis gets channel 0.
             probes.Add(new WavemonProbeConf(new ProbeSpecs.ProbeDefinition(ProbeSpecs.Probes.ProbeType.MAGNETIC_DC, 0, 0)));

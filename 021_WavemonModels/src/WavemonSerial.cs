@@ -17,12 +17,12 @@ namespace WavemonModels
         public uint year { get; protected set; }
         public uint device_number { get; protected set; }
 
-        public bool is_broadband_serial { get { return product == WavemonProductSpecs.Product.BroadbandRF; } }
+        public bool is_broadband_serial { get { return product == WavemonProductSpecs.Product.Broadband; } }
 
         public WavemonSerial(string serial_)
         {
             serial_str = serial_;
-            product = WavemonProductSpecs.Product.Unknown;
+            product = WavemonProductSpecs.Product.Invalid;
             model = WavemonModel.Id.Invalid;
             year = 0;
             device_number = 0;
@@ -30,9 +30,9 @@ namespace WavemonModels
             // The product is set only if one of the product serial patterns matches; otherwise it
             // stays Unknown and all range checks return false.
             if (Regex.Match(serial_str, WavemonProductSpecsBroadband.DEVICE_SERIAL_PATTERN, RegexOptions.IgnoreCase).Success)
-                product = WavemonProductSpecs.Product.BroadbandRF;
+                product = WavemonProductSpecs.Product.Broadband;
             else if (Regex.Match(serial_str, WavemonProductSpecsLF.DEVICE_SERIAL_PATTERN, RegexOptions.IgnoreCase).Success)
-                product = WavemonProductSpecs.Product.LF_H;
+                product = WavemonProductSpecs.Product.LF;
 
             string pattern = "[0-9]{2}" + 
                 "[A-Z]{2}" +

@@ -154,6 +154,7 @@ namespace WavemonSpecs
 			this.FW_VERSION_PEAK_GRAPHS = new VersionNumber(FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED);
 			this.FW_VERSION_GPS_SATS = new VersionNumber(FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED);
 			this.FW_VERSION_LIMITS = new VersionNumber(FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED);
+			this.FW_VERSION_DOUBLE_TAP = new VersionNumber(FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED);
 			this.FW_VERSION_UC_MODEL = new VersionNumber(FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED, FW_VERSION_NOT_INITIALIZED);
 			// Plum is the colour of the unspecific base specs. Each known product replaces it with
 			// its own colour.
@@ -169,6 +170,9 @@ namespace WavemonSpecs
 		{
 			Broadband = 0,
 			LF,
+			/// A product with one field per probe, whose "%" log unit is a field strength
+			/// percent (015 LogRecord_v4); no device reports it.
+			SINGLE_FIELD,
 			Invalid
 		}
 
@@ -288,7 +292,33 @@ namespace WavemonSpecs
 			ZERO_MODE,
 			EEPROM_FIRST_RUN,
 			GPS_ENABLED,
-			DEMO_MODE
+			DEMO_MODE,
+			// The names below are sent as they are by EEPROM_VAR_GET/SET (the name is the wire text).
+			VAR_CALIBRATION_MODE,
+			VAR_DEMO_MODE_ENABLED,
+			VAR_GPS_ON,
+			APP_version_major,
+			APP_version_minor,
+			APP_compilation_year,
+			APP_compilation_month,
+			APP_compilation_day,
+			APP_compilation_hour,
+			APP_digital_signature,
+			BTL_version_major,
+			BTL_version_minor,
+			BTL_compilation_year,
+			BTL_compilation_month,
+			BTL_compilation_day,
+			BTL_compilation_hour,
+			DEVICE_number,
+			GPS_init,
+			GPS_init_retries,
+			MC_ALARM_value,
+			SYS_MAJOR_H,
+			SYS_MAJOR_L,
+			SYS_MINOR_H,
+			SYS_MINOR_L,
+			SYS_UPDATE_REQ
 		};
 	}
 	/// <summary>

@@ -16,7 +16,7 @@ namespace Report.Conversion
         /// </summary>
         public override double Convert(double val)
         {
-            return Quantity.From(val, From).ToUnit(To).Value;
+            return (double)Quantity.From(val, From).ToUnit(To).Value;
         }
     }
 }

@@ -15,6 +15,7 @@ namespace Report.Spec
         UNITS,
         GPS_LAT,
         GPS_LONG,
+        LIMIT_PERCENTAGE, // Value as a percentage of the active exposure limit - no unit conversion.
         HEIGHT, // GPS height - also known as AMSL - above mean sea level.
     }
 

@@ -1,7 +1,6 @@
-using Physics.EmData;
+using static Physics.EmData;
 using Report.Conversion;
 using Report.Format;
-using Report.Report;
 using Report.Spec.Key;
 using System;
 using System.Collections.Generic;

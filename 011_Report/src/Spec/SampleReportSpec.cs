@@ -1,11 +1,10 @@
 using Physics;
-using Physics.EmData;
+using static Physics.EmData;
 using Report.Conversion;
 using Report.Format;
 using System;
 using System.Collections.Generic;
 using Report.Spec.Key;
-using Report.Report;
 using System.Linq;
 
 namespace Report.Spec
@@ -78,6 +77,7 @@ namespace Report.Spec
                             break;
 
                         case ReportField.ALARM:
+                        case ReportField.LIMIT_PERCENTAGE:
                             {
                                 retVal = Formatter.Format(value);
                             }

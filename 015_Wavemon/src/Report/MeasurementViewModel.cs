@@ -76,12 +76,12 @@ namespace Wavemon.Report
         /// </summary>
         private static void AdaptHeight(LogRecord record, IDictionary<ReportKey, object> d)
         {
-            d.Add(ReportField.DEVICE_HEIGHT_METERS, record.gps.height_m);
+            d.Add(ReportField.HEIGHT, record.gps.height_m);
         }
         private static void AdaptGPS(IDictionary<ReportKey, object> d, LogRecord record)
         {
-            d.Add(ReportField.LATITUDE, record.gps.latitude);
-            d.Add(ReportField.LONGITUDE, record.gps.longitude);
+            d.Add(ReportField.GPS_LAT, record.gps.latitude);
+            d.Add(ReportField.GPS_LONG, record.gps.longitude);
         }
     }
 
@@ -150,11 +150,11 @@ namespace Wavemon.Report
 
             // Any other product gets no measurement columns, only the date and possibly the
             // position columns.
-            if (product == WavemonProductSpecs.Product.WAVEMON_RF)
+            if (product == WavemonProductSpecs.Product.Broadband)
             {
                 AddUserReportSpecificationWavemonRF(report_specs, device_log, E_formatter, H_formatter, double_formatter);
             }
-            else if (product == WavemonProductSpecs.Product.WAVEMON_LF)
+            else if (product == WavemonProductSpecs.Product.LF)
             {
                 AddUserReportSpecificationWavemonLF(report_specs, E_formatter, H_formatter, double_formatter);
             }
@@ -163,11 +163,11 @@ namespace Wavemon.Report
             // actually holds GPS data.
             if (session.header.record_description.gps_enabled)
             {
-                IReportSpec latitude_spec = new ReportSpec<Latitude>(ReportField.LATITUDE, null, new DefaultFormatter(user_coordinate_format, new GPSFormatProvider()));
-                IReportSpec longitude_spec = new ReportSpec<Longitude>(ReportField.LONGITUDE, null, new DefaultFormatter(user_coordinate_format, new GPSFormatProvider()));
+                IReportSpec latitude_spec = new ReportSpec<Latitude>(ReportField.GPS_LAT, null, new DefaultFormatter(user_coordinate_format, new GPSFormatProvider()));
+                IReportSpec longitude_spec = new ReportSpec<Longitude>(ReportField.GPS_LONG, null, new DefaultFormatter(user_coordinate_format, new GPSFormatProvider()));
                 // Heights are stored in meters and converted to the user's unit, then written with
                 // two decimals.
-                IReportSpec height_spec = new ReportSpec<double>(ReportField.DEVICE_HEIGHT_METERS, new UnitsNetConverter<Length>(LengthUnit.Meter, user_length_unit), new DefaultFormatter("F2", null));
+                IReportSpec height_spec = new ReportSpec<double>(ReportField.HEIGHT, new UnitsNetConverter<Length>(LengthUnit.Meter, user_length_unit), new DefaultFormatter("F2", null));
                 report_specs.Add(latitude_spec);
                 report_specs.Add(longitude_spec);
                 report_specs.Add(height_spec);
@@ -188,7 +188,7 @@ namespace Wavemon.Report
                 for (int sample_idx = 0; sample_idx < device_log.records[record_idx].samples.Count; sample_idx++)
                 {
                     EmData.Field sample_field = device_log.records[record_idx].samples[sample_idx].field;
-                    if ((sample_field != EmData.Field.NONE) && !fields.Contains(sample_field))
+                    if ((sample_field != EmData.Field.Invalid) && !fields.Contains(sample_field))
                     {
                         fields.Add(sample_field);
                     }
@@ -197,13 +197,13 @@ namespace Wavemon.Report
 
             foreach (EmData.Field field in fields)
             {
-                report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.VALUE, EmData.DetectorType.RMS, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
-                report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.MAX_VALUE, EmData.DetectorType.RMS, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
-                report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.AVERAGE_VALUE, EmData.DetectorType.RMS, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
+                report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.INST, EmData.DetectorType.Rms, field), UnitConstraint.CURRENT_UNITS, double_formatter));
+                report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.MAX, EmData.DetectorType.Rms, field), UnitConstraint.CURRENT_UNITS, double_formatter));
+                report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.AVG, EmData.DetectorType.Rms, field), UnitConstraint.CURRENT_UNITS, double_formatter));
                 // The unit column uses the E formatter for field E and the H formatter for every
                 // other field.
-                report_specs.Add(new SampleReportSpec<Enum>(new SampleReportKey(ReportField.UNITS, EmData.DetectorType.RMS, field), UnitConstraint.SAME_AS_SAMPLE, (field == EmData.Field.E) ? E_formatter : H_formatter));
-                report_specs.Add(new SampleReportSpec<int>(new SampleReportKey(ReportField.ALARM, EmData.DetectorType.RMS, field), null, new DefaultFormatter(null, null)));
+                report_specs.Add(new SampleReportSpec<Enum>(new SampleReportKey(ReportField.UNITS, EmData.DetectorType.Rms, field), UnitConstraint.CURRENT_UNITS, (field == EmData.Field.E) ? E_formatter : H_formatter));
+                report_specs.Add(new SampleReportSpec<int>(new SampleReportKey(ReportField.ALARM, EmData.DetectorType.Rms, field), null, new DefaultFormatter(null, null)));
             }
         }
 
@@ -216,16 +216,16 @@ namespace Wavemon.Report
         {
             EmData.Field field = EmData.Field.H;
 
-            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.VALUE, EmData.DetectorType.PEAK, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
-            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.LIMIT_PERCENTAGE, EmData.DetectorType.PEAK, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
-            report_specs.Add(new SampleReportSpec<Enum>(new SampleReportKey(ReportField.UNITS, EmData.DetectorType.PEAK, field), UnitConstraint.SAME_AS_SAMPLE, H_formatter));
-            report_specs.Add(new SampleReportSpec<int>(new SampleReportKey(ReportField.ALARM, EmData.DetectorType.PEAK, field), null, new DefaultFormatter(null, null)));
+            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.INST, EmData.DetectorType.Peak, field), UnitConstraint.CURRENT_UNITS, double_formatter));
+            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.LIMIT_PERCENTAGE, EmData.DetectorType.Peak, field), UnitConstraint.CURRENT_UNITS, double_formatter));
+            report_specs.Add(new SampleReportSpec<Enum>(new SampleReportKey(ReportField.UNITS, EmData.DetectorType.Peak, field), UnitConstraint.CURRENT_UNITS, H_formatter));
+            report_specs.Add(new SampleReportSpec<int>(new SampleReportKey(ReportField.ALARM, EmData.DetectorType.Peak, field), null, new DefaultFormatter(null, null)));
 
-            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.VALUE, EmData.DetectorType.RMS, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
-            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.LIMIT_PERCENTAGE, EmData.DetectorType.RMS, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
+            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.INST, EmData.DetectorType.Rms, field), UnitConstraint.CURRENT_UNITS, double_formatter));
+            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.LIMIT_PERCENTAGE, EmData.DetectorType.Rms, field), UnitConstraint.CURRENT_UNITS, double_formatter));
 
-            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.LIMIT_PERCENTAGE, EmData.DetectorType.WEIGHTED_PEAK, field), UnitConstraint.SAME_AS_SAMPLE, double_formatter));
-            report_specs.Add(new SampleReportSpec<Enum>(new SampleReportKey(ReportField.UNITS, EmData.DetectorType.WEIGHTED_PEAK, field), UnitConstraint.SAME_AS_SAMPLE, H_formatter));
+            report_specs.Add(new SampleReportSpec<double>(new SampleReportKey(ReportField.LIMIT_PERCENTAGE, EmData.DetectorType.WEIGHTED_PEAK, field), UnitConstraint.CURRENT_UNITS, double_formatter));
+            report_specs.Add(new SampleReportSpec<Enum>(new SampleReportKey(ReportField.UNITS, EmData.DetectorType.WEIGHTED_PEAK, field), UnitConstraint.CURRENT_UNITS, H_formatter));
             report_specs.Add(new SampleReportSpec<int>(new SampleReportKey(ReportField.ALARM, EmData.DetectorType.WEIGHTED_PEAK, field), null, new DefaultFormatter(null, null)));
         }
 

@@ -1,4 +1,4 @@
-using Physics.EmData;
+using static Physics.EmData;
 using System;
 using System.Collections.Generic;
 
@@ -50,8 +50,8 @@ namespace Report.Spec.Key
         }
 
         /// <summary>
-        /// This text becomes the CSV column header. For example, a Field value of X with Detector H
-        /// and key AVG gives "X_H_AVG".
+        /// This text becomes the CSV column header. For example, a Field value of E with Detector Dc
+        /// and key AVG gives "E_DC_AVG"; with Detector Rms, "E_AC_RMS_AVG".
         /// </summary>
         public override string ToString()
         {
@@ -65,12 +65,13 @@ namespace Report.Spec.Key
                     case ReportField.AVG:
                     case ReportField.MAX:
                     case ReportField.MAX_AVG:
+                    case ReportField.LIMIT_PERCENTAGE:
                         {
                             string acStr;
 
-                            // Non-H detectors get an "AC_" prefix on measured values, while UNITS
+                            // Non-DC detectors get an "AC_" prefix on measured values, while UNITS
                             // and ALARM use a plain "AC".
-                            if (Detector != DetectorType.H)
+                            if (Detector != DetectorType.Dc)
                             {
                                 acStr = string.Format("AC_{0}", Detector).ToUpper();
                             }
@@ -88,7 +89,7 @@ namespace Report.Spec.Key
                         {
                             string acStr;
 
-                            if (Detector != DetectorType.H)
+                            if (Detector != DetectorType.Dc)
                             {
                                 acStr = "AC";
                             }
