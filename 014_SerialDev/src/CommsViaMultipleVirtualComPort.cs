@@ -230,6 +230,7 @@ namespace SerialDev
         {
             // Attach handlers go back on first, so an attach that comes right after the removal is
             // caught.
+            _port_active = false;
             PortAttachedEventSubscribe();
             RaiseDetachedEvent();
             DebugUtils.Trace("CommsViaMultipleVirtualComPorts - Virtual com port " + obj.name + " disconnected " );

@@ -57,6 +57,8 @@ namespace SerialDev
     {
         private CommsImplementation _comms;
         private string _commands_assembly;
+        /// <summary>Default reply timeout of a device transaction, such as a ping.</summary>
+        protected const int DEFAULT_TIMOUT_MS = 1000;
 
         /// <summary>
         /// Passed to the comms object as its callback for checking whether a port answers.

@@ -155,7 +155,9 @@ namespace Wavemon
 			{
 				DebugUtils.Trace("Firmware update: download complete.");
 
-				string file_name_in_device = Path.GetFileName(args.file_comparer.device.path);
+				// The device path uses the disk's separator, which Path does not know on every platform.
+				string device_path = args.file_comparer.device.path;
+				string file_name_in_device = device_path.Substring(device_path.LastIndexOf(_disk.remote_path_separator) + 1);
 
 				if (Regex.IsMatch(file_name_in_device, FIRMWARE_FILE_PATTERN_IN_DEVICE))
 				{

@@ -148,7 +148,7 @@ namespace Wavemon
                             else
                             {
                                 // One point sampled in all fields — report it
-                                FpgaDigitalSynthSweeperPoint pt = new FpgaDigitalSynthSweeperPoint(_fpga.digital_synth.f_start_hz, rms_sample.field, peak_sample.field);
+                                FpgaDigitalSynthSweeperPoint pt = new FpgaDigitalSynthSweeperPoint(_fpga.digital_synth.f_start_hz, (Physics.FieldValueH)rms_sample.field, (Physics.FieldValueH)peak_sample.field);
                                 OnNewValue.SafeInvoke(pt);
                             }
                         }

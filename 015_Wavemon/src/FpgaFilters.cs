@@ -1,5 +1,6 @@
 using System;
 using Dsp;
+using Utils;
 
 namespace Wavemon
 {

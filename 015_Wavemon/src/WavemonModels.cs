@@ -259,7 +259,7 @@ namespace Wavemon
                                                         Physics.EmData.DetectorType.Rms,
                                                         Physics.EmData.Filtering.Variable);
                             samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
-                            samples.SetTimestamp(samples_reply.stamp_ms);
+                            samples.SetTimestamp((long)samples_reply.stamp_ms);
                         break;
 
                         case ProbeSpecs.Probes.ProbeType.PB_FL_H3D_3k:
@@ -276,7 +276,7 @@ namespace Wavemon
                                                         Physics.EmData.DetectorType.Rms,
                                                         Physics.EmData.Filtering.Variable);
                             samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
-                            samples.SetTimestamp(samples_reply.stamp_ms);
+                            samples.SetTimestamp((long)samples_reply.stamp_ms);
                         break;
 
                         case ProbeSpecs.Probes.ProbeType.PB_FL_P3D_27k:
@@ -295,7 +295,7 @@ namespace Wavemon
                                                         Physics.EmData.DetectorType.Peak,
                                                         Physics.EmData.Filtering.Variable);
                             samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.p_signal, samples_reply.p_noise));
-                            samples.SetTimestamp(samples_reply.stamp_ms);
+                            samples.SetTimestamp((long)samples_reply.stamp_ms);
                         break;
 
                         case ProbeSpecs.Probes.ProbeType.PB_FL_DC_27k:
@@ -316,7 +316,7 @@ namespace Wavemon
                                                             Physics.EmData.DetectorType.Dc,
                                                             Physics.EmData.Filtering.CUTOFF_FREQ_10Hz);
                                 samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
-                                samples.SetTimestamp(samples_reply.stamp_ms);
+                                samples.SetTimestamp((long)samples_reply.stamp_ms);
                             }
                         break;
 
@@ -352,7 +352,7 @@ namespace Wavemon
                                                                     Physics.EmData.DetectorType.Peak,
                                                                     Physics.EmData.Filtering.Variable);
                                 samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
-                                samples.SetTimestamp(samples_reply.stamp_ms);
+                                samples.SetTimestamp((long)samples_reply.stamp_ms);
                             }
                         break;
 
@@ -459,7 +459,7 @@ namespace Wavemon
         /// </summary>
         private bool DoGenericBlockingTransaction<T>(CommProtocol.Command cmd, out T reply) where T : WavemonCommands.ReplyWavemon
         {
-            SerialDev.TransactionResult tr = RunOperationBlocking<T>(cmd, out reply, on_complete_user_delegate:null, 5000);
+            SerialDev.TransactionResult tr = RunOperationBlocking<T>(cmd, out reply, OnCompleteDelegate:null, 5000);
             return (tr == SerialDev.TransactionResult.Ok);
         }
 
@@ -646,7 +646,7 @@ namespace Wavemon
             SerialDev.TransactionResult tr = RunOperationBlocking<WavemonCommands.ReplyProbeGainGet>(
                                                                                         new WavemonCommands.CommandProbeGainGet(_probe_num),
                                                                                         out reply_gain,
-                                                                                        on_complete_user_delegate:null,
+                                                                                        OnCompleteDelegate:null,
                                                                                         5000);
 
             return tr == SerialDev.TransactionResult.Ok;

@@ -244,16 +244,16 @@ namespace WavemonControls
                     Color col = PROBE_COLOR_ERROR;
                     switch (probes[i].Item1)
                     {
-                        case ProbeStatus.INVALID:
+                        case ProbeStatus.ProbeMismatch:
                             col = PROBE_COLOR_ERROR;
                             break;
-                        case ProbeStatus.MISSING:
+                        case ProbeStatus.ProbeMissing:
                             col = PROBE_COLOR_MISSING;
                             break;
-                        case ProbeStatus.OK:
+                        case ProbeStatus.ProbeOk:
                             col = PROBE_COLOR_OK;
                             break;
-                        case ProbeStatus.UNEXPECTED:
+                        case ProbeStatus.ProbeUnexpected:
                             col = PROBE_COLOR_UNEXPECTED;
                             break;
                         default:

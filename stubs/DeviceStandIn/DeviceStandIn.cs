@@ -104,17 +104,21 @@ namespace DeviceStandIn
             eeprom["BTL_version_minor"] = btl_minor;
             fpga[0] = 0x5746;                  // ID
             fpga[1] = lf ? 0x0102u : 0u;       // REVISION: high byte major, low byte minor
-            // Probe serials as the program writes them: 2 serial digits + "WP" + type + 4 serial digits.
+            // Probe serials as the program writes them: 2 serial digits + "WP" + type (ProbeSpecs.Probes.ProbeType:
+            // ELECTRIC_8 1, MAGNETIC_8 2, MAGNETIC_DC 3, MAGNETIC_400kHz 4) + 4 serial digits.
             string yy = serial.Substring(0, 2), nnnn = serial.Length >= 10 ? serial.Substring(6, 4) : "0000";
             if (lf)
             {
-                probes.Add(new Probe { serial = yy + "WP04" + nnnn, field = "H", adc = new[] { 0, 1, 2 }, limits = new List<int> { 9, 10, 11, 12, 13, 14 }, limit = 12, level = 0.45, dc_level = 48.0 });
-                probes.Add(new Probe { serial = yy + "WP05" + nnnn, field = "H", adc = new[] { 3, 4, 5 }, limits = new List<int> { 9, 10, 11, 12, 13, 14 }, limit = 12, level = 0.12, dc_level = 0 });
+                // Limit ids (ProbeSpecs.Limit.Id): the EU 2013/35 ones (9-11) and LF Thorax, Limbs, Head (26-28).
+                var lf_limits = new List<int> { 9, 10, 11, 26, 27, 28 };
+                probes.Add(new Probe { serial = yy + "WP03" + nnnn, field = "H", adc = new[] { 0, 1, 2 }, limits = lf_limits, limit = 26, level = 0.45, dc_level = 48.0 });
+                probes.Add(new Probe { serial = yy + "WP04" + nnnn, field = "H", adc = new[] { 3, 4, 5 }, limits = lf_limits, limit = 26, level = 0.12, dc_level = 0 });
             }
             else
             {
-                probes.Add(new Probe { serial = yy + "WP01" + nnnn, field = "E", adc = new[] { 4, 0, 5 }, probe_class = 1, limits = new List<int> { 3, 4 }, limit = 3, level = 1.25, dc_level = 0 });
-                probes.Add(new Probe { serial = yy + "WP02" + nnnn, field = "H", adc = new[] { 1, 2, 3 }, probe_class = 1, limits = new List<int> { 3, 4 }, limit = 3, level = 0.0034, dc_level = 0 });
+                // Model letter B: FCC sensor class 1, limits FCC general public and occupational (13, 14).
+                probes.Add(new Probe { serial = yy + "WP01" + nnnn, field = "E", adc = new[] { 4, 0, 5 }, probe_class = 1, limits = new List<int> { 13, 14 }, limit = 13, level = 1.25, dc_level = 0 });
+                probes.Add(new Probe { serial = yy + "WP02" + nnnn, field = "H", adc = new[] { 1, 2, 3 }, probe_class = 1, limits = new List<int> { 13, 14 }, limit = 13, level = 0.0034, dc_level = 0 });
             }
             for (int i = 0; i < probes.Count; i++) probes[i].index = i;
             commands = BuildCommands();
@@ -389,9 +393,9 @@ namespace DeviceStandIn
             c["PROBE_ADJUSTMENT_SET"] = p =>
             {
                 var pr = P(p);
-                Need(p, 2);
-                foreach (string f in p[1].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) Flt(f);
-                pr.adjustment = p[1];
+                string adjustment = p.Length > 1 ? p[1] : ";";    // an empty list arrives as no parameter
+                foreach (string f in adjustment.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) Flt(f);
+                pr.adjustment = adjustment;
                 return "1";
             };
             c["PROBE_OFFSET_GET"] = p =>
@@ -592,6 +596,9 @@ namespace DeviceStandIn
             {
                 // A fresh copy of the sample disk, so what the program deletes or writes stays out of the tree.
                 string sample = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "disk-" + product);
+                // Copies left by stand-ins that were killed are removed first.
+                foreach (string old in Directory.GetDirectories(Path.GetTempPath(), "DeviceStandIn-*"))
+                    if (!Directory.Exists("/proc/" + Path.GetFileName(old).Substring("DeviceStandIn-".Length))) Directory.Delete(old, true);
                 disk = Path.Combine(Path.GetTempPath(), "DeviceStandIn-" + System.Diagnostics.Process.GetCurrentProcess().Id);
                 CopyFolder(sample, disk);
             }

@@ -3,7 +3,7 @@ namespace Dsp
     /// <summary>
     /// The coefficients of one biquad (second-order IIR) section:
     /// H(z) = (b0 + b1 z^-1 + b2 z^-2) / (a0 + a1 z^-1 + a2 z^-2), as the raw register words the
-    /// FPGA takes. A new instance is the identity-free default a0 = 1, all others 0.
+    /// FPGA takes. A new instance has a0 = 1 and all the others 0.
     /// </summary>
     public class BiQuadCoefficientsDTO
     {

@@ -204,7 +204,7 @@ namespace WaveMon_Reader.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.DefaultSettingValueAttribute("30")]
         public int lastFirmware_LF_Minor {
             get {
                 return ((int)(this["lastFirmware_LF_Minor"]));
@@ -228,7 +228,7 @@ namespace WaveMon_Reader.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        [global::System.Configuration.DefaultSettingValueAttribute("30")]
         public int lastFirmware_RF_Minor {
             get {
                 return ((int)(this["lastFirmware_RF_Minor"]));

@@ -1,0 +1,166 @@
+// Serial stack (014, 012, stubs RJCP.SerialPortStream / USBClassLibrary): a transaction through
+// SerialDevice/CommsImplementation over a pseudo-terminal that the USB stand-in finds by its
+// setting, with the device unplugged and plugged back; and a disk transfer against the device stand-in.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using CommProtocol;
+using RJCP.IO.Ports;
+using SerialDev;
+using SerialDeviceDisk;
+using USBClassLibrary;
+using WavemonCommands;
+using Xunit;
+
+[Collection(DeviceStandIn.COLLECTION)]
+public class SerialStackTests
+{
+    /// <summary>The test plays the device on the master side of a pseudo-terminal.</summary>
+    class Pty : IDisposable
+    {
+        [DllImport("libc", SetLastError = true)] static extern int posix_openpt(int flags);
+        [DllImport("libc")] static extern int grantpt(int fd);
+        [DllImport("libc")] static extern int unlockpt(int fd);
+        [DllImport("libc")] static extern IntPtr ptsname(int fd);
+        [DllImport("libc")] static extern int open(string path, int flags);
+        [DllImport("libc")] static extern int close(int fd);
+        [DllImport("libc")] static extern IntPtr read(int fd, byte[] buf, IntPtr count);
+        [DllImport("libc")] static extern IntPtr write(int fd, byte[] buf, IntPtr count);
+        [DllImport("libc")] static extern int symlink(string target, string link);
+
+        readonly int _master, _slave;
+        public readonly string path;
+
+        public Pty()
+        {
+            _master = posix_openpt(0x2 | 0x100 | 0x800);
+            Assert.True(_master >= 0 && grantpt(_master) == 0 && unlockpt(_master) == 0);
+            string slave_name = Marshal.PtrToStringAnsi(ptsname(_master));
+            // Held open so the master never reads EIO while the port is closed.
+            _slave = open(slave_name, 0x2 | 0x100);
+            // A link of our own: terminal numbers are reused by other processes at once.
+            path = Path.Combine(Path.GetTempPath(), "wm_pty_" + Guid.NewGuid().ToString("N"));
+            Assert.Equal(0, symlink(slave_name, path));
+        }
+
+        public string ReadLine(int timeout_ms)
+        {
+            var line = new List<byte>();
+            var buf = new byte[1];
+            var end = DateTime.Now.AddMilliseconds(timeout_ms);
+            while (DateTime.Now < end && !Encoding.ASCII.GetString(line.ToArray()).EndsWith("\r\n"))
+            {
+                if ((long)read(_master, buf, (IntPtr)1) == 1) line.Add(buf[0]);
+                else Thread.Sleep(5);
+            }
+            return Encoding.ASCII.GetString(line.ToArray()).TrimEnd('\r', '\n');
+        }
+
+        public void Write(string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            write(_master, bytes, (IntPtr)bytes.Length);
+        }
+
+        public void Dispose()
+        {
+            File.Delete(path);
+            close(_slave);
+            close(_master);
+        }
+    }
+
+    class PlainDevice : SerialDevice
+    {
+        public PlainDevice()
+            : base("WavemonCommands", new List<UsbDescriptionVCP> { new UsbDescriptionVCP(0x04D8, 0xF03C, new[] { 9600 }, 0, "") }, 2000, 500) { }
+        protected override bool AnswersPing(SerialPortStream port, int timeout_ms) { return false; }
+    }
+
+    static void Plug(Pty pty)
+    {
+        Environment.SetEnvironmentVariable(UsbClass.PORTS_SETTING, "04D8:F03C=" + pty.path);
+    }
+
+    static void Echo(SerialDevice device, Pty pty, string text)
+    {
+        TransactionResult result = TransactionResult.UndefinedError;
+        Reply reply = null;
+        var transfer = new Thread(() =>
+        {
+            Reply r;
+            result = device.comms.MakeTransfer(new CommandEcho(text), 2000, DeviceTransactionTimeout.TimeoutType.FromCmdSent, device.ParseResponse, out r);
+            reply = r;
+        });
+        transfer.Start();
+        Assert.Equal("ECHO " + text, pty.ReadLine(2000));
+        pty.Write(text + "\r\n");
+        transfer.Join();
+        Assert.Equal(TransactionResult.Ok, result);
+        Assert.Equal(text, Assert.IsType<ReplyEcho>(reply).result_str);
+    }
+
+    [Fact]
+    public void TransactionOverPtyFoundByUsbSettingSurvivesReplug()
+    {
+        var pty = new Pty();
+        PlainDevice device = null;
+        try
+        {
+            Plug(pty);
+            device = new PlainDevice();
+            Assert.True(device.is_attached);
+            Echo(device, pty, "7");
+
+            // Unplugged: the port goes away and the detach is reported.
+            bool detached = false, attached = false;
+            device.comms.OnDetached += () => detached = true;
+            device.comms.OnAttached += () => attached = true;
+            pty.Dispose();
+            Assert.True(DeviceStandIn.WaitFor(() => detached && !device.is_attached, 5000));
+
+            // Plugged back (another terminal): found again and usable.
+            pty = new Pty();
+            Plug(pty);
+            Assert.True(DeviceStandIn.WaitFor(() => attached && device.is_attached, 5000));
+            Echo(device, pty, "plugged");
+        }
+        finally
+        {
+            if (device != null) device.comms.Disable();
+            pty.Dispose();
+            Environment.SetEnvironmentVariable(UsbClass.PORTS_SETTING, null);
+        }
+    }
+}
+
+[Collection(DeviceStandIn.COLLECTION)]
+public class SerialDiskTransferTests : IClassFixture<BroadbandStandIn>
+{
+    readonly BroadbandStandIn _standin;
+    public SerialDiskTransferTests(BroadbandStandIn standin) { _standin = standin; }
+
+    [Fact]
+    public void GetFileOfSeveralChunksReplacesAStalePcCopy()
+    {
+        // 10001 bytes: several FILE_READ_BIN chunks and a CRC over zero padding.
+        byte[] data = new byte[10001];
+        new Random(5).NextBytes(data);
+        File.WriteAllBytes(Path.Combine(_standin.disk, "CHUNKS.BIN"), data);
+        // A PC copy of the same size but other content must fail the CRC check and be replaced.
+        string local = Path.Combine(_standin.folder, "pc", "CHUNKS.BIN");
+        Directory.CreateDirectory(Path.GetDirectoryName(local));
+        File.WriteAllBytes(local, new byte[data.Length]);
+
+        var done = new ManualResetEventSlim();
+        SerialDiskOpCompleteEventArgs result = null;
+        _standin.wavemon.disk.GetFile(local, @"A:\CHUNKS.BIN", (s, e) => { result = e; done.Set(); });
+
+        Assert.True(done.Wait(30000), "no completion");
+        Assert.True(result.transfer_ok);
+        Assert.Equal(data, File.ReadAllBytes(local));
+    }
+}
