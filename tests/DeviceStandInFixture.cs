@@ -34,9 +34,11 @@ public abstract class DeviceStandIn : IDisposable
             Path.Combine(bin, "DeviceStandIn.exe"), product, link, disk)) { UseShellExecute = false });
         Assert.True(WaitFor(() => File.Exists(link), 20000), "the stand-in made no link");
         Environment.SetEnvironmentVariable(USBClassLibrary.UsbClass.PORTS_SETTING, "04D8:F03C=" + link);
-        System.Diagnostics.Trace.Listeners.Add(new TextWriterTraceListener("/tmp/wmtrace.log")); Trace.AutoFlush = true;
+        if (Trace.Listeners.Count < 2) { Trace.Listeners.Add(new TextWriterTraceListener("/tmp/wmtrace_" + Process.GetCurrentProcess().Id + ".log")); Trace.AutoFlush = true; }
         wavemon = WavemonDevice.UseRealDevice();
         Assert.True(WaitFor(() => wavemon.sys_info.data_is_valid, 20000), "no connection to the stand-in");
+        // The listing made on connect is let finish, so that no test's reboot cuts it short.
+        ListSessions(Directory.GetFiles(disk, "*.LOG", SearchOption.AllDirectories).Length);
     }
 
     public void Dispose()
@@ -64,11 +66,12 @@ public abstract class DeviceStandIn : IDisposable
     }
 
     /// <summary>
-    /// Lists the sessions as the program does, until a complete listing holds the expected count
-    /// (a listing started before the call may still be running).
+    /// Lists the sessions as the program does once connected, until a complete listing holds the
+    /// expected count (a listing started before the call may still be running).
     /// </summary>
     public List<LogSessionUploader> ListSessions(int expected)
     {
+        Assert.True(WaitFor(() => wavemon.sys_info.data_is_valid, 30000), "not connected");
         var done = new ManualResetEventSlim();
         Action<ProgressChangedEventArgs> on_progress = e => { if (e.ProgressPercentage == 100) done.Set(); };
         wavemon.log.ListLogProgressReported += on_progress;

@@ -198,6 +198,7 @@ public class WavemonDeviceTests : IClassFixture<BroadbandStandIn>
         Assert.True(File.Exists(Path.Combine(_dev.disk, "SYSTEM", "UPDATES", "WM01_30.BIN")));
         // The reset reboots the device, which comes back with the new version.
         Assert.True(DeviceStandIn.WaitFor(() => wavemon.sys_info.data_is_valid && wavemon.sys_info.fw_version == new VersionNumber(1, 30), 30000));
+        _dev.ListSessions(4);
     }
 
     [Fact]
@@ -246,7 +247,9 @@ public class WavemonLfDeviceTests : IClassFixture<LfStandIn>
         Assert.True(DeviceStandIn.WaitFor(() => finished != null, 30000));
         Assert.True(finished.Value);
         Assert.Equal(File.ReadAllBytes(bitstream), File.ReadAllBytes(Path.Combine(_dev.disk, "FPGA", "FPGA0203.BIN")));
-        Assert.True(DeviceStandIn.WaitFor(() => wavemon.sys_info.data_is_valid, 30000));
+        // The reset reboots the device, which comes back running the new bitstream.
+        Assert.True(DeviceStandIn.WaitFor(() => wavemon.fpga.version == new VersionNumber(2, 3), 30000));
+        _dev.ListSessions(4);
 
         // A broadband firmware file goes to an LF device only when the user overrides the check.
         string broadband = WavemonDeviceTests.WritePic24(Path.Combine(_dev.folder, "WM_0140.BIN"), "__BRAVEVIK'S__ WAVEMON 1.40 10 Jan 2024");
@@ -257,5 +260,6 @@ public class WavemonLfDeviceTests : IClassFixture<LfStandIn>
         Assert.Equal(FirmFileValidation.ValidationOverriden, validation);
         Assert.True(DeviceStandIn.WaitFor(() => finished != null, 30000));
         Assert.True(finished.Value);
+        _dev.ListSessions(4);
     }
 }

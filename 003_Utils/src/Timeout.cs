@@ -45,7 +45,7 @@ namespace Utils {
 			do {
 				condition = ConditionIsMet(param);
 				if (!condition) {
-					System.Windows.Forms.Application.DoEvents();
+					if (Threading.Thread.CurrentThread.GetApartmentState() == Threading.ApartmentState.STA) System.Windows.Forms.Application.DoEvents();
 					to.WaitForMs(40);
 				}
 			} while (!condition && !to.hit);
@@ -60,7 +60,7 @@ namespace Utils {
 			do {
 				condition = ConditionIsMet();
 				if (!condition) {
-					System.Windows.Forms.Application.DoEvents();
+					if (Threading.Thread.CurrentThread.GetApartmentState() == Threading.ApartmentState.STA) System.Windows.Forms.Application.DoEvents();
 					to.WaitForMs(20);
 				}
 			} while (!condition && !to.hit);
@@ -75,12 +75,14 @@ namespace Utils {
 			WaitForMs((long) Math.Ceiling(msecs_left));
 		}
 		public void WaitForMs(long ms) {
+			// Events are pumped only on the UI (STA) thread: under Mono a worker thread that pumps
+			// takes X events the UI thread waits for, and the window hangs.
 			// Clamped to the remaining budget, so it never waits past the deadline. With a 100 ms
 			// budget and 70 ms elapsed, WaitForMs(40) ends at 100 ms.
 			double target_elapsed_ms = Math.Min(ms, msecs_left) + msecs_elapsed;
 			
 			while (msecs_elapsed < target_elapsed_ms) {
-				System.Windows.Forms.Application.DoEvents();
+				if (Threading.Thread.CurrentThread.GetApartmentState() == Threading.ApartmentState.STA) System.Windows.Forms.Application.DoEvents();
 				int sleep_msecs;
 				double sleep_msecs_d = target_elapsed_ms - msecs_elapsed;
 				if (sleep_msecs_d > int.MaxValue) {

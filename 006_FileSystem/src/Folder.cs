@@ -15,7 +15,8 @@ namespace FileSystem
             bool reachable = false;
             try
             {
-                Task<bool> check = Task.Run(() => Directory.Exists(path));
+                // Its own thread, so a busy thread pool does not count against the timeout.
+                Task<bool> check = Task.Factory.StartNew(() => Directory.Exists(path), TaskCreationOptions.LongRunning);
                 reachable = check.Wait(timeout_ms) && check.Result;
             }
             catch { }

@@ -213,6 +213,7 @@ namespace WaveMon_Reader
             this.toolStripLabelParameters.Size = new System.Drawing.Size(66, 22);
             this.toolStripLabelParameters.Text = "Parameters";
             this.toolStripLabelParameters.Name = "toolStripLabelParameters";
+            this.toolStripLabelParameters.ForeColor = System.Drawing.Color.White;
             this.toolStripLabelParameters.Click += new System.EventHandler(this.toolStripLabelParameters_Click);
             this.toolStripLabelParameters.MouseEnter += new System.EventHandler(this.toolStripLabel1_MouseEnter);
             this.toolStripLabelParameters.MouseLeave += new System.EventHandler(this.toolStripLabel1_MouseLeave);
@@ -222,6 +223,7 @@ namespace WaveMon_Reader
             this.toolStripLabelDownloadAllMeasurements.Size = new System.Drawing.Size(150, 22);
             this.toolStripLabelDownloadAllMeasurements.Text = "Download all measurements";
             this.toolStripLabelDownloadAllMeasurements.Name = "toolStripLabelDownloadAllMeasurements";
+            this.toolStripLabelDownloadAllMeasurements.ForeColor = System.Drawing.Color.White;
             this.toolStripLabelDownloadAllMeasurements.Click += new System.EventHandler(this.toolStripLabelDownloadAllMeasurements_Click);
             this.toolStripLabelDownloadAllMeasurements.MouseEnter += new System.EventHandler(this.toolStripLabelDownloadAllMeasurements_MouseEnter);
             this.toolStripLabelDownloadAllMeasurements.MouseLeave += new System.EventHandler(this.toolStripLabelDownloadAllMeasurements_MouseLeave);
@@ -232,6 +234,7 @@ namespace WaveMon_Reader
             this.toolStripLabelBack.Size = new System.Drawing.Size(32, 22);
             this.toolStripLabelBack.Text = "Back";
             this.toolStripLabelBack.Name = "toolStripLabelBack";
+            this.toolStripLabelBack.ForeColor = System.Drawing.Color.White;
             this.toolStripLabelBack.Click += new System.EventHandler(this.toolStripLabelBack_Click);
             this.toolStripLabelBack.MouseEnter += new System.EventHandler(this.toolStripLabelBack_MouseEnter);
             this.toolStripLabelBack.MouseLeave += new System.EventHandler(this.toolStripLabelBack_MouseLeave);

@@ -94,7 +94,8 @@ namespace ControlsExample
 
         WavemonUsbVidPidControl UsbVidPid()
         {
-            WavemonUsbVidPidControl control = new WavemonUsbVidPidControl();
+            // Not auto-sized: under Mono its docked group box gives it no size.
+            WavemonUsbVidPidControl control = new WavemonUsbVidPidControl { AutoSize = false };
             control.SetDevice(_wavemon);
             return control;
         }
@@ -117,11 +118,19 @@ namespace ControlsExample
                 Probe probe;
                 if (_wavemon.is_connected && _wavemon.measurement_devices.GetProbe(0, out probe))
                 {
-                    ProbeSampleSet samples;
-                    if (probe.GetSampleBlocking(out samples))
+                    // Samples are read for the probe types GetSampleBlocking maps; it throws for others.
+                    try
                     {
-                        foreach (ProbeSample sample in samples.data)
-                            _probe_graph.AddSample(sample);
+                        ProbeSampleSet samples;
+                        if (probe.GetSampleBlocking(out samples))
+                        {
+                            foreach (ProbeSample sample in samples.data)
+                                _probe_graph.AddSample(sample);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        _probe_graph.SetTitle("Probe 1: " + e.Message);
                     }
                     _probe_gain.SetValues(probe.gain);
                 }
