@@ -34,11 +34,8 @@ public abstract class DeviceStandIn : IDisposable
             Path.Combine(bin, "DeviceStandIn.exe"), product, link, disk)) { UseShellExecute = false });
         Assert.True(WaitFor(() => File.Exists(link), 20000), "the stand-in made no link");
         Environment.SetEnvironmentVariable(USBClassLibrary.UsbClass.PORTS_SETTING, "04D8:F03C=" + link);
-        if (Trace.Listeners.Count < 2) { Trace.Listeners.Add(new TextWriterTraceListener("/tmp/wmtrace_" + Process.GetCurrentProcess().Id + ".log")); Trace.AutoFlush = true; }
         wavemon = WavemonDevice.UseRealDevice();
         Assert.True(WaitFor(() => wavemon.sys_info.data_is_valid, 20000), "no connection to the stand-in");
-        // The listing made on connect is let finish, so that no test's reboot cuts it short.
-        ListSessions(Directory.GetFiles(disk, "*.LOG", SearchOption.AllDirectories).Length);
     }
 
     public void Dispose()

@@ -163,4 +163,16 @@ public class SerialDiskTransferTests : IClassFixture<BroadbandStandIn>
         Assert.True(result.transfer_ok);
         Assert.Equal(data, File.ReadAllBytes(local));
     }
+
+    [Fact]
+    public void ListingInFlightAcrossRebootFailsAndNextListingWorks()
+    {
+        // The device reboots 300 ms after answering RESET: the count asked meanwhile is never
+        // answered, and the replies on the port found again belong to other commands.
+        Assert.True(_standin.wavemon.settings.Reset());
+        FileSystem.DiskFolderContent content = null;
+        Assert.False(_standin.wavemon.disk.FolderGetContentBlocking(@"A:\LOG\2024\05\14\", out content));
+        Assert.True(DeviceStandIn.WaitFor(() => _standin.wavemon.disk.FolderGetContentBlocking(@"A:\LOG\2024\05\14\", out content), 20000));
+        Assert.Equal(2, content.files.Count);
+    }
 }

@@ -589,7 +589,8 @@ namespace SerialDeviceDisk
                 folders.Add(tmp_folder);
 
               // Progress is the running total of files and folders received; a batch that adds
-              // none keeps the loop asking for the same offset.
+              // none ends the listing with a failure.
+              ok = (files.Count + folders.Count > num_elements_counted);
               num_elements_counted = files.Count + folders.Count;
               bunch_id++;
             }

@@ -475,9 +475,11 @@ namespace SerialDev
                 try
                 {
                     byte[] new_data;
+                    SerialPortStream port = serial_port;
                     // The loop also ends as soon as comms are disabled, so Disable cuts a pending
-                    // read short.
-                    while (_enabled && !got_bytes && !timeout.counter.hit)
+                    // read short, and once the port the command was sent on goes away, so a reply
+                    // on a port found again later is never taken for this command's.
+                    while (_enabled && !got_bytes && !timeout.counter.hit && serial_port == port)
                     {
                         //copies the results to a new array!
                         PortReadPendingBytes(out new_data, timeout.counter.msecs_left_int);

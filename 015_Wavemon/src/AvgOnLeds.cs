@@ -15,15 +15,15 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.Unknown;
+                    ret = DataUtils.TriStateBool.unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_AVG_ON_LEDS)
                 {
-                    ret = DataUtils.TriStateBool.True;
+                    ret = DataUtils.TriStateBool.yes;
                 }
                 return ret;
             }
@@ -37,8 +37,8 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.Unknown;
-                if (available == DataUtils.TriStateBool.True)
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.unknown;
+                if (available == DataUtils.TriStateBool.yes)
                 {
                     ret = _is_on;
                 }
@@ -61,9 +61,9 @@ namespace Wavemon
         {
             ReplyAvgOnLedsSet reply;
             if (RunOperationBlocking<ReplyAvgOnLedsSet>(new CommandAvgOnLedsSet(enabled),
-                    out reply) == TransactionResult.Ok)
+                    out reply) == TransactionResult.completed)
             {
-                _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
+                _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
                 RaiseDataUpdatedEvent();
                 return true;
             }
@@ -72,14 +72,14 @@ namespace Wavemon
 
         override protected bool ParseReply(ReplyAvgOnLedsGet reply)
         {
-            _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
+            _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
             return true;
         }
 
         override protected void ClearData()
         {
             // Reset to unknown so a reconnect does not show the previous device's state.
-            _is_on = DataUtils.TriStateBool.Unknown;
+            _is_on = DataUtils.TriStateBool.unknown;
         }
     }
 }

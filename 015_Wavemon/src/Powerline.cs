@@ -19,15 +19,15 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.Unknown;
+                    ret = DataUtils.TriStateBool.unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_POWERLINE)
                 {
-                    ret = DataUtils.TriStateBool.True;
+                    ret = DataUtils.TriStateBool.yes;
                 }
                 return ret;
             }
@@ -50,7 +50,7 @@ namespace Wavemon
             if ((new_powerline != null) &&
                 (RunOperationBlocking<
                         ReplyPowerlineSet>(new CommandPowerlineSet(new_powerline), out reply) ==
-                                                    TransactionResult.Ok))
+                                                    TransactionResult.completed))
             {
                 // Stores the value echoed in the reply, which may differ from what was requested.
                 _powerline = reply.powerline;

@@ -25,15 +25,15 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.Unknown;
+                    ret = DataUtils.TriStateBool.unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_SIGNALS)
                 {
-                    ret = DataUtils.TriStateBool.True;
+                    ret = DataUtils.TriStateBool.yes;
                 }
                 return ret;
             }
@@ -56,7 +56,7 @@ namespace Wavemon
             if ((new_signals.Count == 2) &&
                 (RunOperationBlocking<
                         ReplySignalsSet>(new CommandSignalsSet(new_signals[0], new_signals[1]),
-                        out reply) == TransactionResult.Ok))
+                        out reply) == TransactionResult.completed))
             {
                 // A new list replaces the old one instead of being cleared in place, so a list a
                 // caller already got from values keeps its old contents.

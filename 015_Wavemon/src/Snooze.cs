@@ -14,15 +14,15 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.Unknown;
+                    ret = DataUtils.TriStateBool.unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_SNOOZE)
                 {
-                    ret = DataUtils.TriStateBool.True;
+                    ret = DataUtils.TriStateBool.yes;
                 }
                 return ret;
             }
@@ -36,8 +36,8 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.Unknown;
-                if (available == DataUtils.TriStateBool.True)
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.unknown;
+                if (available == DataUtils.TriStateBool.yes)
                 {
                     ret = _is_on;
                 }
@@ -63,11 +63,11 @@ namespace Wavemon
         {
             ReplySnoozeSet reply;
             if (RunOperationBlocking<ReplySnoozeSet>(new CommandSnoozeSet(enabled),
-                    out reply) == TransactionResult.Ok)
+                    out reply) == TransactionResult.completed)
             {
                 // Maps the reply flag straight to yes or no, so a set that turns snooze off also
                 // yields no.
-                _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
+                _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
                 RaiseDataUpdatedEvent();
                 return true;
             }
@@ -76,12 +76,12 @@ namespace Wavemon
 
         override protected void ClearData()
         {
-            _is_on = DataUtils.TriStateBool.Unknown;
+            _is_on = DataUtils.TriStateBool.unknown;
         }
 
         override protected bool ParseReply(ReplySnoozeGet reply)
         {
-            _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
+            _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
             return true;
         }
     }
