@@ -22,7 +22,7 @@ public abstract class DeviceStandIn : IDisposable
     public readonly WavemonDevice wavemon;
     private readonly Process _process;
 
-    protected DeviceStandIn(string product)
+    protected DeviceStandIn(string product, string options = "")
     {
         string bin = Path.GetDirectoryName(new Uri(typeof(DeviceStandIn).Assembly.CodeBase).LocalPath);
         folder = Path.Combine(Path.GetTempPath(), "wm_standin_" + Guid.NewGuid().ToString("N"));
@@ -30,12 +30,12 @@ public abstract class DeviceStandIn : IDisposable
         sample_disk = Path.Combine(bin, "disk-" + product);
         CopyFolder(sample_disk, disk);
         string link = Path.Combine(folder, "tty");
-        _process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --product {1} --link \"{2}\" --disk \"{3}\"",
-            Path.Combine(bin, "DeviceStandIn.exe"), product, link, disk)) { UseShellExecute = false });
+        _process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --product {1} --link \"{2}\" --disk \"{3}\" {4}",
+            Path.Combine(bin, "DeviceStandIn.exe"), product, link, disk, options)) { UseShellExecute = false });
         Assert.True(WaitFor(() => File.Exists(link), 20000), "the stand-in made no link");
         Environment.SetEnvironmentVariable(USBClassLibrary.UsbClass.PORTS_SETTING, "04D8:F03C=" + link);
         wavemon = WavemonDevice.UseRealDevice();
-        Assert.True(WaitFor(() => wavemon.sys_info.data_is_valid, 20000), "no connection to the stand-in");
+        Assert.True(WaitFor(() => wavemon.sys_info.data_is_valid, 30000), "no connection to the stand-in");
     }
 
     public void Dispose()

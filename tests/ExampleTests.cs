@@ -27,7 +27,8 @@ public class ExampleTests
         Environment.SetEnvironmentVariable(USBClassLibrary.UsbClass.PORTS_SETTING, null);
         var wavemon = Wavemon.WavemonDevice.UseRealDevice();
         Exception failure = null;
-        var ui = new Thread(() =>
+        var closed = new ManualResetEventSlim();
+        UiThread.Invoke(() =>
         {
             var form = new ControlsExample.ControlsExampleForm(wavemon);
             form.Shown += (s, e) =>
@@ -57,13 +58,13 @@ public class ExampleTests
                     f.Close();
                 form.Close();
             };
-            Application.Run(form);
+            form.FormClosed += (s, e) => closed.Set();
+            form.Show();
+            return 0;
         });
-        ui.SetApartmentState(ApartmentState.STA);
-        ui.Start();
         try
         {
-            Assert.True(ui.Join(60000), "the window did not close");
+            Assert.True(closed.Wait(60000), "the window did not close");
         }
         finally
         {

@@ -28,7 +28,7 @@ namespace Utils
 
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired)
+                if (InvokeRequired(ctrl))
                 {
                     // Invoke blocks until the lambda has run on the UI thread, so is_open is
                     // already set when it is returned.
@@ -49,7 +49,7 @@ namespace Utils
             if (UiElementCanBeManipulated(combo))
             {
 
-                if (combo.InvokeRequired != true)
+                if (InvokeRequired(combo) != true)
                 {
                     // Indexes outside 0..Count-1, including -1, are ignored, so this method cannot
                     // clear the selection. An index that is already selected is not reassigned.
@@ -72,7 +72,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Items.Clear();
                 }
@@ -100,7 +100,7 @@ namespace Utils
             if (items != null && UiElementCanBeManipulated(ctrl))
             {
 
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     try
                     {
@@ -160,7 +160,7 @@ namespace Utils
             // the re-entered call repeats it on the UI thread before RemoveAt.
             if (UiElementCanBeManipulated(ctrl) && ctrl.SelectedIndex >= 0 && ctrl.SelectedIndex < ctrl.Items.Count)
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Items.RemoveAt(ctrl.SelectedIndex);
                 }
@@ -177,7 +177,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.DataSource = data;
                 }
@@ -207,7 +207,7 @@ namespace Utils
             {
                 try
                 {
-                    if (ctrl.InvokeRequired != true)
+                    if (InvokeRequired(ctrl) != true)
                     {
                         index = ctrl.TopIndex;
 
@@ -273,7 +273,7 @@ namespace Utils
             {
                 try
                 {
-                    if (ctrl.InvokeRequired != true)
+                    if (InvokeRequired(ctrl) != true)
                     {
                         ctrl.SelectedItem = selected;
                         action_was_called = true;
@@ -309,7 +309,7 @@ namespace Utils
             {
                 try
                 {
-                    if (ctrl.InvokeRequired != true)
+                    if (InvokeRequired(ctrl) != true)
                     {
                         // Single selection uses SelectedIndex. In multiple selection modes every
                         // item is set explicitly, so only selected_index stays selected, and an
@@ -349,7 +349,7 @@ namespace Utils
             bool action_was_called = false;
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Items.Clear();
                     action_was_called = true;
@@ -376,7 +376,7 @@ namespace Utils
             bool action_called = false;
             if (UiElementCanBeManipulated(listbox))
             {
-                if (listbox.InvokeRequired != true)
+                if (InvokeRequired(listbox) != true)
                 {
                     // calculate the number of items that fit in the listbox
                     int i = listbox.ClientSize.Height / (listbox.ItemHeight + 2);
@@ -416,7 +416,7 @@ namespace Utils
             if (UiElementCanBeManipulated(ctrl) && items != null)
             {
 
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     i = ctrl.TopIndex;
 
@@ -448,7 +448,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(view))
             {
-                if (view.InvokeRequired != true)
+                if (InvokeRequired(view) != true)
                 {
                     view.AllowDrop = allow_drop;
                 }
@@ -469,7 +469,7 @@ namespace Utils
             ListView.ListViewItemCollection cloned_lstview = null;
             if (UiElementCanBeManipulated(lstview))
             {
-                if (lstview.InvokeRequired != true)
+                if (InvokeRequired(lstview) != true)
                 {
                     cloned_lstview = new ListView.ListViewItemCollection(new ListView());
                     foreach (ListViewItem lvi in lstview.Items)
@@ -497,7 +497,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(list))
             {
-                if (list.InvokeRequired != true)
+                if (InvokeRequired(list) != true)
                 {
                     if (string.Compare(list.Items[index].SubItems[column].Text, new_text) != 0)
                     {
@@ -519,7 +519,7 @@ namespace Utils
             if (UiElementCanBeManipulated(list))
             {
 
-                if (list.InvokeRequired != true)
+                if (InvokeRequired(list) != true)
                 {
                     list.Items[index].Tag = tag;
                 }
@@ -644,7 +644,7 @@ namespace Utils
             Form form;
             if (UiElementCanBeManipulated(text_box, out form))
             {
-                if (text_box.InvokeRequired != true)
+                if (InvokeRequired(text_box) != true)
                 {
                     text_box.AppendText(new_line);
                 }
@@ -666,7 +666,7 @@ namespace Utils
             Form form;
             if (UiElementCanBeManipulated(text_box, out form))
             {
-                if (text_box.InvokeRequired != true)
+                if (InvokeRequired(text_box) != true)
                 {
                     int start_index = text_box.TextLength;
 
@@ -695,7 +695,7 @@ namespace Utils
             Form form;
             if (UiElementCanBeManipulated(text_box, out form))
             {
-                if (text_box.InvokeRequired != true)
+                if (InvokeRequired(text_box) != true)
                 {
                     text_box.ReadOnly = is_read_only;
                 }
@@ -715,7 +715,7 @@ namespace Utils
             Form form;
             if (UiElementCanBeManipulated(text_box, out form))
             {
-                if (text_box.InvokeRequired != true)
+                if (InvokeRequired(text_box) != true)
                 {
                     if (text_box.Multiline)
                     {
@@ -741,7 +741,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(text_box))
             {
-                if (text_box.InvokeRequired != true)
+                if (InvokeRequired(text_box) != true)
                 {
                     if (text_box.ReadOnly != is_readonly)
                     {
@@ -799,7 +799,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(tool_strip))
             {
-                if (tool_strip.GetCurrentParent().InvokeRequired != true)
+                if (InvokeRequired(tool_strip.GetCurrentParent()) != true)
                 {
                     if (tool_strip.Value != value && tool_strip.Minimum <= value && tool_strip.Maximum >= value)
                     {
@@ -826,7 +826,7 @@ namespace Utils
                     ToolStrip current_parent = item.GetCurrentParent();
                     if (current_parent != null)
                     {
-                        if (current_parent.InvokeRequired == false)
+                        if (InvokeRequired(current_parent) == false)
                         {
                             item.BackColor = color;
                         }
@@ -852,7 +852,7 @@ namespace Utils
             bool action_called = false;
             if (ctrl != null && image != null && UiElementCanBeManipulated(strip))
             {
-                if (strip.InvokeRequired != true)
+                if (InvokeRequired(strip) != true)
                 {
                     ctrl.Image = image;
                     action_called = true;
@@ -877,7 +877,7 @@ namespace Utils
                 ToolStrip current_parent = item.GetCurrentParent();
                 if (current_parent != null)
                 {
-                    if (current_parent.InvokeRequired == false)
+                    if (InvokeRequired(current_parent) == false)
                     {
                         if (string.Compare(item.Text, new_text) != 0)
                         {
@@ -896,7 +896,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.GetCurrentParent().InvokeRequired == false)
+                if (InvokeRequired(ctrl.GetCurrentParent()) == false)
                 {
                     if (ctrl.Enabled != enabled)
                     {
@@ -924,7 +924,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.GetCurrentParent().InvokeRequired == false)
+                if (InvokeRequired(ctrl.GetCurrentParent()) == false)
                 {
                     ctrl.Visible = is_visible;
                 }
@@ -954,7 +954,7 @@ namespace Utils
             {
                 try
                 {
-                    if (ctrl.GetCurrentParent().InvokeRequired == false)
+                    if (InvokeRequired(ctrl.GetCurrentParent()) == false)
                     {
                         ctrl.Visible = is_visible;
                     }
@@ -1034,7 +1034,7 @@ namespace Utils
             {
                 try
                 {
-                    if (form.InvokeRequired != true)
+                    if (InvokeRequired(form) != true)
                     {
                         form.Close();
                         action_called = true;
@@ -1065,7 +1065,7 @@ namespace Utils
             {
                 try
                 {
-                    if (ctrl.InvokeRequired != true)
+                    if (InvokeRequired(ctrl) != true)
                     {
                         ctrl.SelectedTab = page;
                         action_called = true;
@@ -1094,6 +1094,22 @@ namespace Utils
         /// false, whether it was thrown directly or rethrown by Invoke after Method failed on the
         /// UI thread.
         /// </summary>
+        /// <summary>
+        /// InvokeRequired as .NET answers it: a control that has no handle yet is asked through
+        /// the nearest parent that has one. Mono asks only the control itself (and its Invoke then
+        /// runs on the calling thread), so a hidden control set from a worker thread got its handle
+        /// on that thread, and every later Invoke on it waited forever. Its handle is made on the
+        /// window's thread instead.
+        /// </summary>
+        private static bool InvokeRequired(Control ctrl)
+        {
+            Control owner = ctrl;
+            while (owner != null && !owner.IsHandleCreated) owner = owner.Parent;
+            if (owner == null || !owner.InvokeRequired) return false;
+            if (!ctrl.IsHandleCreated) owner.Invoke(new Action(() => ctrl.Handle.ToString()));
+            return true;
+        }
+
         public static bool CallMethodThatUpdatesControlUI(Control control,Action Method)
         {
             bool action_successful = false;
@@ -1102,7 +1118,7 @@ namespace Utils
             {
                 if (UiElementCanBeManipulated(control))
                 {
-                    if (control.InvokeRequired != true)
+                    if (InvokeRequired(control) != true)
                     {
                         Method();
                         action_successful = true;
@@ -1133,7 +1149,7 @@ namespace Utils
 
             if (UiElementCanBeManipulated(control))
             {
-                if (control.InvokeRequired != true)
+                if (InvokeRequired(control) != true)
                 {
                     do_action(param);
 
@@ -1164,7 +1180,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(dataGrid))
             {
-                if (dataGrid.InvokeRequired != true)
+                if (InvokeRequired(dataGrid) != true)
                 {                    
                     dataGrid.DataSource = datatable;
                 }
@@ -1182,7 +1198,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(label))
             {
-                if (label.InvokeRequired != true)
+                if (InvokeRequired(label) != true)
                 {
                     label.Location = point;
                 }
@@ -1202,7 +1218,7 @@ namespace Utils
             {
                 try
                 {
-                    if (control.InvokeRequired != true)
+                    if (InvokeRequired(control) != true)
                     {
                         if (string.Compare(control.Text, new_text) != 0)
                         {
@@ -1225,7 +1241,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(button))
             {
-                if (button.InvokeRequired != true)
+                if (InvokeRequired(button) != true)
                 {
                     button.Tag = new_tag;
                 }
@@ -1244,7 +1260,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(progress_bar))
             {
-                if (progress_bar.InvokeRequired != true)
+                if (InvokeRequired(progress_bar) != true)
                 {
                     if (progress_bar.Value != value && progress_bar.Minimum <= value && progress_bar.Maximum >= value)
                     {
@@ -1262,7 +1278,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     if (ctrl.BackColor != color)
                     {
@@ -1291,7 +1307,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     if (ctrl.ForeColor != color)
                     {
@@ -1312,7 +1328,7 @@ namespace Utils
                 var current_parent = item.GetCurrentParent();
                 if (current_parent != null)
                 {
-                    if (current_parent.InvokeRequired == false)
+                    if (InvokeRequired(current_parent) == false)
                     {
                         item.ForeColor = color;
                     }
@@ -1361,7 +1377,7 @@ namespace Utils
 
                 try
                 {
-                    if (ctrl.InvokeRequired != true)
+                    if (InvokeRequired(ctrl) != true)
                     {
                         if (ctrl.Enabled != enabled)
                         {
@@ -1394,7 +1410,7 @@ namespace Utils
             {
                 if (ctrl.Parent != null)
                 {
-                    if (ctrl.Parent.InvokeRequired != true)
+                    if (InvokeRequired(ctrl.Parent) != true)
                     {
                         ctrl.Parent.Controls.Remove(ctrl);
                     }
@@ -1405,7 +1421,7 @@ namespace Utils
                 }
                 else
                 {
-                    if (form.InvokeRequired != true)
+                    if (InvokeRequired(form) != true)
                     {
                         form.Controls.Remove(ctrl);
                     }
@@ -1451,7 +1467,7 @@ namespace Utils
             if (UiElementCanBeManipulated(ctrl))
             {
 
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Visible = is_visible;
                 }
@@ -1471,7 +1487,7 @@ namespace Utils
             if (UiElementCanBeManipulated(ctrl))
             {
 
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     if (new_val != ctrl.Value && new_val >= ctrl.Minimum && new_val <= ctrl.Maximum)
                     {
@@ -1494,7 +1510,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     System.Reflection.PropertyInfo checkedProperty = ctrl.GetType().GetProperty("Checked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
                     if (null != checkedProperty && checkedProperty.CanWrite)
@@ -1516,7 +1532,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Font = font;
                 }
@@ -1534,7 +1550,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl) && date > DateTime.MinValue && date < DateTime.MaxValue)
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Value = date;
                 }
@@ -1554,7 +1570,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(page))
             {
-                if (page.InvokeRequired != true)
+                if (InvokeRequired(page) != true)
                 {
                     form.TopLevel = false;
                     form.Visible = true;
@@ -1577,7 +1593,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(ctrl))
             {
-                if (ctrl.InvokeRequired != true)
+                if (InvokeRequired(ctrl) != true)
                 {
                     ctrl.Focus();
                 }
@@ -1596,7 +1612,7 @@ namespace Utils
         /// </summary>
         public static void ClearChart(Chart chart)
         {
-            if (chart.InvokeRequired != true)
+            if (InvokeRequired(chart) != true)
             {
                 foreach (Series s in chart.Series)
                 {
@@ -1616,7 +1632,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(chart))
             {
-                if (chart.InvokeRequired == true)
+                if (InvokeRequired(chart) == true)
                 {
 
                     chart.Invoke(new chartSetLegendDelegate(chartSetLegend), new object[] { chart, name, legend });
@@ -1636,7 +1652,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(chart))
             {
-                if (chart.InvokeRequired == true)
+                if (InvokeRequired(chart) == true)
                 {
                     chart.Invoke(new chartAddSerieDelegate(chartAddSerie), new object[] { chart, name, legend, type });
                 }
@@ -1657,7 +1673,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(chart))
             {
-                if (chart.InvokeRequired == true)
+                if (InvokeRequired(chart) == true)
                 {
                     chart.Invoke(new chartSetColorPointDelegate(chartSetColorPoint), new object[] { chart, name, point, point_color });
 
@@ -1673,7 +1689,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(chart))
             {
-                if (chart.InvokeRequired == true)
+                if (InvokeRequired(chart) == true)
                 {
                     chart.Invoke(new chartAddPointInSerieDelegate(chartAddPointInSerie), new object[] { chart, name, freq, value });
                 }
@@ -1688,7 +1704,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(chart))
             {
-                if (chart.InvokeRequired == true)
+                if (InvokeRequired(chart) == true)
                 {
                     chart.Invoke(new chartAddPointInSerieWDateDelegate(chartAddPointInSerie), new object[] { chart, name, date, value });
                 }
@@ -1725,7 +1741,7 @@ namespace Utils
         {
             if (UiElementCanBeManipulated(chart))
             {
-                if (chart.InvokeRequired == true)
+                if (InvokeRequired(chart) == true)
                 {
                     chart.Invoke(new SetSerieVisibilityDelegate(SetSerieVisibility), new object[] { chart, name, is_visible });
                 }

@@ -30,6 +30,7 @@ namespace WavemonControls
         {
             Dsp.BiQuadCoefficientsDTO biQuadCoefficientsDTO1 = new Dsp.BiQuadCoefficientsDTO();
             this.biQuadCoefficientsControl1 = new Dsp.BiQuadCoefficientsControl();
+            this.buttonUpdate = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // biQuadCoefficientsControl1
@@ -47,13 +48,24 @@ namespace WavemonControls
             this.biQuadCoefficientsControl1.TabIndex = 4;
             this.biQuadCoefficientsControl1.Title = "BiQuad Filter coefficients (HEX)";
             // 
+            // buttonUpdate
+            // 
+            this.buttonUpdate.Location = new System.Drawing.Point(124, 102);
+            this.buttonUpdate.Name = "buttonUpdate";
+            this.buttonUpdate.Size = new System.Drawing.Size(75, 23);
+            this.buttonUpdate.TabIndex = 5;
+            this.buttonUpdate.Text = "Update";
+            this.buttonUpdate.UseVisualStyleBackColor = true;
+            this.buttonUpdate.Click += new System.EventHandler(this.buttonUpdate_Click);
+            // 
             // wavemonFpgaBiQuadFilterControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.biQuadCoefficientsControl1);
+            this.Controls.Add(this.buttonUpdate);
             this.Name = "wavemonFpgaBiQuadFilterControl";
-            this.Size = new System.Drawing.Size(200, 102);
+            this.Size = new System.Drawing.Size(200, 128);
             this.ResumeLayout(false);
 
         }
@@ -61,5 +73,6 @@ namespace WavemonControls
         #endregion
 
         private Dsp.BiQuadCoefficientsControl biQuadCoefficientsControl1;
+        private System.Windows.Forms.Button buttonUpdate;
     }
 }

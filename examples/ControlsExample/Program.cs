@@ -78,7 +78,6 @@ namespace ControlsExample
             // Probe 1: gain and samples, polled from the device.
             TabPage probe = new TabPage("Probe");
             _probe_gain.Dock = DockStyle.Top;
-            _probe_graph.SetTitle("Probe 1");
             probe.Controls.Add(_probe_graph);
             probe.Controls.Add(_probe_gain);
             tabs.TabPages.Add(probe);
@@ -107,7 +106,9 @@ namespace ControlsExample
         void OpenRestricted()
         {
             Form guarded = new Form { Text = "Restricted area" };
-            new BravevikRestrictedAccessPasswordForm(guarded);
+            BravevikRestrictedAccessPasswordForm password = new BravevikRestrictedAccessPasswordForm(guarded);
+            // Mono leaves a form that was shown, hidden and then shown modal disabled; enabled again here.
+            password.VisibleChanged += (s, e) => { if (password.Modal) password.Enabled = true; };
             guarded.Show();
         }
 
@@ -119,6 +120,7 @@ namespace ControlsExample
                 if (_wavemon.is_connected && _wavemon.measurement_devices.GetProbe(0, out probe))
                 {
                     // Samples are read for the probe types GetSampleBlocking maps; it throws for others.
+                    string title = "Probe 1: " + probe.serial;
                     try
                     {
                         ProbeSampleSet samples;
@@ -130,8 +132,9 @@ namespace ControlsExample
                     }
                     catch (Exception e)
                     {
-                        _probe_graph.SetTitle("Probe 1: " + e.Message);
+                        title += " - " + e.Message;
                     }
+                    _probe_graph.SetTitle(title);
                     _probe_gain.SetValues(probe.gain);
                 }
                 Thread.Sleep(1000);

@@ -7,10 +7,11 @@
 // memory, so what the program writes it later reads back. The device disk A:\ is a folder: by
 // default a fresh copy of the sample disk of the chosen product (disk-broadband or disk-lf).
 // A RESET drops the link for a moment (a reboot); after a firmware file was written and the EEPROM
-// update variables set, the device comes back with the version they name.
+// update variables set, the device comes back running that image, with the version its mark names.
 //
 // Start: mono DeviceStandIn.exe [--product broadband|lf] [--link /tmp/wavemon0] [--disk DIR]
-//                               [--serial 23WMB00042] [--fw 1.25] [-v]
+//                               [--serial 23WMB00042] [--fw 1.25] [--probes 7,12] [-v]
+// --probes fits other probes than the product's two, by type number (ProbeSpecs.Probes.ProbeType).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -89,7 +90,7 @@ namespace DeviceStandIn
         readonly List<Probe> probes = new List<Probe>();
         readonly Dictionary<string, Func<string[], string>> commands;
 
-        public Device(bool lf_, string serial_, uint fw_major_, uint fw_minor_, string disk_root)
+        public Device(bool lf_, string serial_, uint fw_major_, uint fw_minor_, string disk_root, int[] probe_types = null)
         {
             lf = lf_;
             product = lf ? "WAVEMON-LF" : "WAVEMON";
@@ -119,6 +120,19 @@ namespace DeviceStandIn
                 // Model letter B: FCC sensor class 1, limits FCC general public and occupational (13, 14).
                 probes.Add(new Probe { serial = yy + "WP01" + nnnn, field = "E", adc = new[] { 4, 0, 5 }, probe_class = 1, limits = new List<int> { 13, 14 }, limit = 13, level = 1.25, dc_level = 0 });
                 probes.Add(new Probe { serial = yy + "WP02" + nnnn, field = "H", adc = new[] { 1, 2, 3 }, probe_class = 1, limits = new List<int> { 13, 14 }, limit = 13, level = 0.0034, dc_level = 0 });
+            }
+            if (probe_types != null)
+            {
+                // --probes: other probes fitted in the slots, by type number; E field for the electric types
+                // (ELECTRIC_8 1, ELECTRIC_60 5, HIGH_SPEED_E_FIELD 6, PB_FL_S3D_9k 8, PB_FL_S3DL_27k 9, PB_FL_P3D_27k 10), else H.
+                var limits = probes[0].limits;
+                probes.Clear();
+                foreach (int t in probe_types)
+                {
+                    bool e = new[] { 1, 5, 6, 8, 9, 10 }.Contains(t);
+                    probes.Add(new Probe { serial = $"{yy}WP{t:00}{nnnn}", field = e ? "E" : "H", adc = Enumerable.Range(3 * probes.Count, 3).ToArray(), limits = limits, limit = limits[0],
+                        level = e ? 1.25 : 0.45, dc_level = t == 3 || t == 12 ? 48.0 : 0 });
+                }
             }
             for (int i = 0; i < probes.Count; i++) probes[i].index = i;
             commands = BuildCommands();
@@ -227,7 +241,7 @@ namespace DeviceStandIn
         long DiskUsed() { return new DirectoryInfo(root).GetFiles("*", SearchOption.AllDirectories).Sum(f => f.Length); }
         #endregion
 
-        /// <summary>The reboot after RESET: a firmware image named by the EEPROM update variables is installed.</summary>
+        /// <summary>The reboot after RESET: the firmware image that the EEPROM update variables name is installed.</summary>
         public void Reboot()
         {
             reboot_requested = false;
@@ -236,8 +250,14 @@ namespace DeviceStandIn
                 // Each version is two ASCII digits, tens first.
                 long major = (Ee("SYS_MAJOR_H") - '0') * 10L + (Ee("SYS_MAJOR_L") - '0');
                 long minor = (Ee("SYS_MINOR_H") - '0') * 10L + (Ee("SYS_MINOR_L") - '0');
-                if (major >= 0 && major < 100 && minor >= 0 && minor < 100 && File.Exists(Local($"A:\\SYSTEM\\UPDATES\\WM{major:00}_{minor:00}.BIN")))
+                string image = Local($"A:\\SYSTEM\\UPDATES\\WM{major:00}_{minor:00}.BIN");
+                if (major >= 0 && major < 100 && minor >= 0 && minor < 100 && File.Exists(image))
                 {
+                    // The installed program reports the version its image was built as, where the image names one.
+                    // (A PIC24 image holds two program bytes in each four.)
+                    byte[] program = File.ReadAllBytes(image).Where((b, i) => i % 4 < 2).ToArray();
+                    Match built = Regex.Match(System.Text.Encoding.ASCII.GetString(program), @"__BRAVEVIK'S__ \S+ ([0-9]+)\.([0-9]+)");
+                    if (built.Success) { major = long.Parse(built.Groups[1].Value); minor = long.Parse(built.Groups[2].Value); }
                     fw_major = (uint)major;
                     fw_minor = (uint)minor;
                     eeprom["APP_version_major"] = fw_major;
@@ -570,6 +590,7 @@ namespace DeviceStandIn
         static int Main(string[] args)
         {
             string product = "broadband", disk = null, serial = null, fw = "1.25";
+            int[] probe_types = null;
             for (int i = 0; i < args.Length; i++)
             {
                 string next = i + 1 < args.Length ? args[i + 1] : null;
@@ -580,16 +601,17 @@ namespace DeviceStandIn
                     case "--disk": disk = next; i++; break;
                     case "--serial": serial = next; i++; break;
                     case "--fw": fw = next; i++; break;
+                    case "--probes": probe_types = next?.Split(',').Select(t => int.TryParse(t, out int n) && n >= 0 && n < 100 ? n : -1).ToArray(); i++; break;
                     case "-v": verbose = true; break;
                     default:
-                        Console.Error.WriteLine("usage: mono DeviceStandIn.exe [--product broadband|lf] [--link PATH] [--disk DIR] [--serial S] [--fw M.m] [-v]");
+                        Console.Error.WriteLine("usage: mono DeviceStandIn.exe [--product broadband|lf] [--link PATH] [--disk DIR] [--serial S] [--fw M.m] [--probes T,T] [-v]");
                         return 2;
                 }
             }
             bool lf = product == "lf";
-            if (!lf && product != "broadband" || link_path == null || !Regex.IsMatch(fw ?? "", @"^\d+\.\d+$"))
+            if (!lf && product != "broadband" || link_path == null || !Regex.IsMatch(fw ?? "", @"^\d+\.\d+$") || probe_types != null && (probe_types.Length == 0 || probe_types.Contains(-1)))
             {
-                Console.Error.WriteLine("bad --product, --link or --fw");
+                Console.Error.WriteLine("bad --product, --link, --fw or --probes");
                 return 2;
             }
             if (disk == null)
@@ -608,7 +630,7 @@ namespace DeviceStandIn
                 return 2;
             }
             string[] v = fw.Split('.');
-            var device = new Device(lf, serial ?? (lf ? "23LFA00001" : "23WMB00042"), uint.Parse(v[0]), uint.Parse(v[1]), Path.GetFullPath(disk));
+            var device = new Device(lf, serial ?? (lf ? "23LFA00001" : "23WMB00042"), uint.Parse(v[0]), uint.Parse(v[1]), Path.GetFullPath(disk), probe_types);
             Console.CancelKeyPress += (s, e) => Native.unlink(link_path);
             Console.WriteLine("DeviceStandIn: " + device.Describe());
             Console.WriteLine("disk A:\\ = " + device.root);

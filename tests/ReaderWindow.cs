@@ -1,0 +1,193 @@
+// Test helper: runs the Reader's window (016 WavemonReaderForm) on the tests' UI thread, joined to
+// a WavemonDevice.UseRealDevice() that talks to the device stand-in, as Program.Main joins them.
+// A watcher answers the message boxes the jobs show (recording their text) and fills in the
+// save dialog. The form's handlers and controls are reached by name.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Wavemon;
+using WaveMon_Reader;
+using Xunit;
+
+public class ReaderWindow
+{
+    const BindingFlags ANY = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+    public WavemonReaderForm form;
+    public volatile DialogResult answer = DialogResult.Cancel;
+    public volatile string save_path;
+    private readonly List<string> _messages = new List<string>();
+    private volatile bool _closing;
+
+    /// <summary>The program's user settings (WaveMon_Reader.Properties.Settings.Default).</summary>
+    public static System.Configuration.ApplicationSettingsBase settings
+    {
+        get { return (System.Configuration.ApplicationSettingsBase)typeof(WavemonReaderForm).Assembly.GetType("WaveMon_Reader.Properties.Settings").GetProperty("Default").GetValue(null); }
+    }
+
+    public ReaderWindow(WavemonDevice wavemon)
+    {
+        // The window starts from the settings' defaults (English, black, dd/MM/yyyy).
+        foreach (System.Configuration.SettingsProperty p in settings.Properties)
+            settings[p.Name] = System.ComponentModel.TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
+        settings["UpgradeRequired"] = false;
+        settings.Save();
+        // The window is there before the device connects, as in Program.Main.
+        wavemon.comms.Disable();
+        Assert.True(DeviceStandIn.WaitFor(() => !wavemon.is_connected, 10000), "still connected");
+        new Thread(AnswerDialogs) { IsBackground = true }.Start();
+        form = UiThread.Invoke(() => { var f = new WavemonReaderForm(wavemon); f.Show(); return f; });
+        wavemon.comms.Enable();
+    }
+
+    /// <summary>Back on the session list with its four sessions, message boxes cancelled, none recorded.</summary>
+    public void Reset()
+    {
+        answer = DialogResult.Cancel;
+        Run("toolStripLabelBack_Click", Get<ToolStripLabel>("toolStripLabelBack"));
+        Assert.True(WaitUI(() => Sessions().Length == 4), "sessions not listed");
+        TakeMessages();
+    }
+
+    public void Close()
+    {
+        _closing = true;
+        try { UI(() => { form.Close(); return 0; }); } catch (Exception) { }
+    }
+
+    /// <summary>Runs f on the UI thread; a window that stops answering fails the test instead of hanging it.</summary>
+    public T UI<T>(Func<T> f)
+    {
+        if (!form.InvokeRequired) return f();
+        IAsyncResult r = form.BeginInvoke(f);
+        Assert.True(r.AsyncWaitHandle.WaitOne(60000), "the window does not answer");
+        return (T)form.EndInvoke(r);
+    }
+
+    public T Get<T>(string field) { return (T)typeof(WavemonReaderForm).GetField(field, ANY).GetValue(form); }
+
+    /// <summary>Runs a handler of the form on the UI thread, as its control would.</summary>
+    public void Run(string handler, object sender, EventArgs e = null)
+    {
+        Call(form, handler, sender, e ?? EventArgs.Empty);
+    }
+
+    /// <summary>Runs a method of the form or of one of its controls on the UI thread.</summary>
+    public object Call(object target, string method, params object[] args)
+    {
+        return UI(() => target.GetType().GetMethod(method, ANY).Invoke(target, args));
+    }
+
+    public bool WaitUI(Func<bool> condition, int timeout_ms = 20000)
+    {
+        return DeviceStandIn.WaitFor(() => UI(condition), timeout_ms);
+    }
+
+    /// <summary>The texts of the message boxes shown since the last call.</summary>
+    public List<string> TakeMessages()
+    {
+        lock (_messages) { var m = new List<string>(_messages); _messages.Clear(); return m; }
+    }
+
+    public TreeNode[] Sessions()
+    {
+        return UI(() => Get<TreeView>("treeViewMeasurementList").Nodes.Cast<TreeNode>().SelectMany(d => d.Nodes.Cast<TreeNode>()).ToArray());
+    }
+
+    /// <summary>Clicks a session of the tree and waits for its download to finish.</summary>
+    public void Open(TreeNode node)
+    {
+        var tree = Get<TreeView>("treeViewMeasurementList");
+        UI(() =>
+        {
+            tree.SelectedNode = node;
+            Run("treeViewMeasurementList_MouseClick", tree, new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X + 2, node.Bounds.Y + 2, 0));
+            return 0;
+        });
+        Assert.True(WaitUI(() => !Application.UseWaitCursor && Get<Panel>("panelMeasurement").Visible), "no download");
+    }
+
+    private void AnswerDialogs()
+    {
+        while (!_closing)
+        {
+            Thread.Sleep(100);
+            try
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (f.GetType().Name.Contains("MessageBox") && f.Visible)
+                    {
+                        // Mono's message box keeps its text in a private field.
+                        string text = string.Join(" ", f.GetType().GetFields(ANY).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)));
+                        lock (_messages) _messages.Add(f.Text + ": " + text);
+                        DialogResult a = answer;
+                        f.Invoke((Action)(() => f.DialogResult = a));
+                    }
+                    else if (f.GetType().Name == "DialogForm" && f.Visible && save_path != null)
+                    {
+                        string path = save_path;
+                        save_path = null;
+                        f.Invoke((Action)(() =>
+                        {
+                            All(f).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                            All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+                        }));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Trace.WriteLine("dialog watcher: " + e.Message);
+            }
+        }
+    }
+
+    private static IEnumerable<Control> All(Control c)
+    {
+        return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+    }
+}
+
+// The stand-ins run the firmware version the program ships, so no update is offered on connecting.
+/// <summary>
+/// The one thread that runs the test windows, as the program's main thread does: under Mono, two
+/// threads running message loops take each other's X events and hang.
+/// </summary>
+public static class UiThread
+{
+    private static Control _host;
+
+    public static T Invoke<T>(Func<T> f)
+    {
+        lock (typeof(UiThread))
+            if (_host == null)
+            {
+                var ready = new ManualResetEventSlim();
+                var ui = new Thread(() => { _host = new Control(); _host.Handle.ToString(); ready.Set(); Application.Run(); }) { IsBackground = true };
+                ui.SetApartmentState(ApartmentState.STA);
+                ui.Start();
+                ready.Wait();
+            }
+        IAsyncResult r = _host.BeginInvoke(f);
+        Assert.True(r.AsyncWaitHandle.WaitOne(60000), "the window does not answer");
+        return (T)_host.EndInvoke(r);
+    }
+}
+
+public class ReaderBroadband : DeviceStandIn, IDisposable
+{
+    public readonly ReaderWindow ui;
+    public ReaderBroadband() : base("broadband", "--fw 1.30") { ui = new ReaderWindow(wavemon); }
+    public new void Dispose() { ui.Close(); base.Dispose(); }
+}
+
+public class ReaderLf : DeviceStandIn, IDisposable
+{
+    public readonly ReaderWindow ui;
+    public ReaderLf() : base("lf", "--fw 1.30") { ui = new ReaderWindow(wavemon); }
+    public new void Dispose() { ui.Close(); base.Dispose(); }
+}
