@@ -160,18 +160,24 @@ public class ReaderWindow
 public static class UiThread
 {
     private static Control _host;
+    private static readonly ManualResetEventSlim _ready = new ManualResetEventSlim();
+
+    /// <summary>
+    /// Started as the tests load, before any control is made: Mono posts the completions of
+    /// BackgroundWorkers (a transfer's end, a session listing's end) to the thread that made the
+    /// process's first control, as the program's main thread is.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Start()
+    {
+        var ui = new Thread(() => { _host = new Control(); _host.Handle.ToString(); _ready.Set(); Application.Run(); }) { IsBackground = true };
+        ui.SetApartmentState(ApartmentState.STA);
+        ui.Start();
+    }
 
     public static T Invoke<T>(Func<T> f)
     {
-        lock (typeof(UiThread))
-            if (_host == null)
-            {
-                var ready = new ManualResetEventSlim();
-                var ui = new Thread(() => { _host = new Control(); _host.Handle.ToString(); ready.Set(); Application.Run(); }) { IsBackground = true };
-                ui.SetApartmentState(ApartmentState.STA);
-                ui.Start();
-                ready.Wait();
-            }
+        Assert.True(_ready.Wait(20000), "no UI thread");
         IAsyncResult r = _host.BeginInvoke(f);
         Assert.True(r.AsyncWaitHandle.WaitOne(60000), "the window does not answer");
         return (T)_host.EndInvoke(r);
@@ -190,4 +196,11 @@ public class ReaderLf : DeviceStandIn, IDisposable
     public readonly ReaderWindow ui;
     public ReaderLf() : base("lf", "--fw 1.30") { ui = new ReaderWindow(wavemon); }
     public new void Dispose() { ui.Close(); base.Dispose(); }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The compiler's module initializer mark, which .NET Framework does not define.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class ModuleInitializerAttribute : Attribute { }
 }
