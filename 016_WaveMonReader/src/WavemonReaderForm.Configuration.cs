@@ -417,7 +417,9 @@ namespace WaveMon_Reader
             if (_wavemon.sys_info.data_is_valid == true)
             {
                 registerUnit();
-                checkUpdateNeeded();
+                // The offer's message box is shown from the window's thread: from this event's
+                // thread it ran a second message loop, which under Mono froze the window.
+                GuiUtils.CallMethodThatUpdatesControlUI(this, checkUpdateNeeded);
             }
         }        
                 
