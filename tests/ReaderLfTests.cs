@@ -84,6 +84,7 @@ public class ReaderLfTests : IClassFixture<ReaderLf>
         ui.Call(control, "buttonFactoryCancelUpdate_Click", control, EventArgs.Empty);
         Assert.True(DeviceStandIn.WaitFor(() => ui.TakeMessages().Any(m => m.Contains("interrupted")), 20000), "not cancelled");
         Assert.False(_dev.wavemon.firmware_updater.is_updating);
-        UpdateWithFile(ui, _dev, "WAVEMON-LF", 1, 26, 2);
+        // Newer than the shipped 1.30, so no update is offered when it comes back.
+        UpdateWithFile(ui, _dev, "WAVEMON-LF", 1, 31, 2);
     }
 }

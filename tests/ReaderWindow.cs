@@ -21,6 +21,7 @@ public class ReaderWindow
     public volatile string save_path;
     private readonly List<string> _messages = new List<string>();
     private volatile bool _closing;
+    private readonly WavemonDevice _wavemon;
 
     /// <summary>The program's user settings (WaveMon_Reader.Properties.Settings.Default).</summary>
     public static System.Configuration.ApplicationSettingsBase settings
@@ -30,6 +31,7 @@ public class ReaderWindow
 
     public ReaderWindow(WavemonDevice wavemon)
     {
+        _wavemon = wavemon;
         // The window starts from the settings' defaults (English, black, dd/MM/yyyy).
         foreach (System.Configuration.SettingsProperty p in settings.Properties)
             settings[p.Name] = System.ComponentModel.TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
@@ -38,6 +40,8 @@ public class ReaderWindow
         // The window is there before the device connects, as in Program.Main.
         wavemon.comms.Disable();
         Assert.True(DeviceStandIn.WaitFor(() => !wavemon.is_connected, 10000), "still connected");
+        // Mono's file dialogs start in the desktop folder and refuse every name while it is missing.
+        System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify));
         new Thread(AnswerDialogs) { IsBackground = true }.Start();
         form = UiThread.Invoke(() => { var f = new WavemonReaderForm(wavemon); f.Show(); return f; });
         wavemon.comms.Enable();
@@ -52,10 +56,21 @@ public class ReaderWindow
         TakeMessages();
     }
 
+    /// <summary>
+    /// The device's events stop first; the message boxes they raised on the shared UI thread are
+    /// answered before the watcher ends, so none is left for the next window.
+    /// </summary>
     public void Close()
     {
+        _wavemon.comms.Disable();
+        answer = DialogResult.Cancel;
+        try
+        {
+            UI(() => { form.Close(); return 0; });
+            DeviceStandIn.WaitFor(() => UI(() => !Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox"))), 10000);
+        }
+        catch (Exception) { }
         _closing = true;
-        try { UI(() => { form.Close(); return 0; }); } catch (Exception) { }
     }
 
     /// <summary>Runs f on the UI thread; a window that stops answering fails the test instead of hanging it.</summary>
@@ -110,8 +125,13 @@ public class ReaderWindow
         Assert.True(WaitUI(() => !Application.UseWaitCursor && Get<Panel>("panelMeasurement").Visible), "no download");
     }
 
+    /// <summary>
+    /// Answers without waiting for the answer to be taken: a dialog's button can open a message
+    /// box of its own (the save dialog's questions), which this thread must still be free to answer.
+    /// </summary>
     private void AnswerDialogs()
     {
+        var answered = new HashSet<Form>();
         while (!_closing)
         {
             Thread.Sleep(100);
@@ -119,22 +139,31 @@ public class ReaderWindow
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (f.GetType().Name.Contains("MessageBox") && f.Visible)
+                    if (f.GetType().Name.Contains("MessageBox") && f.Visible && !answered.Contains(f))
                     {
                         // Mono's message box keeps its text in a private field.
                         string text = string.Join(" ", f.GetType().GetFields(ANY).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)));
-                        lock (_messages) _messages.Add(f.Text + ": " + text);
                         DialogResult a = answer;
-                        f.Invoke((Action)(() => f.DialogResult = a));
+                        f.BeginInvoke((Action)(() => { try { f.DialogResult = a; } catch (Exception) { } }));
+                        answered.Add(f);
+                        lock (_messages) _messages.Add(f.Text + ": " + text);
                     }
                     else if (f.GetType().Name == "DialogForm" && f.Visible && save_path != null)
                     {
                         string path = save_path;
                         save_path = null;
-                        f.Invoke((Action)(() =>
+                        f.BeginInvoke((Action)(() =>
                         {
-                            All(f).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                            All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+                            // A failure here would end the UI thread's loop; the path is kept for another try.
+                            try
+                            {
+                                All(f).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                                All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+                            }
+                            catch (Exception)
+                            {
+                                save_path = path;
+                            }
                         }));
                     }
                 }

@@ -34,6 +34,9 @@ public class WavemonDeviceTests : IClassFixture<BroadbandStandIn>
         session.DiskOpComplete += (s, e) => { result = e; done.Set(); };
         session.Upload();
         Assert.True(done.Wait(30000), "download did not end");
+        // The progress reports that carry the data are posted to the UI thread before the end; once
+        // that thread answers, they are parsed.
+        UiThread.Invoke(() => 0);
         return result;
     }
 
