@@ -66,7 +66,7 @@ public class ReaderLfTests : IClassFixture<ReaderLf>
         Assert.Equal(ProbeSpecs.Limit.getByName(ui.UI(() => (string)dc.Items[0])), dc_probe.current_limit);
         Assert.Equal(ProbeSpecs.Limit.getByName(ui.UI(() => (string)ac.Items[2])), ac_probe.current_limit);
         ui.UI(() => ui.Get<CheckBox>("checkBoxLimitLfAIMDuser").Checked = false);
-        Assert.True(ui.UI(() => dc.Enabled && ac.Enabled));
+        Assert.True(ui.WaitUI(() => dc.Enabled && ac.Enabled), "limits not open again");
         ui.Run("toolStripLabelBack_Click", ui.Get<ToolStripLabel>("toolStripLabelBack"));
     }
 
