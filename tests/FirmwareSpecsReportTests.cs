@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using Firmware;
 using Physics;
@@ -30,23 +29,9 @@ namespace Tests
 
         public void Dispose() { try { Directory.Delete(_dir, true); } catch { } }
 
-        /// <summary>
-        /// A PIC24 image: text goes in bytes 0-1 of each 4-byte word, byte 3 is always 0.
-        /// </summary>
         private string WritePic24(string name, string text, byte byte3 = 0)
         {
-            var bytes = new List<byte>();
-            byte[] t = Encoding.ASCII.GetBytes(text ?? "");
-            for (int i = 0; i < t.Length + 8; i += 2)
-            {
-                bytes.Add(i < t.Length ? t[i] : (byte)0);
-                bytes.Add(i + 1 < t.Length ? t[i + 1] : (byte)0);
-                bytes.Add(0xAA);
-                bytes.Add(byte3);
-            }
-            string path = Path.Combine(_dir, name);
-            File.WriteAllBytes(path, bytes.ToArray());
-            return path;
+            return WavemonDeviceTests.WritePic24(Path.Combine(_dir, name), text, byte3);
         }
 
         [Fact]

@@ -24,7 +24,7 @@ public class ReaderLfTests : IClassFixture<ReaderLf>
     /// Updates the firmware as the sysinfo control's "set file" link does, with an image of the
     /// given version and size, and waits for the device to come back with it.
     /// </summary>
-    internal static void UpdateWithFile(ReaderWindow ui, DeviceStandIn dev, string product, uint major, uint minor, int size_kb)
+    private static void UpdateWithFile(ReaderWindow ui, DeviceStandIn dev, string product, uint major, uint minor, int size_kb)
     {
         string path = WavemonDeviceTests.WritePic24(Path.Combine(dev.folder, string.Format("WM_{0:00}{1:00}.BIN", major, minor)),
             string.Format("__BRAVEVIK'S__ {0} {1}.{2:00} 2024-01-15 10:00:00 GMT", product, major, minor) + new string(' ', size_kb * 512));

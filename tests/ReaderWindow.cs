@@ -74,13 +74,7 @@ public class ReaderWindow
     }
 
     /// <summary>Runs f on the UI thread; a window that stops answering fails the test instead of hanging it.</summary>
-    public T UI<T>(Func<T> f)
-    {
-        if (!form.InvokeRequired) return f();
-        IAsyncResult r = form.BeginInvoke(f);
-        Assert.True(r.AsyncWaitHandle.WaitOne(60000), "the window does not answer");
-        return (T)form.EndInvoke(r);
-    }
+    public T UI<T>(Func<T> f) { return UiThread.Invoke(f); }
 
     public T Get<T>(string field) { return (T)typeof(WavemonReaderForm).GetField(field, ANY).GetValue(form); }
 
@@ -181,7 +175,6 @@ public class ReaderWindow
     }
 }
 
-// The stand-ins run the firmware version the program ships, so no update is offered on connecting.
 /// <summary>
 /// The one thread that runs the test windows, as the program's main thread does: under Mono, two
 /// threads running message loops take each other's X events and hang.
@@ -207,25 +200,23 @@ public static class UiThread
     public static T Invoke<T>(Func<T> f)
     {
         Assert.True(_ready.Wait(20000), "no UI thread");
+        if (!_host.InvokeRequired) return f();
         IAsyncResult r = _host.BeginInvoke(f);
         Assert.True(r.AsyncWaitHandle.WaitOne(60000), "the window does not answer");
         return (T)_host.EndInvoke(r);
     }
 }
 
-public class ReaderBroadband : DeviceStandIn, IDisposable
+/// <summary>The Reader's window on a stand-in that runs the firmware version the program ships, so no update is offered on connecting.</summary>
+public abstract class ReaderStandIn : DeviceStandIn, IDisposable
 {
     public readonly ReaderWindow ui;
-    public ReaderBroadband() : base("broadband", "--fw 1.30") { ui = new ReaderWindow(wavemon); }
+    protected ReaderStandIn(string product) : base(product, "--fw 1.30") { ui = new ReaderWindow(wavemon); }
     public new void Dispose() { ui.Close(); base.Dispose(); }
 }
 
-public class ReaderLf : DeviceStandIn, IDisposable
-{
-    public readonly ReaderWindow ui;
-    public ReaderLf() : base("lf", "--fw 1.30") { ui = new ReaderWindow(wavemon); }
-    public new void Dispose() { ui.Close(); base.Dispose(); }
-}
+public class ReaderBroadband : ReaderStandIn { public ReaderBroadband() : base("broadband") { } }
+public class ReaderLf : ReaderStandIn { public ReaderLf() : base("lf") { } }
 
 namespace System.Runtime.CompilerServices
 {

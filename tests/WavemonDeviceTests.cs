@@ -40,13 +40,13 @@ public class WavemonDeviceTests : IClassFixture<BroadbandStandIn>
         return result;
     }
 
-    /// <summary>A PIC24 image: text in bytes 0-1 of each 4-byte word, byte 3 always 0.</summary>
-    internal static string WritePic24(string path, string text)
+    /// <summary>A PIC24 image: text in bytes 0-1 of each 4-byte word, byte 3 always 0 (or byte3, for a file that is no PIC24 image).</summary>
+    internal static string WritePic24(string path, string text, byte byte3 = 0)
     {
         var bytes = new List<byte>();
         byte[] t = Encoding.ASCII.GetBytes(text);
         for (int i = 0; i < t.Length + 400; i += 2)
-            bytes.AddRange(new byte[] { i < t.Length ? t[i] : (byte)0, i + 1 < t.Length ? t[i + 1] : (byte)0, 0xAA, 0 });
+            bytes.AddRange(new byte[] { i < t.Length ? t[i] : (byte)0, i + 1 < t.Length ? t[i + 1] : (byte)0, 0xAA, byte3 });
         File.WriteAllBytes(path, bytes.ToArray());
         return path;
     }
