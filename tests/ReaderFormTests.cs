@@ -308,12 +308,11 @@ public class ReaderFormTests : IClassFixture<ReaderBroadband>
         // The LF image is refused by the product check; the broadband one is sent and installed.
         ui.Call(ui.form, "startUpdate", Path.Combine(content, "WaveMonLF.BIN"));
         Assert.Contains(ui.TakeMessages(), m => m.Contains("another device"));
+        ui.hold = "Please disconnect the USB";
         ui.Call(ui.form, "startUpdate", Path.Combine(content, "WaveMonBroadband.BIN"));
         Assert.Empty(ui.TakeMessages());
         Assert.True(DeviceStandIn.WaitFor(() => File.Exists(Path.Combine(_dev.disk, "SYSTEM", "UPDATES", "WM00_00.BIN")), 10000), "image not sent");
-        Assert.True(DeviceStandIn.WaitFor(() => !_dev.wavemon.is_connected, 10000), "no reboot");
-        Assert.True(DeviceStandIn.WaitFor(() => _dev.wavemon.is_connected && _dev.wavemon.sys_info.data_is_valid, 30000), "no reconnection");
-        Assert.Equal(new VersionNumber(1, 30), _dev.wavemon.sys_info.fw_version);
+        ui.AwaitUpdateEnd(_dev, new VersionNumber(1, 30));
     }
 
     [Fact]

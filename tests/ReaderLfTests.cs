@@ -30,11 +30,9 @@ public class ReaderLfTests : IClassFixture<ReaderLf>
             string.Format("__BRAVEVIK'S__ {0} {1}.{2:00} 2024-01-15 10:00:00 GMT", product, major, minor) + new string(' ', size_kb * 512));
         var control = ui.Get<UserControl>("wavemonSysInfoControl_reader1");
         ui.save_path = path;
+        ui.hold = "Please disconnect the USB";
         ui.Call(control, "linkLabelAppSetFile_LinkClicked", control, new LinkLabelLinkClickedEventArgs(null));
-        Assert.True(DeviceStandIn.WaitFor(() => ui.TakeMessages().Any(m => m.Contains("Please disconnect the USB")), 60000), "update not finished");
-        Assert.True(DeviceStandIn.WaitFor(() => !dev.wavemon.is_connected, 10000), "no reboot");
-        Assert.True(DeviceStandIn.WaitFor(() => dev.wavemon.is_connected && dev.wavemon.sys_info.data_is_valid, 30000), "no reconnection");
-        Assert.Equal(new VersionNumber(major, minor), dev.wavemon.sys_info.fw_version);
+        ui.AwaitUpdateEnd(dev, new VersionNumber(major, minor));
     }
 
     [Fact]
@@ -81,6 +79,7 @@ public class ReaderLfTests : IClassFixture<ReaderLf>
         ui.save_path = big;
         ui.Call(control, "linkLabelAppSetFile_LinkClicked", control, new LinkLabelLinkClickedEventArgs(null));
         Assert.True(ui.WaitUI(() => progress.Text != "0%" && progress.Text.EndsWith("%")), "no progress: " + string.Join(" | ", ui.TakeMessages()));
+        Assert.Equal("Progress", ui.UI(() => ((Label)control.GetType().GetField("labelFirmDownProgress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(control)).Text));
         ui.Call(control, "buttonFactoryCancelUpdate_Click", control, EventArgs.Empty);
         Assert.True(DeviceStandIn.WaitFor(() => ui.TakeMessages().Any(m => m.Contains("interrupted")), 20000), "not cancelled");
         Assert.False(_dev.wavemon.firmware_updater.is_updating);

@@ -19,6 +19,8 @@ public class ReaderWindow
     public WavemonReaderForm form;
     public volatile DialogResult answer = DialogResult.Cancel;
     public volatile string save_path;
+    /// <summary>A message box whose text holds this stays open until it is set back to null.</summary>
+    public volatile string hold;
     private readonly List<string> _messages = new List<string>();
     private volatile bool _closing;
     private readonly WavemonDevice _wavemon;
@@ -95,6 +97,21 @@ public class ReaderWindow
         return DeviceStandIn.WaitFor(() => UI(condition), timeout_ms);
     }
 
+    /// <summary>
+    /// Leaves the update's end message open while the device reboots and comes back with the
+    /// version, checks that the window still answers (its session list is back), then answers it.
+    /// </summary>
+    public void AwaitUpdateEnd(DeviceStandIn dev, Firmware.VersionNumber version)
+    {
+        Assert.True(DeviceStandIn.WaitFor(() => TakeMessages().Any(m => m.Contains(hold)), 60000), "update not finished");
+        Assert.True(DeviceStandIn.WaitFor(() => !dev.wavemon.is_connected, 10000), "no reboot");
+        Assert.True(DeviceStandIn.WaitFor(() => dev.wavemon.is_connected && dev.wavemon.sys_info.data_is_valid, 30000), "no reconnection");
+        Assert.Equal(version, dev.wavemon.sys_info.fw_version);
+        Assert.True(WaitUI(() => Sessions().Length == 4), "sessions not listed while the message is open");
+        hold = null;
+        Assert.True(WaitUI(() => !Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox"))), "message not answered");
+    }
+
     /// <summary>The texts of the message boxes shown since the last call.</summary>
     public List<string> TakeMessages()
     {
@@ -126,6 +143,7 @@ public class ReaderWindow
     private void AnswerDialogs()
     {
         var answered = new HashSet<Form>();
+        var recorded = new HashSet<Form>();
         while (!_closing)
         {
             Thread.Sleep(100);
@@ -137,10 +155,12 @@ public class ReaderWindow
                     {
                         // Mono's message box keeps its text in a private field.
                         string text = string.Join(" ", f.GetType().GetFields(ANY).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)));
+                        if (recorded.Add(f)) lock (_messages) _messages.Add(f.Text + ": " + text);
+                        string held = hold;
+                        if (held != null && text.Contains(held)) continue;
                         DialogResult a = answer;
                         f.BeginInvoke((Action)(() => { try { f.DialogResult = a; } catch (Exception) { } }));
                         answered.Add(f);
-                        lock (_messages) _messages.Add(f.Text + ": " + text);
                     }
                     else if (f.GetType().Name == "DialogForm" && f.Visible && save_path != null)
                     {

@@ -457,6 +457,13 @@ namespace WavemonControls
         // Download completed.
         private void updater_UpdateFinished(bool is_successful)
         {
+            // The end message is shown from the control's thread: shown from the updater's thread,
+            // its message loop froze the window under Mono when the device reconnected.
+            Utils.GuiUtils.CallMethodThatUpdatesControlUI(this, ShowUpdateFinished, is_successful);
+        }
+
+        private void ShowUpdateFinished(bool is_successful)
+        {
             // Refresh before the modal message, so the cancel button hides and the links re-enable
             // while the message is up.
             Utils.GuiUtils.CallMethodThatUpdatesControlUI(this, GUI_SetUi);
