@@ -1,6 +1,7 @@
 // Serial stack (014, 012, stubs RJCP.SerialPortStream / USBClassLibrary): a transaction through
 // SerialDevice/CommsImplementation over a pseudo-terminal that the USB stand-in finds by its
-// setting, with the device unplugged and plugged back; and a disk transfer against the device stand-in.
+// setting, with the device unplugged and plugged back; the calibration listener (017) on such a
+// pseudo-terminal standing for the optical bridge; and a disk transfer against the device stand-in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -101,6 +102,33 @@ public class SerialStackTests
         transfer.Join();
         Assert.Equal(TransactionResult.Ok, result);
         Assert.Equal(text, Assert.IsType<ReplyEcho>(reply).result_str);
+    }
+
+    [Fact]
+    public void CalibrationListenerReturnsTheBridgesLastFrame()
+    {
+        using (var pty = new Pty())
+        {
+            Environment.SetEnvironmentVariable(UsbClass.PORTS_SETTING, "0403:7BC8=" + pty.path);
+            var listener = new WavemonCalib.WavemonCalibrationListener();
+            try
+            {
+                Wavemon.WavemonCalibrationData frame = null;
+                pty.Write("Ref_mV:1000.00;1/WP03/DC\tmVEx:-0.024708\tFEx:22.1025\tmVEy:-0.085665\tFEy:14.5032\tmVEz:-0.048942\tFEz:7.7209\r\n");
+                Assert.True(DeviceStandIn.WaitFor(() => listener.GetCalibrationData(out frame), 5000), "no frame");
+                Assert.Equal(1000f, frame.reference_voltage_mV);
+                var probe = Assert.Single(frame.adjustment_data.samples);
+                Assert.Equal(3, (int)probe.Key);
+                Assert.Equal(22.1025, probe.Value.data[0].field.x, 4);
+                // A malformed line gives nothing.
+                pty.Write("Ref_mV:1000.00;1/WP03/DC\tmVEx:none\r\n");
+                Assert.False(DeviceStandIn.WaitFor(() => listener.GetCalibrationData(out frame), 1500));
+            }
+            finally
+            {
+                listener.comms.Disable();
+            }
+        }
     }
 
     [Fact]
