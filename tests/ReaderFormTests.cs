@@ -152,14 +152,17 @@ public class ReaderFormTests : IClassFixture<ReaderBroadband>
     [Fact]
     public void DeletesTheSelectedSession()
     {
-        TreeNode node = ui.Sessions()[0];
-        ui.Open(node);
+        // 15:45:00 shares its date with 10:20:30; a date-format change rebuilds the tree from the device's list.
+        Func<string[]> times = () => ui.Sessions().Select(n => n.Text).ToArray();
+        ui.Open(ui.Sessions()[2]);
         ui.answer = DialogResult.OK;
         ui.Run("toolStripLabelEraseMeasurement_Click", ui.Get<ToolStripLabel>("toolStripLabelEraseMeasurement"));
-        Assert.False(File.Exists(Path.Combine(_dev.disk, "LOG", "2024", "06", "02", "141500.LOG")));
-        Assert.Equal(3, ui.Sessions().Length);
-        Assert.Equal(2, ui.UI(() => ui.Get<TreeView>("treeViewMeasurementList").Nodes.Count));
+        Assert.False(File.Exists(Path.Combine(_dev.disk, "LOG", "2024", "05", "14", "154500.LOG")));
         Assert.Contains(ui.TakeMessages(), m => m.Contains("Are you sure"));
+        Assert.Equal(new[] { "14:15:00", "09:30:00", "10:20:30" }, times());
+        Select("comboBoxParametersDateFormat", "yyyy/MM/dd");
+        Select("comboBoxParametersDateFormat", "dd/MM/yyyy");
+        Assert.Equal(new[] { "14:15:00", "09:30:00", "10:20:30" }, times());
         Restore();
     }
 

@@ -490,13 +490,14 @@ namespace WaveMon_Reader
                     // The tree changes only after the device confirms the delete. If this was the
                     // date's last session, the date node is removed too, so no empty date remains.
                     TreeNode parent_node = this.treeViewMeasurementList.SelectedNode.Parent;
+                    _wavemon.log.sessions.Remove(_selected_item);
                     if (parent_node.Nodes.Count > 1)
                     {
-                        this.treeViewMeasurementList.Nodes.Remove(this.treeViewMeasurementList.SelectedNode);
+                        this.treeViewMeasurementList.SelectedNode.Remove();
                     }
                     else
                     {
-                        this.treeViewMeasurementList.Nodes.Remove(this.treeViewMeasurementList.SelectedNode);
+                        this.treeViewMeasurementList.SelectedNode.Remove();
                         this.treeViewMeasurementList.Nodes.Remove(parent_node);
                     }
 
