@@ -350,4 +350,26 @@ public class ReaderFormTests : IClassFixture<ReaderBroadband>
         });
         Assert.Contains("23WMB00042", link);
     }
+
+    [Fact]
+    public void SavesAveragingThresholdsAndReferencesTogether()
+    {
+        ShowParameters();
+        var avg = ui.Get<GuiControls.IntTextBox>("textBoxParametersAverage");
+        var threshold = ui.Get<GuiControls.IntTextBox>("textBoxParametersThreshold0");
+        var average_based = ui.Get<RadioButton>("radioButtonAlarm0Avg");
+        Assert.True(ui.WaitUI(() => avg.Tag != null && threshold.Tag != null && !average_based.Checked), "device values not shown");
+        ui.UI(() => { avg.Text = "300"; threshold.Text = "60"; average_based.Checked = true; return 0; });
+        ui.Run("buttonParametersSave_Click", ui.Get<Button>("buttonParametersSave"));
+        Assert.Contains(ui.TakeMessages(), m => m.Contains("Parameters saved"));
+        Assert.Equal("300 60 True", ui.UI(() => avg.Text + " " + threshold.Text + " " + average_based.Checked));
+        for (int i = 0; i < 2; i++)
+        {
+            Probe probe;
+            Assert.True(_dev.wavemon.measurement_devices.GetProbe(i, out probe));
+            Assert.True(probe.conf_avg.GetBlocking() && probe.conf_alarms.GetBlocking() && probe.conf_references.GetBlocking());
+            Assert.Equal("300 60 A", probe.conf_avg.interval_s + " " + probe.conf_alarms.values[0] + " " + probe.conf_references.values[0]);
+        }
+    }
+
 }

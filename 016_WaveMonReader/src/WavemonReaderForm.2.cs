@@ -535,6 +535,8 @@ namespace WaveMon_Reader
             bool need_to_save = false;
             bool everything_was_saved = true;
 
+            // To not to change the thresholds and the Alarm references before they are written
+            _wavemon.measurement_devices.OnProbesInfoUpdated -= new Action(measurement_devices_OnProbesInfoUpdated);
             this.buttonParametersSave.Text = Properties.Resources.Saving_parameters;
             Application.DoEvents();
 
@@ -591,12 +593,6 @@ namespace WaveMon_Reader
                 if (_wavemon.log.conf.SetBlocking() == false) everything_was_saved = false;
                 this.buttonParametersSave.Text += ".";
             }
-            // This flag also decides the matching resubscription below.
-            if (_AlarmsThresholdInstantAvgHasToBeSaved)
-            {
-                // To not to change the thresholds when making changes to the Alarm references
-                _wavemon.measurement_devices.OnProbesInfoUpdated -= new Action(measurement_devices_OnProbesInfoUpdated);
-            }
             if (this.textBoxParametersThreshold0.Tag != null && this.textBoxParametersThreshold0.Tag.ToString() != this.textBoxParametersThreshold0.Text ||
                 this.textBoxParametersThreshold1.Tag != null && this.textBoxParametersThreshold1.Tag.ToString() != this.textBoxParametersThreshold1.Text)
             {
@@ -625,13 +621,6 @@ namespace WaveMon_Reader
                     }
                 }
             }
-            // Resubscribes under the same flag that unsubscribed above. The flag is only cleared
-            // further down, after this point, so both checks see the same value. Clearing it
-            // earlier would leave the handler detached.
-            if (_AlarmsThresholdInstantAvgHasToBeSaved)
-            {
-                _wavemon.measurement_devices.OnProbesInfoUpdated += new Action(measurement_devices_OnProbesInfoUpdated);
-            }
             List<string> current_references_list = new List<string>(2);
             // Alarm 0 and alarm 1 are appended to one list in that order. The same two-entry list,
             // for example {"I","A"}, is sent to both probes.
@@ -655,6 +644,8 @@ namespace WaveMon_Reader
                 // sent again if the flag is set again.
                 _AlarmsThresholdInstantAvgHasToBeSaved = false;
             }
+            _wavemon.measurement_devices.OnProbesInfoUpdated += new Action(measurement_devices_OnProbesInfoUpdated);
+            measurement_devices_OnProbesInfoUpdated();
 
             List<string> current_signals_list = new List<string>(2);
             // Detaches signals_OnDataUpdated only for the duration of the signal write. It is
