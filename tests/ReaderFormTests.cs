@@ -372,4 +372,15 @@ public class ReaderFormTests : IClassFixture<ReaderBroadband>
         }
     }
 
+    [Fact]
+    public void DemoModeBoxShowsAndSetsTheDeviceState()
+    {
+        var box = ui.Get<CheckBox>("checkBoxDemo");
+        var demo = _dev.wavemon.settings.mode_demo;
+        Assert.True(ui.WaitUI(() => box.Enabled && !box.Checked), "demo mode not shown");
+        ui.UI(() => box.Checked = true);
+        Assert.True(DeviceStandIn.WaitFor(() => demo.GetBlocking() && demo.is_on == Utils.DataUtils.TriStateBool.True, 5000), "demo mode not set");
+        Assert.True(demo.SetBlocking(false));
+        Assert.True(ui.WaitUI(() => !box.Checked), "the device's state not shown");
+    }
 }

@@ -477,11 +477,20 @@ namespace WaveMon_Reader
 		}
 		private void checkBoxDemo_CheckedChanged(object sender, EventArgs e)
 		{
+			_wavemon.settings.mode_demo.SetNonBlocking(checkBoxDemo.Checked);
         }
+
+		private void mode_demo_OnDataUpdated(object obj)
+		{
+			GuiUtils.CallMethodThatUpdatesControlUI(checkBoxDemo, GUI_UpdateDemoModeControls);
+		}
 
 		private void GUI_UpdateDemoModeControls()
 		{
-
+			checkBoxDemo.CheckedChanged -= checkBoxDemo_CheckedChanged;
+			checkBoxDemo.Enabled = (_wavemon.settings.mode_demo.is_available == DataUtils.TriStateBool.True);
+			checkBoxDemo.Checked = (_wavemon.settings.mode_demo.is_on == DataUtils.TriStateBool.True);
+			checkBoxDemo.CheckedChanged += checkBoxDemo_CheckedChanged;
 		}
 
 		private void comboBoxLimitBroadband_SelectedIndexChanged(object sender, EventArgs e)

@@ -677,6 +677,7 @@ namespace WaveMon_Reader
             _wavemon.log.conf.OnDataUpdated += new Action<object>(log_conf_OnDataUpdated);
             _wavemon.measurement_devices.OnProbesInfoUpdated += measurement_devices_OnProbesInfoUpdated;
             _wavemon.settings.snooze.OnDataUpdated += new Action<object>(snooze_info_OnDataUpdated);
+            _wavemon.settings.mode_demo.OnDataUpdated += new Action<object>(mode_demo_OnDataUpdated);
             _wavemon.settings.signals.OnDataUpdated += new Action<object>(signals_OnDataUpdated);
             _wavemon.settings.avg_on_leds.OnDataUpdated += new Action<object>(avg_on_leds_OnDataUpdated);
             _wavemon.settings.double_tap.OnDataUpdated += new Action<object>(double_tap_OnDataUpdated);
