@@ -33,6 +33,7 @@ namespace WaveMon_Reader
             this.linkLabelRegistration.Location = new System.Drawing.Point(12, 36);
             this.linkLabelRegistration.Name = "linkLabelRegistration";
             this.linkLabelRegistration.Size = new System.Drawing.Size(460, 60);
+            this.linkLabelRegistration.UseMnemonic = false;
             this.linkLabelRegistration.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelRegistration_LinkClicked);
             // 
             // buttonOpen
@@ -50,6 +51,7 @@ namespace WaveMon_Reader
             this.buttonLater.Name = "buttonLater";
             this.buttonLater.Size = new System.Drawing.Size(75, 25);
             this.buttonLater.Text = "Later";
+            this.buttonLater.Click += new System.EventHandler(this.buttonLater_Click);
             // 
             // Registration
             // 

@@ -33,6 +33,11 @@ namespace WaveMon_Reader
             Close();
         }
 
+        private void buttonLater_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
         private void linkLabelRegistration_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             buttonOpen_Click(sender, e);
