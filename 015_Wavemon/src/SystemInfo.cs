@@ -219,7 +219,8 @@ namespace Wavemon
 					_hw_version = new_hw_version;
 
 					// If device model has changed reset device model
-					WavemonModel.GetFromDeviceInfo(_product_name, _device_serial, out _model);
+					WavemonModel.GetFromDeviceInfo(_product_name, _device_serial, out WavemonModel new_model);
+					_model = new_model;
 
 					_info_is_valid = true;
 
