@@ -123,6 +123,10 @@ namespace WaveMon_Reader
 
 		private void checkBoxChartLogaritmic_CheckedChanged(object sender, EventArgs e)
 		{
+			// The chart's initialization sets the box from the stored setting: nothing changed
+			// then, and rebuilding the chart inside its own initialization added every series twice.
+			if (Properties.Settings.Default.ChartLogarithmicScale == ((CheckBox)sender).Checked)
+				return;
 			Properties.Settings.Default.ChartLogarithmicScale = ((CheckBox)sender).Checked;
 			Properties.Settings.Default.Save();
 
