@@ -25,6 +25,7 @@ namespace WaveMon_Reader
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WavemonReaderForm));
             System.Windows.Forms.DataVisualization.Charting.ChartArea chartArea1 = new System.Windows.Forms.DataVisualization.Charting.ChartArea();
             System.Windows.Forms.DataVisualization.Charting.Legend legend1 = new System.Windows.Forms.DataVisualization.Charting.Legend();
             this.statusStripManager = new System.Windows.Forms.StatusStrip();
@@ -181,7 +182,7 @@ namespace WaveMon_Reader
             // toolStripStatusLabelConnectionStatus
             // 
             this.toolStripStatusLabelConnectionStatus.Size = new System.Drawing.Size(88, 17);
-            this.toolStripStatusLabelConnectionStatus.Text = "Not connected";
+            resources.ApplyResources(this.toolStripStatusLabelConnectionStatus, "toolStripStatusLabelConnectionStatus");
             this.toolStripStatusLabelConnectionStatus.Name = "toolStripStatusLabelConnectionStatus";
             // 
             // toolStripStatusLabelEmptySpace
@@ -193,7 +194,7 @@ namespace WaveMon_Reader
             // toolStripStatusLabelCommsBusy
             // 
             this.toolStripStatusLabelCommsBusy.Size = new System.Drawing.Size(30, 17);
-            this.toolStripStatusLabelCommsBusy.Text = "...";
+            resources.ApplyResources(this.toolStripStatusLabelCommsBusy, "toolStripStatusLabelCommsBusy");
             this.toolStripStatusLabelCommsBusy.Visible = false;
             this.toolStripStatusLabelCommsBusy.Name = "toolStripStatusLabelCommsBusy";
             // 
@@ -211,7 +212,7 @@ namespace WaveMon_Reader
             // toolStripLabelParameters
             // 
             this.toolStripLabelParameters.Size = new System.Drawing.Size(66, 22);
-            this.toolStripLabelParameters.Text = "Parameters";
+            resources.ApplyResources(this.toolStripLabelParameters, "toolStripLabelParameters");
             this.toolStripLabelParameters.Name = "toolStripLabelParameters";
             this.toolStripLabelParameters.ForeColor = System.Drawing.Color.White;
             this.toolStripLabelParameters.Click += new System.EventHandler(this.toolStripLabelParameters_Click);
@@ -221,7 +222,7 @@ namespace WaveMon_Reader
             // toolStripLabelDownloadAllMeasurements
             // 
             this.toolStripLabelDownloadAllMeasurements.Size = new System.Drawing.Size(150, 22);
-            this.toolStripLabelDownloadAllMeasurements.Text = "Download all measurements";
+            resources.ApplyResources(this.toolStripLabelDownloadAllMeasurements, "toolStripLabelDownloadAllMeasurements");
             this.toolStripLabelDownloadAllMeasurements.Name = "toolStripLabelDownloadAllMeasurements";
             this.toolStripLabelDownloadAllMeasurements.ForeColor = System.Drawing.Color.White;
             this.toolStripLabelDownloadAllMeasurements.Click += new System.EventHandler(this.toolStripLabelDownloadAllMeasurements_Click);
@@ -232,7 +233,7 @@ namespace WaveMon_Reader
             // 
             this.toolStripLabelBack.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             this.toolStripLabelBack.Size = new System.Drawing.Size(32, 22);
-            this.toolStripLabelBack.Text = "Back";
+            resources.ApplyResources(this.toolStripLabelBack, "toolStripLabelBack");
             this.toolStripLabelBack.Name = "toolStripLabelBack";
             this.toolStripLabelBack.ForeColor = System.Drawing.Color.White;
             this.toolStripLabelBack.Click += new System.EventHandler(this.toolStripLabelBack_Click);
@@ -320,7 +321,7 @@ namespace WaveMon_Reader
             // toolStripLabelExportCSV
             // 
             this.toolStripLabelExportCSV.Size = new System.Drawing.Size(70, 22);
-            this.toolStripLabelExportCSV.Text = "Export CSV";
+            resources.ApplyResources(this.toolStripLabelExportCSV, "toolStripLabelExportCSV");
             this.toolStripLabelExportCSV.Name = "toolStripLabelExportCSV";
             this.toolStripLabelExportCSV.Click += new System.EventHandler(this.toolStripLabelExportCSV_Click);
             this.toolStripLabelExportCSV.MouseEnter += new System.EventHandler(this.toolStrip_MouseEnter);
@@ -334,7 +335,7 @@ namespace WaveMon_Reader
             // toolStripLabelCopytoClipBoard
             // 
             this.toolStripLabelCopytoClipBoard.Size = new System.Drawing.Size(100, 22);
-            this.toolStripLabelCopytoClipBoard.Text = "Copy to clipboard";
+            resources.ApplyResources(this.toolStripLabelCopytoClipBoard, "toolStripLabelCopytoClipBoard");
             this.toolStripLabelCopytoClipBoard.Name = "toolStripLabelCopytoClipBoard";
             this.toolStripLabelCopytoClipBoard.Click += new System.EventHandler(this.toolStripLabelCopytoClipBoard_Click);
             this.toolStripLabelCopytoClipBoard.MouseEnter += new System.EventHandler(this.toolStrip_MouseEnter);
@@ -348,7 +349,7 @@ namespace WaveMon_Reader
             // toolStripLabelEraseMeasurement
             // 
             this.toolStripLabelEraseMeasurement.Size = new System.Drawing.Size(110, 22);
-            this.toolStripLabelEraseMeasurement.Text = "Erase measurement";
+            resources.ApplyResources(this.toolStripLabelEraseMeasurement, "toolStripLabelEraseMeasurement");
             this.toolStripLabelEraseMeasurement.Name = "toolStripLabelEraseMeasurement";
             this.toolStripLabelEraseMeasurement.Click += new System.EventHandler(this.toolStripLabelEraseMeasurement_Click);
             this.toolStripLabelEraseMeasurement.MouseEnter += new System.EventHandler(this.toolStrip_MouseEnter);
@@ -373,7 +374,7 @@ namespace WaveMon_Reader
             this.buttonResetZoom.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.buttonResetZoom.Location = new System.Drawing.Point(860, 32);
             this.buttonResetZoom.Size = new System.Drawing.Size(90, 23);
-            this.buttonResetZoom.Text = "Reset zoom";
+            resources.ApplyResources(this.buttonResetZoom, "buttonResetZoom");
             this.buttonResetZoom.UseVisualStyleBackColor = true;
             this.buttonResetZoom.Visible = false;
             this.buttonResetZoom.Name = "buttonResetZoom";
@@ -397,7 +398,7 @@ namespace WaveMon_Reader
             this.checkBoxChartSeriesEField.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxChartSeriesEField.Location = new System.Drawing.Point(3, 4);
             this.checkBoxChartSeriesEField.Size = new System.Drawing.Size(100, 17);
-            this.checkBoxChartSeriesEField.Text = "EField";
+            resources.ApplyResources(this.checkBoxChartSeriesEField, "checkBoxChartSeriesEField");
             this.checkBoxChartSeriesEField.UseVisualStyleBackColor = true;
             this.checkBoxChartSeriesEField.Name = "checkBoxChartSeriesEField";
             this.checkBoxChartSeriesEField.CheckedChanged += new System.EventHandler(this.checkBoxChartSeries_CheckedChanged);
@@ -409,7 +410,7 @@ namespace WaveMon_Reader
             this.checkBoxChartSeriesEFieldAvg.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxChartSeriesEFieldAvg.Location = new System.Drawing.Point(113, 4);
             this.checkBoxChartSeriesEFieldAvg.Size = new System.Drawing.Size(100, 17);
-            this.checkBoxChartSeriesEFieldAvg.Text = "EFieldAvg";
+            resources.ApplyResources(this.checkBoxChartSeriesEFieldAvg, "checkBoxChartSeriesEFieldAvg");
             this.checkBoxChartSeriesEFieldAvg.UseVisualStyleBackColor = true;
             this.checkBoxChartSeriesEFieldAvg.Name = "checkBoxChartSeriesEFieldAvg";
             this.checkBoxChartSeriesEFieldAvg.CheckedChanged += new System.EventHandler(this.checkBoxChartSeries_CheckedChanged);
@@ -421,7 +422,7 @@ namespace WaveMon_Reader
             this.checkBoxChartSeriesHField.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxChartSeriesHField.Location = new System.Drawing.Point(223, 4);
             this.checkBoxChartSeriesHField.Size = new System.Drawing.Size(100, 17);
-            this.checkBoxChartSeriesHField.Text = "HField";
+            resources.ApplyResources(this.checkBoxChartSeriesHField, "checkBoxChartSeriesHField");
             this.checkBoxChartSeriesHField.UseVisualStyleBackColor = true;
             this.checkBoxChartSeriesHField.Name = "checkBoxChartSeriesHField";
             this.checkBoxChartSeriesHField.CheckedChanged += new System.EventHandler(this.checkBoxChartSeries_CheckedChanged);
@@ -433,7 +434,7 @@ namespace WaveMon_Reader
             this.checkBoxChartSeriesHFieldAvg.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxChartSeriesHFieldAvg.Location = new System.Drawing.Point(333, 4);
             this.checkBoxChartSeriesHFieldAvg.Size = new System.Drawing.Size(100, 17);
-            this.checkBoxChartSeriesHFieldAvg.Text = "HFieldAvg";
+            resources.ApplyResources(this.checkBoxChartSeriesHFieldAvg, "checkBoxChartSeriesHFieldAvg");
             this.checkBoxChartSeriesHFieldAvg.UseVisualStyleBackColor = true;
             this.checkBoxChartSeriesHFieldAvg.Name = "checkBoxChartSeriesHFieldAvg";
             this.checkBoxChartSeriesHFieldAvg.CheckedChanged += new System.EventHandler(this.checkBoxChartSeries_CheckedChanged);
@@ -454,7 +455,7 @@ namespace WaveMon_Reader
             this.checkBoxChartSeriesDCField.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxChartSeriesDCField.Location = new System.Drawing.Point(3, 4);
             this.checkBoxChartSeriesDCField.Size = new System.Drawing.Size(100, 17);
-            this.checkBoxChartSeriesDCField.Text = "DCField";
+            resources.ApplyResources(this.checkBoxChartSeriesDCField, "checkBoxChartSeriesDCField");
             this.checkBoxChartSeriesDCField.UseVisualStyleBackColor = true;
             this.checkBoxChartSeriesDCField.Name = "checkBoxChartSeriesDCField";
             this.checkBoxChartSeriesDCField.CheckedChanged += new System.EventHandler(this.checkBoxChartSeries_CheckedChanged);
@@ -466,7 +467,7 @@ namespace WaveMon_Reader
             this.checkBoxChartSeriesACField.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxChartSeriesACField.Location = new System.Drawing.Point(113, 4);
             this.checkBoxChartSeriesACField.Size = new System.Drawing.Size(100, 17);
-            this.checkBoxChartSeriesACField.Text = "ACField";
+            resources.ApplyResources(this.checkBoxChartSeriesACField, "checkBoxChartSeriesACField");
             this.checkBoxChartSeriesACField.UseVisualStyleBackColor = true;
             this.checkBoxChartSeriesACField.Name = "checkBoxChartSeriesACField";
             this.checkBoxChartSeriesACField.CheckedChanged += new System.EventHandler(this.checkBoxChartSeries_CheckedChanged);
@@ -477,7 +478,7 @@ namespace WaveMon_Reader
             this.checkBoxChartLogaritmic.AutoSize = true;
             this.checkBoxChartLogaritmic.Location = new System.Drawing.Point(11, 632);
             this.checkBoxChartLogaritmic.Size = new System.Drawing.Size(120, 17);
-            this.checkBoxChartLogaritmic.Text = "Logarithmic scale";
+            resources.ApplyResources(this.checkBoxChartLogaritmic, "checkBoxChartLogaritmic");
             this.checkBoxChartLogaritmic.UseVisualStyleBackColor = true;
             this.checkBoxChartLogaritmic.Name = "checkBoxChartLogaritmic";
             this.checkBoxChartLogaritmic.CheckedChanged += new System.EventHandler(this.checkBoxChartLogaritmic_CheckedChanged);
@@ -513,14 +514,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersSystem.Controls.Add(this.labelParametersLanguage);
             this.groupBoxParametersSystem.Location = new System.Drawing.Point(10, 8);
             this.groupBoxParametersSystem.Size = new System.Drawing.Size(360, 110);
-            this.groupBoxParametersSystem.Text = "Software";
+            resources.ApplyResources(this.groupBoxParametersSystem, "groupBoxParametersSystem");
             this.groupBoxParametersSystem.Name = "groupBoxParametersSystem";
             // 
             // labelParametersLanguage
             // 
             this.labelParametersLanguage.AutoSize = true;
             this.labelParametersLanguage.Location = new System.Drawing.Point(10, 24);
-            this.labelParametersLanguage.Text = "Language";
+            resources.ApplyResources(this.labelParametersLanguage, "labelParametersLanguage");
             this.labelParametersLanguage.Name = "labelParametersLanguage";
             // 
             // comboBoxParametersLanguage
@@ -538,7 +539,7 @@ namespace WaveMon_Reader
             this.checkBoxBlackInterface.Checked = true;
             this.checkBoxBlackInterface.CheckState = System.Windows.Forms.CheckState.Checked;
             this.checkBoxBlackInterface.Location = new System.Drawing.Point(13, 52);
-            this.checkBoxBlackInterface.Text = "Black interface";
+            resources.ApplyResources(this.checkBoxBlackInterface, "checkBoxBlackInterface");
             this.checkBoxBlackInterface.UseVisualStyleBackColor = true;
             this.checkBoxBlackInterface.Name = "checkBoxBlackInterface";
             this.checkBoxBlackInterface.CheckedChanged += new System.EventHandler(this.checkBoxBlackInterface_CheckedChanged);
@@ -547,7 +548,7 @@ namespace WaveMon_Reader
             // 
             this.labelSoftwareVersion.AutoSize = true;
             this.labelSoftwareVersion.Location = new System.Drawing.Point(10, 82);
-            this.labelSoftwareVersion.Text = "0.0.0.0";
+            resources.ApplyResources(this.labelSoftwareVersion, "labelSoftwareVersion");
             this.labelSoftwareVersion.Name = "labelSoftwareVersion";
             // 
             // groupBoxParametersData
@@ -562,14 +563,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersData.Controls.Add(this.labelParametersDateFormat);
             this.groupBoxParametersData.Location = new System.Drawing.Point(10, 124);
             this.groupBoxParametersData.Size = new System.Drawing.Size(360, 140);
-            this.groupBoxParametersData.Text = "Display formats";
+            resources.ApplyResources(this.groupBoxParametersData, "groupBoxParametersData");
             this.groupBoxParametersData.Name = "groupBoxParametersData";
             // 
             // labelParametersDateFormat
             // 
             this.labelParametersDateFormat.AutoSize = true;
             this.labelParametersDateFormat.Location = new System.Drawing.Point(10, 24);
-            this.labelParametersDateFormat.Text = "Date format";
+            resources.ApplyResources(this.labelParametersDateFormat, "labelParametersDateFormat");
             this.labelParametersDateFormat.Name = "labelParametersDateFormat";
             // 
             // comboBoxParametersDateFormat
@@ -589,7 +590,7 @@ namespace WaveMon_Reader
             // 
             this.labelParametersTimeFormat.AutoSize = true;
             this.labelParametersTimeFormat.Location = new System.Drawing.Point(10, 52);
-            this.labelParametersTimeFormat.Text = "Time format";
+            resources.ApplyResources(this.labelParametersTimeFormat, "labelParametersTimeFormat");
             this.labelParametersTimeFormat.Name = "labelParametersTimeFormat";
             // 
             // comboBoxParametersTimeFormat
@@ -608,7 +609,7 @@ namespace WaveMon_Reader
             // 
             this.labelParametersHeightFormat.AutoSize = true;
             this.labelParametersHeightFormat.Location = new System.Drawing.Point(10, 80);
-            this.labelParametersHeightFormat.Text = "Altitude unit";
+            resources.ApplyResources(this.labelParametersHeightFormat, "labelParametersHeightFormat");
             this.labelParametersHeightFormat.Name = "labelParametersHeightFormat";
             // 
             // comboBoxParametersHeightUnit
@@ -627,7 +628,7 @@ namespace WaveMon_Reader
             // 
             this.labelParametersGpsFormat.AutoSize = true;
             this.labelParametersGpsFormat.Location = new System.Drawing.Point(10, 108);
-            this.labelParametersGpsFormat.Text = "GPS format";
+            resources.ApplyResources(this.labelParametersGpsFormat, "labelParametersGpsFormat");
             this.labelParametersGpsFormat.Name = "labelParametersGpsFormat";
             // 
             // comboBoxParametersGpsFormat
@@ -650,7 +651,7 @@ namespace WaveMon_Reader
             this.groupBoxSysInfo.Controls.Add(this.richTextBoxWaveMonInformation);
             this.groupBoxSysInfo.Location = new System.Drawing.Point(10, 270);
             this.groupBoxSysInfo.Size = new System.Drawing.Size(360, 395);
-            this.groupBoxSysInfo.Text = "WaveMon information";
+            resources.ApplyResources(this.groupBoxSysInfo, "groupBoxSysInfo");
             this.groupBoxSysInfo.Name = "groupBoxSysInfo";
             // 
             // richTextBoxWaveMonInformation
@@ -666,7 +667,7 @@ namespace WaveMon_Reader
             // 
             this.buttonParameterCopyClipboard.Location = new System.Drawing.Point(230, 134);
             this.buttonParameterCopyClipboard.Size = new System.Drawing.Size(120, 23);
-            this.buttonParameterCopyClipboard.Text = "Copy to clipboard";
+            resources.ApplyResources(this.buttonParameterCopyClipboard, "buttonParameterCopyClipboard");
             this.buttonParameterCopyClipboard.UseVisualStyleBackColor = true;
             this.buttonParameterCopyClipboard.Name = "buttonParameterCopyClipboard";
             this.buttonParameterCopyClipboard.Click += new System.EventHandler(this.buttonParameterCopyClipboard_Click);
@@ -694,7 +695,7 @@ namespace WaveMon_Reader
             this.groupBoxParametersWaveMon.Controls.Add(this.groupBoxParametersWaveMonDate);
             this.groupBoxParametersWaveMon.Location = new System.Drawing.Point(380, 8);
             this.groupBoxParametersWaveMon.Size = new System.Drawing.Size(420, 620);
-            this.groupBoxParametersWaveMon.Text = "WaveMon settings";
+            resources.ApplyResources(this.groupBoxParametersWaveMon, "groupBoxParametersWaveMon");
             this.groupBoxParametersWaveMon.Name = "groupBoxParametersWaveMon";
             // 
             // groupBoxParametersWaveMonDate
@@ -704,14 +705,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersWaveMonDate.Controls.Add(this.label1);
             this.groupBoxParametersWaveMonDate.Location = new System.Drawing.Point(10, 20);
             this.groupBoxParametersWaveMonDate.Size = new System.Drawing.Size(400, 50);
-            this.groupBoxParametersWaveMonDate.Text = "Date";
+            resources.ApplyResources(this.groupBoxParametersWaveMonDate, "groupBoxParametersWaveMonDate");
             this.groupBoxParametersWaveMonDate.Name = "groupBoxParametersWaveMonDate";
             // 
             // label1
             // 
             this.label1.AutoSize = true;
             this.label1.Location = new System.Drawing.Point(8, 22);
-            this.label1.Text = "Device clock";
+            resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
             // 
             // textBoxParametersDate
@@ -725,7 +726,7 @@ namespace WaveMon_Reader
             // 
             this.linkLabelSyncDateWithPC.AutoSize = true;
             this.linkLabelSyncDateWithPC.Location = new System.Drawing.Point(280, 22);
-            this.linkLabelSyncDateWithPC.Text = "Set PC date and time";
+            resources.ApplyResources(this.linkLabelSyncDateWithPC, "linkLabelSyncDateWithPC");
             this.linkLabelSyncDateWithPC.Name = "linkLabelSyncDateWithPC";
             this.linkLabelSyncDateWithPC.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelSyncDateWithPC_LinkClicked);
             // 
@@ -742,14 +743,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersWaveMonLog.Controls.Add(this.labelParametersLogInterval);
             this.groupBoxParametersWaveMonLog.Location = new System.Drawing.Point(10, 76);
             this.groupBoxParametersWaveMonLog.Size = new System.Drawing.Size(400, 100);
-            this.groupBoxParametersWaveMonLog.Text = "Log";
+            resources.ApplyResources(this.groupBoxParametersWaveMonLog, "groupBoxParametersWaveMonLog");
             this.groupBoxParametersWaveMonLog.Name = "groupBoxParametersWaveMonLog";
             // 
             // labelParametersLogInterval
             // 
             this.labelParametersLogInterval.AutoSize = true;
             this.labelParametersLogInterval.Location = new System.Drawing.Point(8, 22);
-            this.labelParametersLogInterval.Text = "Log interval";
+            resources.ApplyResources(this.labelParametersLogInterval, "labelParametersLogInterval");
             this.labelParametersLogInterval.Name = "labelParametersLogInterval";
             // 
             // textBoxParametersLogInterval
@@ -764,14 +765,14 @@ namespace WaveMon_Reader
             // 
             this.label2.AutoSize = true;
             this.label2.Location = new System.Drawing.Point(245, 22);
-            this.label2.Text = "s";
+            resources.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
             // 
             // label8
             // 
             this.label8.AutoSize = true;
             this.label8.Location = new System.Drawing.Point(8, 48);
-            this.label8.Text = "Fast log interval";
+            resources.ApplyResources(this.label8, "label8");
             this.label8.Name = "label8";
             // 
             // textBoxParametersLogInterval2
@@ -786,14 +787,14 @@ namespace WaveMon_Reader
             // 
             this.label5.AutoSize = true;
             this.label5.Location = new System.Drawing.Point(245, 48);
-            this.label5.Text = "s";
+            resources.ApplyResources(this.label5, "label5");
             this.label5.Name = "label5";
             // 
             // label6
             // 
             this.label6.AutoSize = true;
             this.label6.Location = new System.Drawing.Point(8, 74);
-            this.label6.Text = "Fast log above";
+            resources.ApplyResources(this.label6, "label6");
             this.label6.Name = "label6";
             // 
             // textBoxParametersThresholdIntervallFast
@@ -808,7 +809,7 @@ namespace WaveMon_Reader
             // 
             this.labelpercentage.AutoSize = true;
             this.labelpercentage.Location = new System.Drawing.Point(245, 74);
-            this.labelpercentage.Text = "%";
+            resources.ApplyResources(this.labelpercentage, "labelpercentage");
             this.labelpercentage.Name = "labelpercentage";
             // 
             // groupBoxParametersWaveMonAverage
@@ -818,14 +819,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersWaveMonAverage.Controls.Add(this.labelParametersAvgInterval);
             this.groupBoxParametersWaveMonAverage.Location = new System.Drawing.Point(10, 182);
             this.groupBoxParametersWaveMonAverage.Size = new System.Drawing.Size(400, 50);
-            this.groupBoxParametersWaveMonAverage.Text = "Average";
+            resources.ApplyResources(this.groupBoxParametersWaveMonAverage, "groupBoxParametersWaveMonAverage");
             this.groupBoxParametersWaveMonAverage.Name = "groupBoxParametersWaveMonAverage";
             // 
             // labelParametersAvgInterval
             // 
             this.labelParametersAvgInterval.AutoSize = true;
             this.labelParametersAvgInterval.Location = new System.Drawing.Point(8, 22);
-            this.labelParametersAvgInterval.Text = "Averaging interval";
+            resources.ApplyResources(this.labelParametersAvgInterval, "labelParametersAvgInterval");
             this.labelParametersAvgInterval.Name = "labelParametersAvgInterval";
             // 
             // textBoxParametersAverage
@@ -840,7 +841,7 @@ namespace WaveMon_Reader
             // 
             this.label7.AutoSize = true;
             this.label7.Location = new System.Drawing.Point(245, 22);
-            this.label7.Text = "s";
+            resources.ApplyResources(this.label7, "label7");
             this.label7.Name = "label7";
             // 
             // groupBoxParametersWaveMonWarning0
@@ -855,14 +856,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersWaveMonWarning0.Controls.Add(this.label11);
             this.groupBoxParametersWaveMonWarning0.Location = new System.Drawing.Point(10, 238);
             this.groupBoxParametersWaveMonWarning0.Size = new System.Drawing.Size(400, 102);
-            this.groupBoxParametersWaveMonWarning0.Text = "Alarm 1";
+            resources.ApplyResources(this.groupBoxParametersWaveMonWarning0, "groupBoxParametersWaveMonWarning0");
             this.groupBoxParametersWaveMonWarning0.Name = "groupBoxParametersWaveMonWarning0";
             // 
             // label11
             // 
             this.label11.AutoSize = true;
             this.label11.Location = new System.Drawing.Point(8, 22);
-            this.label11.Text = "Threshold";
+            resources.ApplyResources(this.label11, "label11");
             this.label11.Name = "label11";
             // 
             // textBoxParametersThreshold0
@@ -877,14 +878,14 @@ namespace WaveMon_Reader
             // 
             this.label4.AutoSize = true;
             this.label4.Location = new System.Drawing.Point(245, 22);
-            this.label4.Text = "%";
+            resources.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
             // 
             // checkBoxAlarm0Buzzer
             // 
             this.checkBoxAlarm0Buzzer.AutoSize = true;
             this.checkBoxAlarm0Buzzer.Location = new System.Drawing.Point(11, 46);
-            this.checkBoxAlarm0Buzzer.Text = "Buzzer";
+            resources.ApplyResources(this.checkBoxAlarm0Buzzer, "checkBoxAlarm0Buzzer");
             this.checkBoxAlarm0Buzzer.UseVisualStyleBackColor = true;
             this.checkBoxAlarm0Buzzer.Name = "checkBoxAlarm0Buzzer";
             this.checkBoxAlarm0Buzzer.CheckedChanged += new System.EventHandler(this.checkBoxThreshold0Sound_CheckedChanged);
@@ -893,7 +894,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxAlarm0Vibration.AutoSize = true;
             this.checkBoxAlarm0Vibration.Location = new System.Drawing.Point(120, 46);
-            this.checkBoxAlarm0Vibration.Text = "Vibration";
+            resources.ApplyResources(this.checkBoxAlarm0Vibration, "checkBoxAlarm0Vibration");
             this.checkBoxAlarm0Vibration.UseVisualStyleBackColor = true;
             this.checkBoxAlarm0Vibration.Name = "checkBoxAlarm0Vibration";
             this.checkBoxAlarm0Vibration.CheckedChanged += new System.EventHandler(this.checkBoxThreshold0Vibration_CheckedChanged);
@@ -902,14 +903,14 @@ namespace WaveMon_Reader
             // 
             this.labelBasedOnAlarm0.AutoSize = true;
             this.labelBasedOnAlarm0.Location = new System.Drawing.Point(8, 76);
-            this.labelBasedOnAlarm0.Text = "Based on";
+            resources.ApplyResources(this.labelBasedOnAlarm0, "labelBasedOnAlarm0");
             this.labelBasedOnAlarm0.Name = "labelBasedOnAlarm0";
             // 
             // radioButtonAlarm0Instant
             // 
             this.radioButtonAlarm0Instant.AutoSize = true;
             this.radioButtonAlarm0Instant.Location = new System.Drawing.Point(120, 74);
-            this.radioButtonAlarm0Instant.Text = "Instant";
+            resources.ApplyResources(this.radioButtonAlarm0Instant, "radioButtonAlarm0Instant");
             this.radioButtonAlarm0Instant.UseVisualStyleBackColor = true;
             this.radioButtonAlarm0Instant.Name = "radioButtonAlarm0Instant";
             this.radioButtonAlarm0Instant.CheckedChanged += new System.EventHandler(this.radioButtonAlarmInstantAvg_CheckedChanged);
@@ -918,7 +919,7 @@ namespace WaveMon_Reader
             // 
             this.radioButtonAlarm0Avg.AutoSize = true;
             this.radioButtonAlarm0Avg.Location = new System.Drawing.Point(220, 74);
-            this.radioButtonAlarm0Avg.Text = "Average";
+            resources.ApplyResources(this.radioButtonAlarm0Avg, "radioButtonAlarm0Avg");
             this.radioButtonAlarm0Avg.UseVisualStyleBackColor = true;
             this.radioButtonAlarm0Avg.Name = "radioButtonAlarm0Avg";
             this.radioButtonAlarm0Avg.CheckedChanged += new System.EventHandler(this.radioButtonAlarmInstantAvg_CheckedChanged);
@@ -935,14 +936,14 @@ namespace WaveMon_Reader
             this.groupBoxParametersWaveMonWarning1.Controls.Add(this.labelParameterThreshold1);
             this.groupBoxParametersWaveMonWarning1.Location = new System.Drawing.Point(10, 346);
             this.groupBoxParametersWaveMonWarning1.Size = new System.Drawing.Size(400, 102);
-            this.groupBoxParametersWaveMonWarning1.Text = "Alarm 2";
+            resources.ApplyResources(this.groupBoxParametersWaveMonWarning1, "groupBoxParametersWaveMonWarning1");
             this.groupBoxParametersWaveMonWarning1.Name = "groupBoxParametersWaveMonWarning1";
             // 
             // labelParameterThreshold1
             // 
             this.labelParameterThreshold1.AutoSize = true;
             this.labelParameterThreshold1.Location = new System.Drawing.Point(8, 22);
-            this.labelParameterThreshold1.Text = "Threshold";
+            resources.ApplyResources(this.labelParameterThreshold1, "labelParameterThreshold1");
             this.labelParameterThreshold1.Name = "labelParameterThreshold1";
             // 
             // textBoxParametersThreshold1
@@ -957,14 +958,14 @@ namespace WaveMon_Reader
             // 
             this.label9.AutoSize = true;
             this.label9.Location = new System.Drawing.Point(245, 22);
-            this.label9.Text = "%";
+            resources.ApplyResources(this.label9, "label9");
             this.label9.Name = "label9";
             // 
             // checkBoxAlarm1Buzzer
             // 
             this.checkBoxAlarm1Buzzer.AutoSize = true;
             this.checkBoxAlarm1Buzzer.Location = new System.Drawing.Point(11, 46);
-            this.checkBoxAlarm1Buzzer.Text = "Buzzer";
+            resources.ApplyResources(this.checkBoxAlarm1Buzzer, "checkBoxAlarm1Buzzer");
             this.checkBoxAlarm1Buzzer.UseVisualStyleBackColor = true;
             this.checkBoxAlarm1Buzzer.Name = "checkBoxAlarm1Buzzer";
             this.checkBoxAlarm1Buzzer.CheckedChanged += new System.EventHandler(this.checkBoxThreshold1Sound_CheckedChanged);
@@ -973,7 +974,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxAlarm1Vibration.AutoSize = true;
             this.checkBoxAlarm1Vibration.Location = new System.Drawing.Point(120, 46);
-            this.checkBoxAlarm1Vibration.Text = "Vibration";
+            resources.ApplyResources(this.checkBoxAlarm1Vibration, "checkBoxAlarm1Vibration");
             this.checkBoxAlarm1Vibration.UseVisualStyleBackColor = true;
             this.checkBoxAlarm1Vibration.Name = "checkBoxAlarm1Vibration";
             this.checkBoxAlarm1Vibration.CheckedChanged += new System.EventHandler(this.checkBoxThreshold1Vibration_CheckedChanged);
@@ -982,14 +983,14 @@ namespace WaveMon_Reader
             // 
             this.labelBasedOnAlarm1.AutoSize = true;
             this.labelBasedOnAlarm1.Location = new System.Drawing.Point(8, 76);
-            this.labelBasedOnAlarm1.Text = "Based on";
+            resources.ApplyResources(this.labelBasedOnAlarm1, "labelBasedOnAlarm1");
             this.labelBasedOnAlarm1.Name = "labelBasedOnAlarm1";
             // 
             // radioButtonAlarm1Instant
             // 
             this.radioButtonAlarm1Instant.AutoSize = true;
             this.radioButtonAlarm1Instant.Location = new System.Drawing.Point(120, 74);
-            this.radioButtonAlarm1Instant.Text = "Instant";
+            resources.ApplyResources(this.radioButtonAlarm1Instant, "radioButtonAlarm1Instant");
             this.radioButtonAlarm1Instant.UseVisualStyleBackColor = true;
             this.radioButtonAlarm1Instant.Name = "radioButtonAlarm1Instant";
             this.radioButtonAlarm1Instant.CheckedChanged += new System.EventHandler(this.radioButtonAlarmInstantAvg_CheckedChanged);
@@ -998,7 +999,7 @@ namespace WaveMon_Reader
             // 
             this.radioButtonAlarm1Avg.AutoSize = true;
             this.radioButtonAlarm1Avg.Location = new System.Drawing.Point(220, 74);
-            this.radioButtonAlarm1Avg.Text = "Average";
+            resources.ApplyResources(this.radioButtonAlarm1Avg, "radioButtonAlarm1Avg");
             this.radioButtonAlarm1Avg.UseVisualStyleBackColor = true;
             this.radioButtonAlarm1Avg.Name = "radioButtonAlarm1Avg";
             this.radioButtonAlarm1Avg.CheckedChanged += new System.EventHandler(this.radioButtonAlarmInstantAvg_CheckedChanged);
@@ -1007,7 +1008,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxshowAvgLED.AutoSize = true;
             this.checkBoxshowAvgLED.Location = new System.Drawing.Point(21, 456);
-            this.checkBoxshowAvgLED.Text = "Show average on LEDs";
+            resources.ApplyResources(this.checkBoxshowAvgLED, "checkBoxshowAvgLED");
             this.checkBoxshowAvgLED.UseVisualStyleBackColor = true;
             this.checkBoxshowAvgLED.Name = "checkBoxshowAvgLED";
             // 
@@ -1015,7 +1016,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxSnoozeAlarm.AutoSize = true;
             this.checkBoxSnoozeAlarm.Location = new System.Drawing.Point(21, 480);
-            this.checkBoxSnoozeAlarm.Text = "Snooze";
+            resources.ApplyResources(this.checkBoxSnoozeAlarm, "checkBoxSnoozeAlarm");
             this.checkBoxSnoozeAlarm.UseVisualStyleBackColor = true;
             this.checkBoxSnoozeAlarm.Name = "checkBoxSnoozeAlarm";
             this.checkBoxSnoozeAlarm.CheckedChanged += new System.EventHandler(this.checkBoxSnoozeAlarm_CheckedChanged);
@@ -1024,7 +1025,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxDoubleTap.AutoSize = true;
             this.checkBoxDoubleTap.Location = new System.Drawing.Point(21, 504);
-            this.checkBoxDoubleTap.Text = "Double tap";
+            resources.ApplyResources(this.checkBoxDoubleTap, "checkBoxDoubleTap");
             this.checkBoxDoubleTap.UseVisualStyleBackColor = true;
             this.checkBoxDoubleTap.Name = "checkBoxDoubleTap";
             // 
@@ -1033,7 +1034,7 @@ namespace WaveMon_Reader
             this.checkBoxGPSEnabled.AutoSize = true;
             this.checkBoxGPSEnabled.AutoCheck = false;
             this.checkBoxGPSEnabled.Location = new System.Drawing.Point(21, 528);
-            this.checkBoxGPSEnabled.Text = "GPS enabled";
+            resources.ApplyResources(this.checkBoxGPSEnabled, "checkBoxGPSEnabled");
             this.checkBoxGPSEnabled.UseVisualStyleBackColor = true;
             this.checkBoxGPSEnabled.Name = "checkBoxGPSEnabled";
             // 
@@ -1041,7 +1042,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxGPSOn.AutoSize = true;
             this.checkBoxGPSOn.Location = new System.Drawing.Point(21, 552);
-            this.checkBoxGPSOn.Text = "GPS on";
+            resources.ApplyResources(this.checkBoxGPSOn, "checkBoxGPSOn");
             this.checkBoxGPSOn.UseVisualStyleBackColor = true;
             this.checkBoxGPSOn.Name = "checkBoxGPSOn";
             this.checkBoxGPSOn.CheckedChanged += new System.EventHandler(this.checkBoxGPSOn_CheckedChanged);
@@ -1050,7 +1051,7 @@ namespace WaveMon_Reader
             // 
             this.buttonParametersSave.Location = new System.Drawing.Point(270, 584);
             this.buttonParametersSave.Size = new System.Drawing.Size(140, 26);
-            this.buttonParametersSave.Text = "Save changes";
+            resources.ApplyResources(this.buttonParametersSave, "buttonParametersSave");
             this.buttonParametersSave.UseVisualStyleBackColor = true;
             this.buttonParametersSave.Name = "buttonParametersSave";
             this.buttonParametersSave.Click += new System.EventHandler(this.buttonParametersSave_Click);
@@ -1059,7 +1060,7 @@ namespace WaveMon_Reader
             // 
             this.buttonParametersEraseAllMeasurement.Location = new System.Drawing.Point(380, 634);
             this.buttonParametersEraseAllMeasurement.Size = new System.Drawing.Size(200, 26);
-            this.buttonParametersEraseAllMeasurement.Text = "Erase all measurements";
+            resources.ApplyResources(this.buttonParametersEraseAllMeasurement, "buttonParametersEraseAllMeasurement");
             this.buttonParametersEraseAllMeasurement.UseVisualStyleBackColor = true;
             this.buttonParametersEraseAllMeasurement.Name = "buttonParametersEraseAllMeasurement";
             this.buttonParametersEraseAllMeasurement.Click += new System.EventHandler(this.buttonParametersEraseAllMeasurement_Click_1);
@@ -1071,14 +1072,14 @@ namespace WaveMon_Reader
             this.groupBoxLimitsBroadband.Controls.Add(this.labelLimitsBroadbandAc);
             this.groupBoxLimitsBroadband.Location = new System.Drawing.Point(810, 8);
             this.groupBoxLimitsBroadband.Size = new System.Drawing.Size(360, 100);
-            this.groupBoxLimitsBroadband.Text = "Exposure limit";
+            resources.ApplyResources(this.groupBoxLimitsBroadband, "groupBoxLimitsBroadband");
             this.groupBoxLimitsBroadband.Name = "groupBoxLimitsBroadband";
             // 
             // labelLimitsBroadbandAc
             // 
             this.labelLimitsBroadbandAc.AutoSize = true;
             this.labelLimitsBroadbandAc.Location = new System.Drawing.Point(8, 24);
-            this.labelLimitsBroadbandAc.Text = "Limit";
+            resources.ApplyResources(this.labelLimitsBroadbandAc, "labelLimitsBroadbandAc");
             this.labelLimitsBroadbandAc.Name = "labelLimitsBroadbandAc";
             // 
             // comboBoxLimitBroadbandAc
@@ -1094,7 +1095,7 @@ namespace WaveMon_Reader
             // 
             this.labelLimitBroadbandNoHField.Location = new System.Drawing.Point(8, 50);
             this.labelLimitBroadbandNoHField.Size = new System.Drawing.Size(340, 40);
-            this.labelLimitBroadbandNoHField.Text = "This limit has no H field value: only the E field is compared";
+            resources.ApplyResources(this.labelLimitBroadbandNoHField, "labelLimitBroadbandNoHField");
             this.labelLimitBroadbandNoHField.Visible = false;
             this.labelLimitBroadbandNoHField.Name = "labelLimitBroadbandNoHField";
             // 
@@ -1107,14 +1108,14 @@ namespace WaveMon_Reader
             this.groupBoxLimitsLf.Controls.Add(this.labelLimitsLfDc);
             this.groupBoxLimitsLf.Location = new System.Drawing.Point(810, 114);
             this.groupBoxLimitsLf.Size = new System.Drawing.Size(360, 110);
-            this.groupBoxLimitsLf.Text = "Exposure limits";
+            resources.ApplyResources(this.groupBoxLimitsLf, "groupBoxLimitsLf");
             this.groupBoxLimitsLf.Name = "groupBoxLimitsLf";
             // 
             // labelLimitsLfDc
             // 
             this.labelLimitsLfDc.AutoSize = true;
             this.labelLimitsLfDc.Location = new System.Drawing.Point(8, 24);
-            this.labelLimitsLfDc.Text = "DC limit";
+            resources.ApplyResources(this.labelLimitsLfDc, "labelLimitsLfDc");
             this.labelLimitsLfDc.Name = "labelLimitsLfDc";
             // 
             // comboBoxLimitLfDc
@@ -1130,7 +1131,7 @@ namespace WaveMon_Reader
             // 
             this.labelLimitsLfAc.AutoSize = true;
             this.labelLimitsLfAc.Location = new System.Drawing.Point(8, 52);
-            this.labelLimitsLfAc.Text = "AC limit";
+            resources.ApplyResources(this.labelLimitsLfAc, "labelLimitsLfAc");
             this.labelLimitsLfAc.Name = "labelLimitsLfAc";
             // 
             // comboBoxLimitLfAc
@@ -1146,7 +1147,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxLimitLfAIMDuser.AutoSize = true;
             this.checkBoxLimitLfAIMDuser.Location = new System.Drawing.Point(11, 80);
-            this.checkBoxLimitLfAIMDuser.Text = "AIMD user";
+            resources.ApplyResources(this.checkBoxLimitLfAIMDuser, "checkBoxLimitLfAIMDuser");
             this.checkBoxLimitLfAIMDuser.UseVisualStyleBackColor = true;
             this.checkBoxLimitLfAIMDuser.Name = "checkBoxLimitLfAIMDuser";
             this.checkBoxLimitLfAIMDuser.CheckedChanged += new System.EventHandler(this.checkBoxAIMDUser_CheckedChanged);
@@ -1156,7 +1157,7 @@ namespace WaveMon_Reader
             this.groupBoxMaintenance.Controls.Add(this.checkBoxDemo);
             this.groupBoxMaintenance.Location = new System.Drawing.Point(810, 230);
             this.groupBoxMaintenance.Size = new System.Drawing.Size(360, 60);
-            this.groupBoxMaintenance.Text = "Maintenance";
+            resources.ApplyResources(this.groupBoxMaintenance, "groupBoxMaintenance");
             this.groupBoxMaintenance.Visible = false;
             this.groupBoxMaintenance.Name = "groupBoxMaintenance";
             // 
@@ -1164,7 +1165,7 @@ namespace WaveMon_Reader
             // 
             this.checkBoxDemo.AutoSize = true;
             this.checkBoxDemo.Location = new System.Drawing.Point(11, 24);
-            this.checkBoxDemo.Text = "Demo mode";
+            resources.ApplyResources(this.checkBoxDemo, "checkBoxDemo");
             this.checkBoxDemo.UseVisualStyleBackColor = true;
             this.checkBoxDemo.Name = "checkBoxDemo";
             this.checkBoxDemo.CheckedChanged += new System.EventHandler(this.checkBoxDemo_CheckedChanged);
@@ -1202,7 +1203,7 @@ namespace WaveMon_Reader
             this.labelWaveMonConnecting.Font = new System.Drawing.Font("Microsoft Sans Serif", 12F);
             this.labelWaveMonConnecting.Location = new System.Drawing.Point(192, 470);
             this.labelWaveMonConnecting.Size = new System.Drawing.Size(800, 60);
-            this.labelWaveMonConnecting.Text = "Please connect the WaveMon with USB";
+            resources.ApplyResources(this.labelWaveMonConnecting, "labelWaveMonConnecting");
             this.labelWaveMonConnecting.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.labelWaveMonConnecting.Name = "labelWaveMonConnecting";
             // 
@@ -1232,7 +1233,7 @@ namespace WaveMon_Reader
             this.Controls.Add(this.toolStripGlobalMenu);
             this.Controls.Add(this.statusStripManager);
             this.Name = "WavemonReaderForm";
-            this.Text = "WaveMon Reader";
+            resources.ApplyResources(this, "$this");
             this.Shown += new System.EventHandler(this.FormMain_Shown);
             this.panelOffline.ResumeLayout(false);
             this.panelOffline.PerformLayout();
