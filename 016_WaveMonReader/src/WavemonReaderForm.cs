@@ -294,6 +294,9 @@ namespace WaveMon_Reader
                 currentCulture = new CultureInfo("en-US");
                 Thread.CurrentThread.CurrentUICulture = currentCulture;
             }
+            // Code that a device event's thread runs on the window's thread through Invoke keeps
+            // the event thread's UI culture, so every thread starts with the chosen one.
+            CultureInfo.DefaultThreadCurrentUICulture = currentCulture;
         }
 
         void GUI_LoadAndDisplayDataParameters()
