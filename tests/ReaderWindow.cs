@@ -31,13 +31,14 @@ public class ReaderWindow
         get { return (System.Configuration.ApplicationSettingsBase)typeof(WavemonReaderForm).Assembly.GetType("WaveMon_Reader.Properties.Settings").GetProperty("Default").GetValue(null); }
     }
 
-    public ReaderWindow(WavemonDevice wavemon)
+    public ReaderWindow(WavemonDevice wavemon, string language = "")
     {
         _wavemon = wavemon;
-        // The window starts from the settings' defaults (English, black, dd/MM/yyyy).
+        // The window starts from the settings' defaults (black, dd/MM/yyyy), in English unless a language is given.
         foreach (System.Configuration.SettingsProperty p in settings.Properties)
             settings[p.Name] = System.ComponentModel.TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString((string)p.DefaultValue);
         settings["UpgradeRequired"] = false;
+        settings["languageCulture"] = language;
         settings.Save();
         // The window is there before the device connects, as in Program.Main.
         wavemon.comms.Disable();
