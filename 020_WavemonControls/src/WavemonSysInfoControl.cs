@@ -873,7 +873,6 @@ namespace WavemonControls
 			this.groupBoxFactoryFirmware.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.groupBoxFactoryFirmware.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.groupBoxFactoryFirmware.Location = new System.Drawing.Point(0, 0);
-			this.groupBoxFactoryFirmware.MaximumSize = new System.Drawing.Size(420, 370);
 			this.groupBoxFactoryFirmware.MinimumSize = new System.Drawing.Size(420, 160);
 			this.groupBoxFactoryFirmware.Name = "groupBoxFactoryFirmware";
 			this.groupBoxFactoryFirmware.Size = new System.Drawing.Size(420, 253);

@@ -174,7 +174,6 @@ namespace WavemonControls
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.groupBoxFactoryDevice);
-            this.MaximumSize = new System.Drawing.Size(284, 136);
             this.MinimumSize = new System.Drawing.Size(284, 136);
             this.Name = "WavemonSystemSettingsControl";
             this.Size = new System.Drawing.Size(284, 136);
