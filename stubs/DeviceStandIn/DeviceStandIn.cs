@@ -315,7 +315,7 @@ namespace DeviceStandIn
                 return ((long)(sw.Elapsed.TotalMilliseconds * 1000)).ToString(Inv);
             };
             c["GETCRC"] = p => { Need(p, 1); return Crc32(Encoding.ASCII.GetBytes(string.Join(" ", p))).ToString("X8"); };
-            c["UC_MODEL"] = p => "PIC24FJ256GB106 PIC24F B5";
+            c["UC_MODEL"] = p => "PIC24FJ256GB406_ID PIC24F B5";
             c["GETSYSFLAGS"] = p =>
             {
                 Need(p, 1);
