@@ -1,14 +1,15 @@
 // Example host for the controls and forms that WaveMon_Reader does not place (020's other controls,
-// 009's probe views, 010's adjustment reports, 004's restricted-access form). It does the host's
-// part only: it connects the device the way the program does (UseRealDevice) and binds each control
-// to it; the actions on the device are the controls' own buttons and handlers. Start it with the
-// device stand-in as the README says.
+// 009's probe views, 010's adjustment reports, 004's restricted-access form, 014's console). It does
+// the host's part only: it connects the device the way the program does (UseRealDevice) and binds
+// each control to it; the actions on the device are the controls' own buttons and handlers. Start it
+// with the device stand-in as the README says.
 using System;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using Corporate;
 using Production;
+using SerialDev;
 using ProbeSpecs;
 using Utils;
 using Wavemon;
@@ -82,6 +83,11 @@ namespace ControlsExample
             probe.Controls.Add(_probe_gain);
             tabs.TabPages.Add(probe);
             new Thread(PollProbe) { IsBackground = true }.Start();
+
+            // Console: commands typed to the device, and the log of all that is sent and received.
+            TabPage console = new TabPage("Console");
+            tabs.TabPages.Add(console);
+            new CommsViewer(console, _wavemon);
 
             // The forms open on their own.
             FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
