@@ -1,8 +1,10 @@
 // Test of the controls example (examples/ControlsExample): its window opens with every control
-// the program does not place created and bound to a device, and its buttons open the forms.
+// the program does not place created and bound to a device, and its buttons open the forms; on the
+// LF stand-in the sysinfo control names the microcontroller and the console sends what is typed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -10,7 +12,7 @@ using Xunit;
 
 public class ExampleTests
 {
-    static IEnumerable<Control> All(Control parent)
+    internal static IEnumerable<Control> All(Control parent)
     {
         foreach (Control c in parent.Controls)
         {
@@ -72,5 +74,53 @@ public class ExampleTests
         }
         if (failure != null)
             ExceptionDispatchInfo.Capture(failure).Throw();
+    }
+}
+
+[Collection(DeviceStandIn.COLLECTION)]
+public class ExampleDeviceTests : IClassFixture<LfStandIn>
+{
+    private readonly LfStandIn _dev;
+
+    public ExampleDeviceTests(LfStandIn dev) { _dev = dev; }
+
+    static void Raise(Control c, string on_event, EventArgs e)
+    {
+        typeof(Control).GetMethod(on_event, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+    }
+
+    [Fact]
+    public void ConsoleSendsTypedCommandAndSysInfoNamesMicrocontroller()
+    {
+        var wavemon = _dev.wavemon;
+        // The window is there before the device connects, as in the example's Main.
+        wavemon.comms.Disable();
+        Assert.True(DeviceStandIn.WaitFor(() => !wavemon.is_connected, 10000), "still connected");
+        var form = UiThread.Invoke(() => { var f = new ControlsExample.ControlsExampleForm(wavemon); f.Show(); return f; });
+        wavemon.comms.Enable();
+        try
+        {
+            TextBox uc = UiThread.Invoke(() => ExampleTests.All(form).OfType<TextBox>().First(t => t.Name == "textBoxUcModel"));
+            Assert.True(DeviceStandIn.WaitFor(() => UiThread.Invoke(() => uc.Text) == "PIC24FJ256GB406", 30000), "uC: " + uc.Text);
+
+            TabPage console = UiThread.Invoke(() => ExampleTests.All(form).OfType<TabPage>().First(p => p.Text == "Console"));
+            RichTextBox log = UiThread.Invoke(() => console.Controls.OfType<RichTextBox>().Single());
+            // The connection sent SYS_INFO_GET already; Clear empties the log of it.
+            UiThread.Invoke(() => { Raise(console.Controls.OfType<LinkLabel>().First(l => l.Text == "Clear"), "OnClick", EventArgs.Empty); return 0; });
+            Assert.DoesNotContain("SYS_INFO_GET", UiThread.Invoke(() => log.Text));
+            UiThread.Invoke(() =>
+            {
+                TextBox command = console.Controls.OfType<TextBox>().First();
+                command.Text = "SYS_INFO_GET";
+                Raise(command, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                return 0;
+            });
+            // The command and the device's reply (only SYS_INFO_GET is answered with the product and serial).
+            Assert.True(DeviceStandIn.WaitFor(() => UiThread.Invoke(() => log.Text.Contains("SYS_INFO_GET") && log.Text.Contains("WAVEMON-LF 23LF")), 10000), "log: " + log.Text);
+        }
+        finally
+        {
+            UiThread.Invoke(() => { form.Close(); return 0; });
+        }
     }
 }
