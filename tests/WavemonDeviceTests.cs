@@ -266,3 +266,30 @@ public class WavemonLfDeviceTests : IClassFixture<LfStandIn>
         _dev.ListSessions(4);
     }
 }
+
+/// <summary>The DDS sweep on the LF device with a high-speed E-field probe in its first slot.</summary>
+[Collection(DeviceStandIn.COLLECTION)]
+public class FpgaSweepTests : IClassFixture<LfHighSpeedProbeStandIn>
+{
+    private readonly WavemonDevice wavemon;
+
+    public FpgaSweepTests(LfHighSpeedProbeStandIn dev) { wavemon = dev.wavemon; }
+
+    [Fact]
+    public void SweepReportsRmsAndPeakOfEachTone()
+    {
+        Probe probe;
+        Assert.True(DeviceStandIn.WaitFor(() => wavemon.fpga.scratch_ok == DataUtils.TriStateBool.True &&
+            wavemon.measurement_devices.GetProbe(0, out probe) && probe.definition.p_type == Probes.ProbeType.HIGH_SPEED_E_FIELD, 30000));
+        // 10 Hz to 100 Hz in 2 points: 10 and 55 Hz, then the decade's end.
+        var sweeper = new FpgaDigitalSynthSweeper(wavemon, 10, 100, 2);
+        var points = new List<FpgaDigitalSynthSweeperPoint>();
+        var finished = new ManualResetEventSlim();
+        sweeper.OnNewValue += points.Add;
+        sweeper.OnFinished += finished.Set;
+        Assert.True(sweeper.Run());
+        Assert.True(finished.Wait(30000));
+        Assert.Equal(new[] { 10.0, 55.0, 100.0 }, points.Select(p => Math.Round(p.f_hz)));
+        Assert.All(points, p => Assert.True(p.rms.total > 0 && p.peak.total > p.rms.total));
+    }
+}

@@ -320,6 +320,7 @@ namespace Wavemon
                             }
                         break;
 
+                        case ProbeSpecs.Probes.ProbeType.HIGH_SPEED_E_FIELD:
                         case ProbeSpecs.Probes.ProbeType.PB_FL_TF2_300k:
                             {
                                 // Both RMS and peak data must be present, or the reading is
