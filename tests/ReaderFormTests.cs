@@ -122,7 +122,9 @@ public class ReaderFormTests : IClassFixture<ReaderBroadband>
         var sessions = _dev.wavemon.log.sessions.ToList();
         foreach (var s in sessions) if (!s.is_uploaded && File.Exists(s.file_local_path)) File.Delete(s.file_local_path);
         ui.Run("toolStripLabelDownloadAllMeasurements_Click", ui.Get<ToolStripLabel>("toolStripLabelDownloadAllMeasurements"));
-        Assert.True(DeviceStandIn.WaitFor(() => sessions.All(s => File.Exists(s.file_local_path) && s.is_uploaded), 30000), "not all downloaded");
+        // The PC copies are compared with the device's files: a copy's watcher can drop is_uploaded back to unknown.
+        Func<LogSessionUploader, string> device_copy = s => Path.Combine(_dev.disk, s.file_remote_path.Substring(3).Replace('\\', Path.DirectorySeparatorChar));
+        Assert.True(DeviceStandIn.WaitFor(() => sessions.All(s => File.Exists(s.file_local_path) && File.ReadAllBytes(s.file_local_path).SequenceEqual(File.ReadAllBytes(device_copy(s)))), 30000), "not all downloaded");
     }
 
     [Fact]
