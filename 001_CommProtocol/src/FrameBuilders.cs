@@ -73,7 +73,7 @@ namespace CommProtocol {
             parameter = float.NaN;
             string parameter_str;
             if (DecodeParameterFromBytes(tag, bytes, out parameter_str)
-                    && float.TryParse(parameter_str, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out parameter))
+                    && float.TryParse(parameter_str, NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out parameter))
             {
                 success = true;
             }
