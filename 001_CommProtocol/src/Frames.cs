@@ -247,8 +247,8 @@ namespace CommProtocol {
 		}
 
 		/// <summary>
-		/// Gaps before the position are filled with empty placeholders that carry this same tag.
-		/// Those placeholders then make later adds with this tag fail as duplicates.
+		/// Gaps before the position are filled with empty placeholders that carry an empty tag.
+		/// Those placeholders can later be filled by adds at their position.
 		/// </summary>
 		public bool AddParamAtPosition(string tag, byte[] data, int position) {
 			bool success = false;
@@ -256,7 +256,7 @@ namespace CommProtocol {
             {
                 while(position > this._parameters.Count)
                 {
-                    this._parameters.Add(new KeyValuePair<string, byte[]>(tag, new byte[0]));
+                    this._parameters.Add(new KeyValuePair<string, byte[]>(string.Empty, new byte[0]));
                 }
                 if (position == this._parameters.Count)
                 {
