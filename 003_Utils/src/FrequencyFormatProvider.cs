@@ -120,7 +120,7 @@ namespace Utils
             {
                 return formattableArg.ToString(format, formatProvider);
             }
-            return arg.ToString();
+            return arg == null ? string.Empty : arg.ToString();
         }
     }
 }
