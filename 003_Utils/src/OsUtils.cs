@@ -173,8 +173,12 @@ namespace Utils
                 {
                     foreach (ManagementObject q in query.Get())
                     {
-                        string device_name = q.GetPropertyValue("Name").ToString();
-                        device_names.Add(device_name);
+                        object name_value = q.GetPropertyValue("Name");
+                        if (name_value != null)
+                        {
+                            string device_name = name_value.ToString();
+                            device_names.Add(device_name);
+                        }
                     }
                 }
             }
