@@ -178,9 +178,16 @@ namespace Physics
 		///Equality method
 		public override bool Equals(object obj)
 		{
-			// Unlike the == operator, Equals lets ArgumentException escape for incompatible
-			// values.
-			return (CompareTo(obj) == 0);
+			// Like the == operator, Equals treats incompatible values as unequal instead of
+			// throwing.
+			try
+			{
+				return (CompareTo(obj) == 0);
+			}
+			catch (ArgumentException)
+			{
+				return false;
+			}
 		}
 		///GetHashCode method
 		public override int GetHashCode()
