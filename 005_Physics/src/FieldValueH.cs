@@ -110,10 +110,10 @@ namespace Physics
                     total_field_is_well_defined = this.ConvertedTotalFieldMatchesAxisQuadraticSum();
                     break;
 
-                // Percent field strength is checked as a quadratic sum, like absolute units, but
-                // it is given the FluxDensity magnitude.
+                // Percent field strength is checked as a quadratic sum, like absolute units, and
+                // it is given the FieldStrength magnitude.
                 case Units_H.H_field_strength_percent:
-                    magnitude = EmData.Magnitude.FluxDensity;
+                    magnitude = EmData.Magnitude.FieldStrength;
                     total_field_is_well_defined = this.ConvertedTotalFieldMatchesAxisQuadraticSum();
                     break;
 
