@@ -151,9 +151,9 @@ namespace Physics
 
         public override int GetHashCode()
         {
-            // Built from the list reference, not its contents, so two spectra that compare equal
-            // can still give different hash codes.
-            return _axis.GetHashCode() + _field.GetHashCode() + _unit.GetHashCode() + _f_start_hz.GetHashCode() + _f_end_hz.GetHashCode() + _bins.GetHashCode();
+            // Built from the bin count rather than the list reference, so two spectra that compare
+            // equal give the same hash code.
+            return _axis.GetHashCode() + _field.GetHashCode() + _unit.GetHashCode() + _f_start_hz.GetHashCode() + _f_end_hz.GetHashCode() + _bins.Count.GetHashCode();
         }
 
     }
