@@ -239,17 +239,19 @@ namespace Physics
         }
 
         /// <summary>
-        /// Calls CompareTo on the left operand directly, so a null left side throws, while a null
-        /// right side compares as greater.
+        /// A null left side equals only a null right side; otherwise CompareTo is called on the left
+        /// operand, so a null right side compares as greater.
         /// </summary>
         public static bool operator ==(Temperature v1, Temperature v2)
         {
+            if (ReferenceEquals(v1, null))
+                return ReferenceEquals(v2, null);
             return v1.CompareTo(v2) == 0;
         }
 
         public static bool operator !=(Temperature v1, Temperature v2)
         {
-            return v1.CompareTo(v2) != 0;
+            return !(v1 == v2);
         }
 
         public override bool Equals(object obj)
