@@ -173,10 +173,10 @@ namespace Physics
 			{ return v1.CompareTo(v2) >= 0; }
 		///Equality operators
 		public static bool operator == (Voltage v1, Voltage v2)
-			{ return v1.CompareTo(v2) == 0; }
+			{ if (ReferenceEquals(v1, null)) return ReferenceEquals(v2, null); return v1.CompareTo(v2) == 0; }
 		///Equality operators
 		public static bool operator != (Voltage v1, Voltage v2)
-			{ return v1.CompareTo(v2) != 0; }
+			{ if (ReferenceEquals(v1, null)) return !ReferenceEquals(v2, null); return v1.CompareTo(v2) != 0; }
 			
 		///Equality method
 		public override bool Equals(object obj)
