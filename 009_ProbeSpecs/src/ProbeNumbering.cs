@@ -157,9 +157,15 @@ namespace ProbeSpecs
 
         public override bool Equals(Object obj)
         {
-            // Equals throws, and does not return false, when obj is of a type CompareTo cannot
-            // handle.
-            return (this.CompareTo(obj) == 0);
+            // Equals returns false when obj is of a type CompareTo cannot handle.
+            try
+            {
+                return (this.CompareTo(obj) == 0);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         public override int GetHashCode()
