@@ -574,7 +574,7 @@ namespace ProbeSpecs
                 // decade.
                 chart.ChartAreas[CHART_AREA_NAME].AxisY.Interval = 1;
             }
-            else
+            else if (minimum <= maximum)
             {
                 // Needs it or the graph cannot be drawn if it is zero. This is specially relevant for
                 // temperature since it can be cero at 0 degrees Celsius.
