@@ -113,6 +113,12 @@ namespace Tests
             Assert.True(retrieved.WaitOne(20000));
             Assert.True(package.version == new VersionNumber(1, 10));
             Assert.True(File.Exists(Path.Combine(FirmwarePackage.PACKAGES_FOLDER, "App_1.10.zip")));
+            // A version that is neither cached nor listed gives no package, not the cached 1.10.
+            FirmwarePackage unlisted = package;
+            retrieved.Reset();
+            provider.RetrievePackage(new VersionNumber(1, 20), p => { unlisted = p; retrieved.Set(); });
+            Assert.True(retrieved.WaitOne(20000));
+            Assert.Null(unlisted);
 
             ExecutableBinPic24 exe;
             string note;

@@ -20,6 +20,7 @@ namespace Production
         protected List<FirmwarePackage> _packages_available;
 
         protected List<PackageRetrievalArguments> _downloads_pending;
+        private readonly object _retrieval_lock = new object();
 
 
         public event Action<List<VersionNumber>> OnFirmwareListUpdated;
@@ -64,10 +65,8 @@ namespace Production
 
         public void RetrieveFwVersionList()
         {
-            // Replaces the lists before the thread starts, so readers briefly see an empty list
+            // The list thread replaces the lists under its lock, so readers briefly see an empty list
             // and version_list_available is false.
-            ResetFwData();
-
             Thread thread = new Thread(RetrieveFirmwareListThread);
             thread.Start();
         }
@@ -79,7 +78,7 @@ namespace Production
         {
             // The request is queued first; if a retrieval thread is already draining the queue,
             // the new thread's TryEnter fails and the running thread picks this request up.
-            _downloads_pending.Add(new PackageRetrievalArguments(
+            lock (_downloads_pending) _downloads_pending.Add(new PackageRetrievalArguments(
                 version,
                 FirmwarePackage.PACKAGES_FOLDER,
                 OnRetrievalComplete,
@@ -111,10 +110,11 @@ namespace Production
 
         private void RetrieveFirmwareListThread()
         {
-            // TryEnter skips the run if another list load holds the lock, so overlapping refreshes
-            // are dropped, not queued.
-            if (Monitor.TryEnter(this))
+            // TryEnter waits without a timeout for any running list load, so overlapping refreshes
+            // run one after another.
+            if (Monitor.TryEnter(this, Timeout.Infinite))
             {
+                ResetFwData();
                 DoRetrieveFirmwareListThread();
                 // Sort then Reverse gives descending order, newest version first.
                 _versions_available.Sort();
@@ -135,23 +135,26 @@ namespace Production
             FirmwarePackage new_pkg;
             bool pkg_found = false;
 
-            if (Monitor.TryEnter(_downloads_pending))
+            while (_downloads_pending.Count > 0 && Monitor.TryEnter(_retrieval_lock))
             {
                 while (_downloads_pending.Count > 0)
                 {
-                    new_env = _downloads_pending[0];
-                    _downloads_pending.RemoveAt(0);
+                    lock (_downloads_pending)
+                    {
+                        new_env = _downloads_pending[0];
+                        _downloads_pending.RemoveAt(0);
+                    }
 
                     pkg_found = false;
                     new_pkg = null;
                     try
                     {
                         // The loop stops at the first package with a matching version; with no
-                        // match, new_pkg ends up as the last package checked, not null.
+                        // match, new_pkg stays null.
                         for (int i = 0; !pkg_found && (i < _packages_available.Count); i++)
                         {
                             pkg_found = (_packages_available[i].version == new_env.version);
-                            new_pkg = _packages_available[i];
+                            if (pkg_found) new_pkg = _packages_available[i];
                         }
 
                         // Only versions present in the current list are fetched, so a request made
@@ -176,7 +179,7 @@ namespace Production
                     }
                 }
 
-                Monitor.Exit(_downloads_pending);
+                Monitor.Exit(_retrieval_lock);
             }
         }
 
