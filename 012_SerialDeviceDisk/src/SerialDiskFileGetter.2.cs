@@ -101,12 +101,13 @@ namespace SerialDeviceDisk
                                 )
                                 {
                                     // A reply that is not a file-read reply gives null here, and
-                                    // reading its offset would then throw.
+                                    // is then counted as a failed chunk.
                                     ISerialDiskApiFileReadReply reply_for_read_api = reply as ISerialDiskApiFileReadReply;
                                     // A chunk is accepted only when it starts exactly where the
                                     // last one ended, so a stale or repeated reply cannot corrupt
                                     // the file.
-                                    if (offset == reply_for_read_api.offset &&   // continuity = can be put together assembling on top of existing one
+                                    if (reply_for_read_api != null &&
+                                        offset == reply_for_read_api.offset &&   // continuity = can be put together assembling on top of existing one
                                         file_comparer.pc.ProcessTransaction(reply_for_read_api) 
                                     )
                                     {// put it together
