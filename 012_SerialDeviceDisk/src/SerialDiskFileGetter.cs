@@ -178,9 +178,10 @@ namespace SerialDeviceDisk
       }
       catch (Exception e)
       {
-        // Exceptions here, including a failed reply, are only reported: no completion is signalled
-        // for that transfer.
+        // Exceptions here, including a failed reply, are reported and the transfer completes as
+        // failed.
         Utils.ExceptionUtils.ReportProblem(e);
+        ReportOpComplete(false);
       }
     }
   }
