@@ -202,11 +202,15 @@ namespace SerialDeviceDisk
                                                                      && reply.reply_type == Reply.ReplyType.Ok
                                 )
                         {
-                            // Gives null for a reply of another kind, and the comparison below
-                            // would then throw.
+                            // Gives null for a reply of another kind, which is reported as an
+                            // error below.
                             ISerialDiskApiFileWriteReply write_reply = reply as ISerialDiskApiFileWriteReply;
 
-                            if (write_reply.bytes_written == valid_bytes && 
+                            if (write_reply == null)
+                            {
+                                DebugUtils.Trace("SerialDiskFilePutter ERROR: unexpected reply type to file write command.");
+                            }
+                            else if (write_reply.bytes_written == valid_bytes && 
                                 write_reply.offset == offset)
                             {
                                 offset = write_reply.offset + write_reply.bytes_written;
