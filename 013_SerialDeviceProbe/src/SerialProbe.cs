@@ -22,7 +22,7 @@ namespace SerialDeviceProbe
         protected int _probe_num;
         protected ProbeSpecs.ProbeAdjustment _adjustments;
         bool _subscribed_to_updates;
-        private static bool _load_info_on_startup = true;
+        private bool _load_info_on_startup = true;
         LockLimitedQueue _load_info_queue = new LockLimitedQueue(2);
 
         protected internal SerialDev.SerialDevice device { get { return _device; } }
