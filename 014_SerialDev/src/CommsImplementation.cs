@@ -305,8 +305,7 @@ namespace SerialDev
                     e.ReportProblem();
                     // The port is closed and reopened after any failure so the next call starts
                     // from a fresh port state.
-                    serial_port.Close();
-                    OpenPort();
+                    ResetPort(serial_port);
 
                     result = TransactionResult.PortError;
                 }
