@@ -100,9 +100,9 @@ namespace SerialDev
 
         private void _usb_Attached()
         {
-            // Locking serial_port requires a port to exist at this moment; the attached event is
+            // Locks serial_port when a port exists, otherwise this object; the attached event is
             // raised after the lock is released.
-            lock (this.serial_port)
+            lock ((object)this.serial_port ?? this)
             {
                 if (port_is_available)
                 {
