@@ -194,11 +194,12 @@ namespace SerialDev
                                 {
                                     // Invoke writes the out parameter back into args, so slot 3
                                     // holds the parsed reply only after the call.
-                                    answer = (Reply)args[3];
-                                    if (answer.Is_valid)
+                                    Reply candidate = (Reply)args[3];
+                                    if (candidate.Is_valid)
+                                    {
+                                        answer = candidate;
                                         parse_successful_count++;
-                                    else
-                                        answer = null;
+                                    }
                                 }
                             }
                         }
