@@ -15,15 +15,15 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.unknown;
+                    ret = DataUtils.TriStateBool.Unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_AVG_ON_LEDS)
                 {
-                    ret = DataUtils.TriStateBool.yes;
+                    ret = DataUtils.TriStateBool.True;
                 }
                 return ret;
             }
@@ -37,8 +37,8 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.unknown;
-                if (available == DataUtils.TriStateBool.yes)
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.Unknown;
+                if (available == DataUtils.TriStateBool.True)
                 {
                     ret = _is_on;
                 }
@@ -61,9 +61,9 @@ namespace Wavemon
         {
             ReplyAvgOnLedsSet reply;
             if (RunOperationBlocking<ReplyAvgOnLedsSet>(new CommandAvgOnLedsSet(enabled),
-                    out reply) == TransactionResult.completed)
+                    out reply) == TransactionResult.Ok)
             {
-                _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
+                _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
                 RaiseDataUpdatedEvent();
                 return true;
             }
@@ -72,14 +72,14 @@ namespace Wavemon
 
         override protected bool ParseReply(ReplyAvgOnLedsGet reply)
         {
-            _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
+            _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
             return true;
         }
 
         override protected void ClearData()
         {
             // Reset to unknown so a reconnect does not show the previous device's state.
-            _is_on = DataUtils.TriStateBool.unknown;
+            _is_on = DataUtils.TriStateBool.Unknown;
         }
     }
 }
