@@ -291,5 +291,15 @@ public class FpgaSweepTests : IClassFixture<LfHighSpeedProbeStandIn>
         Assert.True(finished.Wait(30000));
         Assert.Equal(new[] { 10.0, 55.0, 100.0 }, points.Select(p => Math.Round(p.f_hz)));
         Assert.All(points, p => Assert.True(p.rms.total > 0 && p.peak.total > p.rms.total));
+
+        // A range above 1 MHz is clamped to the 1 MHz top, not swept through the decade above it.
+        points.Clear();
+        finished.Reset();
+        sweeper = new FpgaDigitalSynthSweeper(wavemon, 1.5e6, 2e6, 2);
+        sweeper.OnNewValue += points.Add;
+        sweeper.OnFinished += finished.Set;
+        Assert.True(sweeper.Run());
+        Assert.True(finished.Wait(30000));
+        Assert.Equal(new[] { 1e6 }, points.Select(p => Math.Round(p.f_hz)));
     }
 }

@@ -195,7 +195,7 @@ namespace Wavemon
                     double x = start_decade;
                     // Each decade's end is excluded because it is the next decade's start.
                     // Accumulated rounding in x can still add one point just below end_decade.
-                    while(x < end_decade)
+                    while(x < end_decade && x <= f_end_hz)
                     {
                         DebugUtils.Trace($"FPGA sweeper - Added {StringUtils.FormatFrequency(x, 2u)}");
                         test_points.Add(x);
