@@ -99,14 +99,15 @@ namespace Wavemon
           lock( _position_lock )
           {
             // GetPosition writes straight into the cached position, so a failed parse may leave it
-            // null or partial; the valid flag below guards readers.
+            // null or partial; the valid flag set here guards readers.
             if( reply.GetPosition( out _position ) )
               result = true;
+            _position_is_valid = result && _position != null;
           }
         }
       }
 
-      // Set outside the lock, so a reader may briefly see the new flag next to the old position.
+      // Also set here for the paths that do not read a position.
       _position_is_valid = result && _position != null;
 
       return _position_is_valid;
