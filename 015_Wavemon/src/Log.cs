@@ -17,6 +17,7 @@ namespace Wavemon
 		private const string LOG_FILE_EXTENSION = ".LOG";
 		private WavemonDevice _wavemon;
 		private List<LogSessionUploader> _sessions;
+		private readonly object _sessions_lock = new object();
 		private bool _session_list_loaded;
 		private BackgroundWorker _bck_worker;
 		private LogConf _log_conf;
@@ -70,7 +71,9 @@ namespace Wavemon
 
 		public void DiscardLoadedData()
 		{
-			_sessions.Clear();
+			// A new list replaces the old one, so readers still holding the old list are unaffected.
+			lock (_sessions_lock)
+				_sessions = new List<LogSessionUploader>();
 			_session_list_loaded = false;
 			// Raised so that views drop the emptied list.
 			RaiseDataUpdatedEvent();
@@ -132,10 +135,15 @@ namespace Wavemon
 									if (RetrieveSessionFiles(folders_days[k], out session_files))
 									{
 										// create indirect references to log sessions
-										foreach (var file in session_files)
+										lock (_sessions_lock)
 										{
-											var remote_session = new LogSessionUploader(_wavemon, file);
-											_sessions.Add(remote_session);
+											var updated_sessions = new List<LogSessionUploader>(_sessions);
+											foreach (var file in session_files)
+											{
+												var remote_session = new LogSessionUploader(_wavemon, file);
+												updated_sessions.Add(remote_session);
+											}
+											_sessions = updated_sessions;
 										}
 									}
 									abort = e.Cancel || !_wavemon.comms.is_connected;
