@@ -111,7 +111,7 @@ namespace Wavemon
 			if (_samples.Count > 1)
 			{
 				//	sonda 1 single ch: canal 0 ó 1 pero el detector es AVG4s
-				if ((_samples[0].detector_type == EmData.DetectorType.Both) || IsHeaderDetector(_samples[1].detector_type) ||
+				if ((_samples[1].detector_type == EmData.DetectorType.Both) || IsHeaderDetector(_samples[1].detector_type) ||
 					((_samples[1].detector_type == EmData.DetectorType.Avg4s) && (2 >= _samples.Count)))
 				{
 					arr_H_inst = _samples[1].value_instant;
