@@ -45,7 +45,14 @@ namespace Wavemon
 
                     // Parse the GPS data
                     if ( !parse_error && header.record_description.gps_enabled )
-                        ParseGpsData( record_parts[header.record_description.col_index_gps_lat], record_parts[header.record_description.col_index_gps_long], record_parts[header.record_description.col_index_height] );
+                    {
+                        if ( header.record_description.col_index_gps_lat >= record_parts.Length ||
+                             header.record_description.col_index_gps_long >= record_parts.Length ||
+                             header.record_description.col_index_height >= record_parts.Length )
+                            parse_error = true;
+                        else
+                            ParseGpsData( record_parts[header.record_description.col_index_gps_lat], record_parts[header.record_description.col_index_gps_long], record_parts[header.record_description.col_index_height] );
+                    }
                 }
             }
 
