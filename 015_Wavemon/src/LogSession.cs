@@ -73,9 +73,9 @@ namespace Wavemon
 
 		public bool GraphicDataLock()
 		{
-			// The TryEnter result is ignored, yet GraphicDataRelease calls Exit unconditionally,
+			// Waits until the lock is held; GraphicDataRelease calls Exit unconditionally,
 			// so lock and release must be paired on the same thread.
-			System.Threading.Monitor.TryEnter(_records_graphic_data);
+			System.Threading.Monitor.Enter(_records_graphic_data);
 			return true;
 		}
 
