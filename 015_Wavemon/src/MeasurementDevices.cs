@@ -161,6 +161,8 @@ namespace Wavemon
         // configuration rather than waiting.
         if (Monitor.TryEnter(_probe_conf_changer_lock) == true)
         {
+          try
+          {
           Probe probe;
           WavemonModels.WavemonModel model;
           bool retrigger = false;
@@ -242,9 +244,13 @@ namespace Wavemon
 
           }
 
-          // The lock is released without a finally, so an exception from a write above leaves it
-          // held and later calls skip silently.
-          Monitor.Exit(_probe_conf_changer_lock);
+          }
+          finally
+          {
+            // The lock is released in a finally, so an exception from a write above does not
+            // leave it held.
+            Monitor.Exit(_probe_conf_changer_lock);
+          }
         }
       }
     }
