@@ -329,8 +329,8 @@ namespace WavemonCalib
             Array.Copy(new_data, 0, new_recv_buffer, bytes_from_old_buffer,
               new_data.Length);
             
-            // Then we substitute the old buffer with the new buffer
-            _received_data = new_recv_buffer;
+            // Then we copy the new contents into the existing buffer
+            Array.Copy(new_recv_buffer, _received_data, new_recv_buffer.Length);
             
             // And finally we update the pointer
             _received_data_ptr = bytes_from_old_buffer + new_data.Length;
