@@ -143,6 +143,11 @@ public class WavemonDeviceTests : IClassFixture<BroadbandStandIn>
         DateTime read_clock;
         Assert.True(wavemon.time.RtcDateTimeGet(out read_clock));
         Assert.InRange((read_clock - clock).TotalSeconds, 0, 5);
+        // The clock is sent in the invariant format whatever the PC's calendar.
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+        try { Assert.True(wavemon.time.RtcDateTimeSet(clock)); }
+        finally { Thread.CurrentThread.CurrentCulture = culture; }
 
         wavemon.log.conf.Log_intervals = new List<LogInterval> { new LogInterval(0, 30), new LogInterval(25.5f, 5) };
         Assert.True(wavemon.log.conf.SetBlocking());

@@ -15,7 +15,7 @@ namespace WavemonCommands
         protected const string PARAM_TAG_DATETIME = "date_time_8601";
 
 
-		public CommandDateTimeSet(DateTime date_time) : base(CMD_ID, PARAM_TAG_DATETIME, date_time.ToString("yyyy-MM-dd HH:mm:ss")) {}
+		public CommandDateTimeSet(DateTime date_time) : base(CMD_ID, PARAM_TAG_DATETIME, date_time.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture)) {}
         public CommandDateTimeSet(string[] parameters) : base(CMD_ID, PARAM_TAG_DATETIME, parameters) { }
 
 
