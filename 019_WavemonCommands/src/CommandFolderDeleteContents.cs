@@ -3,13 +3,13 @@ using SerialDeviceDisk;
 namespace WavemonCommands
 {
   /// <summary>
-  /// Built with the FILE_DEL id, not the folder-contents command id.
+  /// Built with the folder-contents command id.
   /// </summary>
   class ReplyFolderDeleteContents : ReplyWithOneBoolParameter, ISerialDiskApiDiskFolderDeleteContentsReply
   {
     const string TAG = "deleted";
     public ReplyFolderDeleteContents(string text)
-      : base(CommandFileDelete.CMD_ID, TAG, text)
+      : base(CommandFolderDeleteContents.CMD_ID, TAG, text)
     {
     }
   }
