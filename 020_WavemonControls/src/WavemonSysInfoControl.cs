@@ -779,6 +779,8 @@ namespace WavemonControls
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+				DataUpdatesUnsubscribe();
 			if (disposing && (components != null))
 			{
 				components.Dispose();
