@@ -91,10 +91,11 @@ namespace WavemonControls
 
 		private void Comms_OnDisconnected()
 		{
-			// The fields are written directly, so OnStateChanged is not raised and the display
-			// keeps the old IDs until the next GUI_Update.
-			_vid = uint.MaxValue;
-			_pid = uint.MaxValue;
+			// The properties raise OnStateChanged, and the display is refreshed.
+			vid = uint.MaxValue;
+			pid = uint.MaxValue;
+
+			GuiUtils.CallMethodThatUpdatesControlUI(this, GUI_Update);
 		}
 
 		private void Comms_OnConnected()
