@@ -256,7 +256,7 @@ namespace Physics
 
         public override bool Equals(object obj)
         {
-            return this.CompareTo(obj) == 0;
+            return obj is Temperature && this.CompareTo(obj) == 0;
         }
 
         public override int GetHashCode()

@@ -181,7 +181,7 @@ namespace Physics
 		///Equality method
 		public override bool Equals(object obj)
 		{
-			return (CompareTo(obj) == 0);
+			return (obj is Voltage && CompareTo(obj) == 0);
 		}
 		///GetHashCode method
 		public override int GetHashCode()
