@@ -62,7 +62,7 @@ namespace CommProtocol {
         {
             // Written in a fixed format, but the DateTime decoder uses culture-sensitive TryParse
             // rather than ParseExact.
-            return this.EncodeParameter(tag, value.ToString("yyyy-MM-dd HH:mm:ss"), out data);
+            return this.EncodeParameter(tag, value.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture), out data);
         }
         #endregion
 

@@ -2,6 +2,7 @@ using CommProtocol;
 using ProbeSpecs;
 using SerialDev;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -666,7 +667,7 @@ namespace SerialDeviceProbe
                 uint new_class = new_data.probe_class;
                 // Formatted as text so it compares directly with _date and with the string given
                 // to WriteDateBlocking.
-                string new_date = new_data.date.ToString("yyyy-MM-dd");
+                string new_date = new_data.date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 string new_serial = new_data.serial;
                 uint new_version = new_data.version;
 

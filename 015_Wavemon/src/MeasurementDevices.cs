@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading;
 using System.Collections.Generic;
 using Utils;
@@ -193,7 +194,7 @@ namespace Wavemon
                   DateTime tryout_date;
                   if (!DateTime.TryParse(probe.date, out tryout_date) || tryout_date != DateTime.Today)
                   {
-                    probe.WriteDateBlocking(DateTime.Today.ToString("yyyy-MM-dd"));
+                    probe.WriteDateBlocking(DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
                     retrigger = true;
                   }
 
