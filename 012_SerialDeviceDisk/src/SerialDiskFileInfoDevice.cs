@@ -97,9 +97,9 @@ namespace SerialDeviceDisk {
 				Reply reply_checksum = null;
 				if (_disk.comms.MakeTransferIfConnected(command_obj, timeout, _disk.ParseResponse, out reply_checksum) == TransactionResult.Ok) {
 					if (reply_checksum.reply_type == Reply.ReplyType.Ok) {
-						// If the reply is not an ISerialDiskApiFileChecksumReply the cast yields
-						// null and ProcessTransaction will throw.
-						ok = ProcessTransaction (reply_checksum as ISerialDiskApiFileChecksumReply);
+						// A reply that is not an ISerialDiskApiFileChecksumReply leaves ok false.
+						if (reply_checksum is ISerialDiskApiFileChecksumReply)
+							ok = ProcessTransaction (reply_checksum as ISerialDiskApiFileChecksumReply);
 					}
 				}
 			}
