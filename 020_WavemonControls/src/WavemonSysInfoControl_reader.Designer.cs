@@ -8,6 +8,8 @@ namespace WavemonControls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                DataUpdatesUnsubscribe();
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -13,6 +13,8 @@ namespace WavemonControls
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+                DataUpdatesUnsubscribe();
             if (disposing && (components != null))
             {
                 components.Dispose();
