@@ -141,10 +141,10 @@ namespace Physics
         public override bool Equals(object obj)
         {
             bool result = false;
-            Spectrum temperature_obj = obj as Spectrum;
+            Spectrum spectrum_obj = obj as Spectrum;
 
-            if (temperature_obj is object)
-                result = temperature_obj == this;
+            if (spectrum_obj is object)
+                result = spectrum_obj == this;
 
             return result;
         }
