@@ -203,12 +203,12 @@ namespace Physics
 					success = true;
 					break;
 				case Units_E.W_m2:
-					result = System.Math.Sqrt(field * 377);
+					result = System.Math.Sqrt(field * EmData.Z0_FREE_SPACE_IMPEDANCE);
 					success = true;
 					break;
 				case Units_E.A_m:
 					// E = Z0 * H with Z0 = 377 ohm, so 1 A/m gives 377 V/m.
-					result = field * 377;
+					result = field * EmData.Z0_FREE_SPACE_IMPEDANCE;
 					success = true;
 					break;
 			}
@@ -229,7 +229,7 @@ namespace Physics
 					success = true;
 					break;
 				case Units_E.A_m:
-					result = field / 377;
+					result = field / EmData.Z0_FREE_SPACE_IMPEDANCE;
 					success = true;
 					break;
 				case Units_E.uW_cm2:
@@ -243,7 +243,7 @@ namespace Physics
 					success = true;
 					break;
 				case Units_E.W_m2:
-					result = field * field / 377;
+					result = field * field / EmData.Z0_FREE_SPACE_IMPEDANCE;
 					success = true;
 					break;
 			}
