@@ -84,8 +84,7 @@ namespace CommProtocol
                     List<string> textual_parameters_aux = textual_commands.First().Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
                     while (!success && textual_parameters_aux.Count >= 1)
                     {
-                        string[] aux_array = new string[]{" "};
-                        string[] cmd_id_and_params = textual_parameters_aux[0].Split(aux_array, StringSplitOptions.RemoveEmptyEntries);
+                        string[] cmd_id_and_params = textual_parameters_aux[0].Split(new string[]{" "}, StringSplitOptions.RemoveEmptyEntries);
 
                         ConstructorInfo constructor;
                         // The first space-separated token is the command id, and it is matched

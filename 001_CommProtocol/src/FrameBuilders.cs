@@ -54,8 +54,7 @@ namespace CommProtocol {
 
         public virtual bool EncodeParameter(string tag, bool value, out byte[] data)
         {
-            int val_aux = (value ? 1 : 0);
-            return this.EncodeParameter(tag, val_aux, out data);
+            return this.EncodeParameter(tag, (value ? 1 : 0), out data);
         }
 
         public virtual bool EncodeParameter(string tag, DateTime value, out byte[] data)
