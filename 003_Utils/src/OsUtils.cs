@@ -213,10 +213,9 @@ namespace Utils
             const int c_LinkerTimestampOffset = 8;
 
             var buffer = new byte[2048];
-            int bufferLenght = buffer.Length;
 
             using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
-                stream.Read(buffer, 0, bufferLenght);
+                stream.Read(buffer, 0, buffer.Length);
 
             var i = BitConverter.ToInt32(buffer, c_PeHeaderOffset);
             // Only the first 2048 bytes are read. The PE header offset at byte 60 must therefore
