@@ -757,10 +757,10 @@ namespace Utils
         #endregion //TEXTBOX
 
         #region TOOLSTRIP
-        public static bool UiElementCanBeManipulated(ToolStripItem tool_strip)
+        public static bool UiElementCanBeManipulated(ToolStripItem item)
         {
             Form form;
-            return UiElementCanBeManipulated(tool_strip, out form);
+            return UiElementCanBeManipulated(item, out form);
         }
         /// <summary>
         /// A ToolStripItem is not a Control, so usability is judged through the ToolStrip that
@@ -768,18 +768,18 @@ namespace Utils
         /// strip, and the answer is then false. As for controls, form is set only when the strip
         /// itself has no handle, and the item's own disposal is checked last.
         /// </summary>
-        public static bool UiElementCanBeManipulated(ToolStripItem tool_strip, out Form form)
+        public static bool UiElementCanBeManipulated(ToolStripItem item, out Form form)
         {
             bool bCanBeManipulated = false;
             form = null;
-            if (tool_strip != null)
+            if (item != null)
             {
-                ToolStrip current_parent = tool_strip.GetCurrentParent();
+                ToolStrip current_parent = item.GetCurrentParent();
                 if (current_parent != null && current_parent.IsDisposed == false)
                 {
                     if (current_parent.IsHandleCreated == true || ((form = current_parent.FindForm()) != null && form.IsDisposed == false && form.IsHandleCreated == true))
                     {
-                        if (tool_strip.IsDisposed == false)
+                        if (item.IsDisposed == false)
                         {
                             bCanBeManipulated = true;
                         }
@@ -795,20 +795,20 @@ namespace Utils
         /// ToolStrip. Values outside Minimum..Maximum are ignored rather than thrown on: 150 with
         /// Maximum 100 leaves the bar unchanged.
         /// </summary>
-        public static void SetProgressBarValue(ToolStripProgressBar tool_strip, int value)
+        public static void SetProgressBarValue(ToolStripProgressBar progress_bar, int value)
         {
-            if (UiElementCanBeManipulated(tool_strip))
+            if (UiElementCanBeManipulated(progress_bar))
             {
-                if (InvokeRequired(tool_strip.GetCurrentParent()) != true)
+                if (InvokeRequired(progress_bar.GetCurrentParent()) != true)
                 {
-                    if (tool_strip.Value != value && tool_strip.Minimum <= value && tool_strip.Maximum >= value)
+                    if (progress_bar.Value != value && progress_bar.Minimum <= value && progress_bar.Maximum >= value)
                     {
-                        tool_strip.Value = value;
+                        progress_bar.Value = value;
                     }
                 }
                 else
                 {
-                    tool_strip.GetCurrentParent().Invoke(new SetToolStripProgressBarValueDelegate(SetProgressBarValue), new object[] { tool_strip, value });
+                    progress_bar.GetCurrentParent().Invoke(new SetToolStripProgressBarValueDelegate(SetProgressBarValue), new object[] { progress_bar, value });
                 }
             }
         }
@@ -987,7 +987,7 @@ namespace Utils
 
         private delegate void SetToolstripBackcolorDelegate(ToolStripItem item, Color color);
         private delegate void SetToolStripTextDelegate(ToolStripItem item, string new_text);
-        private delegate void SetToolStripProgressBarValueDelegate(ToolStripProgressBar tool_strip, int value);
+        private delegate void SetToolStripProgressBarValueDelegate(ToolStripProgressBar progress_bar, int value);
         private delegate bool SetImageDelegate(StatusStrip strip, ToolStripStatusLabel ctrl, Image image);
         #endregion
 
