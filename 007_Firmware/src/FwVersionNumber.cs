@@ -265,7 +265,7 @@ namespace Firmware
         {
             // The fields are packed as major*10000 + minor*100 + revision, so 2.01.02 gives 20102.
             // Equal versions always get equal hashes.
-            return (Int32)(major * 10000 + minor * MAX_VALUE_FOR_SUBVERSIONS + revision).GetHashCode();
+            return (major * 10000 + minor * MAX_VALUE_FOR_SUBVERSIONS + revision).GetHashCode();
         }
 
         public override string ToString()
