@@ -22,7 +22,7 @@ namespace ProbeSpecs
             Boolean result = true;
             limit_value = 0;
 
-            if (f_hz < 1) {
+            if (f_hz < SPEC_F_MIN_HZ) {
                 result = false;
             } else if (f_hz < 8) {
                 // Example: 1 Hz gives 32000 A/m and 8 Hz gives 500, which equals 4000/8 in the

@@ -22,7 +22,7 @@ namespace ProbeSpecs
             Boolean result = true;
             limit_value = 0;
 
-            if (f_hz < 1) {
+            if (f_hz < SPEC_F_MIN_HZ) {
                 result = false;
             } else if (f_hz < 8) {
                 limit_value = 32000 / (f_hz * f_hz);
