@@ -18,19 +18,19 @@ namespace ProbeSpecs
         /// A single character is read as a digit or letter, so "A" is 10. Longer text is read as a
         /// decimal number, so "10" is also 10. Null, empty or unparsable text gives Invalid.
         /// </summary>
-        public static ProbeVersion ParseFromString(string class_str)
+        public static ProbeVersion ParseFromString(string version_str)
         {
             int id = 0;
 
-            if (string.IsNullOrEmpty(class_str))
+            if (string.IsNullOrEmpty(version_str))
             {
                 return new ProbeVersion(ProbeNumbering.Id.Invalid);
             }
-            else if (class_str.Length == 1)
+            else if (version_str.Length == 1)
             {
-                return new ProbeVersion(class_str[0]);
+                return new ProbeVersion(version_str[0]);
             }
-            else if (Int32.TryParse(class_str, out id))
+            else if (Int32.TryParse(version_str, out id))
             {
                 return new ProbeVersion(id);
             }
