@@ -53,8 +53,7 @@ namespace Report.Spec
 
             if (val is T)
             {
-                var tVal = (T)val;
-                data = tVal;
+                data = (T)val;
             }
         }
 
