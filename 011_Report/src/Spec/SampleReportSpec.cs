@@ -57,12 +57,12 @@ namespace Report.Spec
                             {
                                 // Both unit lookups throw if the session has no UNITS entry for
                                 // this detector and field.
-                                var from = GetPhysicsDestUnits(sampleKey, dict);
-                                var to = GetPhysicsCurrentUnits(sampleKey, dict);
+                                var to = GetPhysicsDestUnits(sampleKey, dict);
+                                var from = GetPhysicsCurrentUnits(sampleKey, dict);
 
                                 // The cast gives null unless T is double, because PhysicsConverter
                                 // only implements IUnitConverter<double>.
-                                UnitConverter = new PhysicsConverter(to, from) as IUnitConverter<T>;
+                                UnitConverter = new PhysicsConverter(from, to) as IUnitConverter<T>;
 
                                 // UnitConverter could be null even if the statement above gets executed - add a null check.
                                 if (UnitConverter != null)
