@@ -94,7 +94,7 @@ namespace SerialDev
         {
             bool port_locked = false;
             Waiter timeout = new Waiter(timeout_ms);
-            bool conn_changing = false;
+            bool was_connected = false;
             bool current_state = false;
             try
             {
@@ -102,13 +102,13 @@ namespace SerialDev
                 // is reported if it was connected before.
                 if (!_device.port_is_available || _device.serial_port == null)
                 {
-                    conn_changing = is_connected;
+                    was_connected = is_connected;
                     current_state = false;
                     _is_connected = false;
                 }
                 else if (Monitor.TryEnter(_device.serial_port, timeout.msecs_left_int))
                 {
-                    conn_changing = is_connected;
+                    was_connected = is_connected;
                     port_locked = true;
                     current_state = false;
                     if (!_device.serial_port.PhysicalIsOpen)
@@ -140,7 +140,7 @@ namespace SerialDev
 
             // Subscribers hear only about state changes, except after Enable, which calls this
             // method again.
-            if( conn_changing != current_state )
+            if( was_connected != current_state )
             {
                 try
                 {
