@@ -116,13 +116,13 @@ namespace SerialDeviceDisk
     {
       int tries = 3;
       bool checksu_match_is_known = false;
-      bool ok = false;
+      bool checksum_failed = false;
       Utils.Waiter wait_for_finish = new Utils.Waiter(timeout_ms);
 
       // Only device data is discarded, so the check always re-reads the device side while cached
       // PC data is kept.
       _file_device.ForgetData();
-      while (!wait_for_finish.hit && !ok && !checksu_match_is_known && (tries > 0))
+      while (!wait_for_finish.hit && !checksum_failed && !checksu_match_is_known && (tries > 0))
       {
         tries--;
 
@@ -173,9 +173,9 @@ namespace SerialDeviceDisk
               }
               else
               {
-                // A failed device checksum sets ok, which ends the loop with the match still
+                // A failed device checksum sets checksum_failed, which ends the loop with the match still
                 // unknown, so the result is false.
-                ok = true;
+                checksum_failed = true;
               }
             }
           }

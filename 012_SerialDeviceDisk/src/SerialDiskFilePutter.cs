@@ -155,18 +155,18 @@ namespace SerialDeviceDisk
             bool result = false;
             Command api_command;
 
-            int available_bytes = int.MaxValue;
+            int overhead_bytes = int.MaxValue;
             transferred_bytes = new byte[0];
 
             // A one-byte dummy command is built only to measure the size of the command overhead.
             if (this._disk.api.GetCmdFileWrite(remote_path, offset, new byte[1] {0x00}, out api_command))
             {
-                available_bytes = api_command.ToString().Length; // subtract the overhead taken up by the command part
+                overhead_bytes = api_command.ToString().Length; // subtract the overhead taken up by the command part
                 // Also reserves room for the digits of the written count in the reply; a 512-byte
                 // buffer reserves 2.
-                available_bytes += this._device_transfer_buffer_size.ToString().Length - 1;   // subtract the overhead of bytes that'll be used to return amount of things written
+                overhead_bytes += this._device_transfer_buffer_size.ToString().Length - 1;   // subtract the overhead of bytes that'll be used to return amount of things written
 
-                int usable_bytes = this._device_transfer_buffer_size - available_bytes;
+                int usable_bytes = this._device_transfer_buffer_size - overhead_bytes;
 
                 // 75% of the usable space, so a 500-byte usable space gives 375 data bytes.
                 int transfer_bytes = (int)Math.Floor(usable_bytes * 75m/100m);    // keep a small margin
