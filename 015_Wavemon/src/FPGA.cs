@@ -48,9 +48,9 @@ namespace Wavemon
         /// A start, stop or step register that has not been loaded reads as 0, so these return 0
         /// Hz.
         /// </summary>
-        public double f_start_hz { get {GetFreqFromPhase(_phase_start.merged_value, out double phase); return phase ; } }
-        public double f_stop_hz { get { GetFreqFromPhase(_phase_stop.merged_value, out double phase); return phase; } }
-        public double f_step_hz { get { GetFreqFromPhase(_phase_step.merged_value, out double phase); return phase; } }
+        public double f_start_hz { get {GetFreqFromPhase(_phase_start.merged_value, out double freq_hz); return freq_hz ; } }
+        public double f_stop_hz { get { GetFreqFromPhase(_phase_stop.merged_value, out double freq_hz); return freq_hz; } }
+        public double f_step_hz { get { GetFreqFromPhase(_phase_step.merged_value, out double freq_hz); return freq_hz; } }
         /// <summary>
         /// This is Undefined until the mode register is loaded, and also when it holds a value
         /// other than 0 or 1.

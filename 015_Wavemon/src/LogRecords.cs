@@ -32,15 +32,15 @@ namespace Wavemon
         /// </summary>
         public static Boolean Parse(List<String> column_names, int start, int end, out List<LogHeaderDataPerDataType> data_per_probe)
         {
-            Boolean ok = false;
+            Boolean error = false;
             EmData.DetectorType dtype;
 
             data_per_probe = new List<LogHeaderDataPerDataType>();
 
-            // A start past the list end yields an empty list and ok = true, but the method returns
-            // !ok, so callers see false.
+            // A start past the list end yields an empty list and error = true, but the method returns
+            // !error, so callers see false.
             if (start >= column_names.Count)
-                ok = true;
+                error = true;
             else
             {
                 int inst = -1, max = -1, avg = -1, avg_max = -1;
@@ -88,7 +88,7 @@ namespace Wavemon
                     data_per_probe.Add(new LogHeaderDataPerDataType(dtype, inst, max, avg, avg_max));
             }
 
-            return !ok;
+            return !error;
         }
     }
 

@@ -213,11 +213,11 @@ namespace Wavemon
                  
                   // Example: serial prefix "AB", type 3 and production "1234" give "ABWP031234";
                   // the type is padded to two digits.
-                  string line = SPCS_from_serial + "WP" + ((int)model.probes[i].probe_definition.p_type).ToString("00") + production_info_from_serial;
+                  string probe_serial = SPCS_from_serial + "WP" + ((int)model.probes[i].probe_definition.p_type).ToString("00") + production_info_from_serial;
 
-                  if (probe.serial != line)
+                  if (probe.serial != probe_serial)
                   {
-                    probe.WriteSerialBlocking(line);
+                    probe.WriteSerialBlocking(probe_serial);
                     retrigger = true;
                   }
               }
@@ -230,11 +230,11 @@ namespace Wavemon
               // Some OTHER probe is present, not indicated by the serial number.
               // Just obliterate the serial number, because we cannot possibly know which probe version for sure.
 
-              string line = "YYWPTTNNNN";
+              string probe_serial = "YYWPTTNNNN";
 
-              if (!probe.serial.Equals(line))
+              if (!probe.serial.Equals(probe_serial))
               {
-                probe.WriteSerialBlocking(line);
+                probe.WriteSerialBlocking(probe_serial);
                 retrigger = true;
               }
             }

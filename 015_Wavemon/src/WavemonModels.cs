@@ -573,31 +573,31 @@ namespace Wavemon
 
         private bool ParseGainData(WavemonCommands.ReplyProbeGainGet reply_gain, out bool new_gain_data_found)
         {
-            int l;
-            int c;
-            ProbeSpecs.Probes.GainMode m;
+            int level;
+            int level_count;
+            ProbeSpecs.Probes.GainMode mode;
             bool status = false;
             new_gain_data_found = false;
             if (reply_gain != null)
             {
                 status = true;
-                l = reply_gain.gain;
-                c = reply_gain.num_gains;
-                m = reply_gain.gain_mode;
+                level = reply_gain.gain;
+                level_count = reply_gain.num_gains;
+                mode = reply_gain.gain_mode;
             }
             else
             {
-                l = PROBE_GAIN_UNKNOWN;
-                c = 0;
-                m = ProbeSpecs.Probes.GainMode.NOT_SET;
+                level = PROBE_GAIN_UNKNOWN;
+                level_count = 0;
+                mode = ProbeSpecs.Probes.GainMode.NOT_SET;
             }
 
             // A new ProbeGain object replaces the old one only on a real change, so the updated
             // flag stays false when the reply repeats the cached values. A null reply counts as a
             // change to UNKNOWN/NOT_SET if the cache held real values.
-            if (_gain.level != l || _gain.level_count != c || _gain.mode != m)
+            if (_gain.level != level || _gain.level_count != level_count || _gain.mode != mode)
             {
-                _gain = new ProbeSpecs.ProbeGain(l, c, m);
+                _gain = new ProbeSpecs.ProbeGain(level, level_count, mode);
                 new_gain_data_found = true;
             }
 
