@@ -48,7 +48,7 @@ namespace Wavemon
             {
                 // The period is count / 1024000 s, truncated to ms. For example, 102400 gives 100
                 // ms and the maximum 524256 gives 512 ms.
-                return new TimeSpan(0, 0, 0, 0, (int)(1000f * _avg_count.merged_value / 1024000.0f));
+                return new TimeSpan(0, 0, 0, 0, (int)(1000f * _avg_count.merged_value / FPGA.SAMPLING_RATE_HZ));
             }
         }
 
@@ -103,7 +103,7 @@ namespace Wavemon
             {
                 // 1024 counts per ms, truncated. 100 ms gives 102400 and is accepted; 1.01 ms
                 // gives 1034, which is not a multiple of 32 and is rejected.
-                uint count = (uint)((1024000 * ms) / 1000);
+                uint count = (uint)((FPGA.SAMPLING_RATE_HZ * ms) / 1000);
                 ret = SetNumSamples(count);                
             }
             return ret;

@@ -53,8 +53,8 @@ namespace Wavemon
         {
             _wavemon = wavemon_;
             _fpga = _wavemon.fpga;
-            this.f_start_hz = Math.Max(hz_start, 9e-3);
-            this.f_end_hz   = Math.Min(2e6,       Math.Max(hz_end, this.f_start_hz));
+            this.f_start_hz = Math.Max(hz_start, FpgaDigitalSynth.F_MIN_HZ);
+            this.f_end_hz   = Math.Min(FpgaDigitalSynth.F_MAX_HZ,       Math.Max(hz_end, this.f_start_hz));
             this.num_points = Math.Max(1u, num_points_);
             results = new List<FpgaDigitalSynthSweeperPoint>();
             // This handler is subscribed before any outside handler, so each point is already in

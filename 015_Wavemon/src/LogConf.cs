@@ -74,10 +74,7 @@ namespace Wavemon
           {
             for (int i = 0; i < interval_strs.Length; ++i)
             {
-              LogInterval interval;
-
-              interval = LogInterval.Parse(interval_strs[i]);
-              Log_intervals.Add(interval);
+              Log_intervals.Add(LogInterval.Parse(interval_strs[i]));
             }
 
             success = true;

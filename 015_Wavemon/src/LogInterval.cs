@@ -59,9 +59,7 @@ namespace Wavemon
 		#region ICloneable Members
 		public object Clone()
 		{
-			LogInterval cloned_log_interval = new LogInterval(_threshold, _secs);
-
-			return cloned_log_interval;
+			return new LogInterval(_threshold, _secs);
 		}
 		#endregion
 	}

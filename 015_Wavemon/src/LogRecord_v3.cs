@@ -22,7 +22,7 @@ namespace Wavemon
 
             Int32 expected_record_parts = record_parts.Length - 1;          // date is 1 part
             if ( header.record_description.gps_enabled )
-                expected_record_parts -= 3;     // Subtract the GPS data count
+                expected_record_parts -= LogHeader.PARTS_GPS_COUNT;     // Subtract the GPS data count
 
             // Record parts should be 1 (for the date) + 5 per each probe
             // If probes are of different detector types (peak, max-hold, etc.) then record will have

@@ -23,7 +23,7 @@ namespace Wavemon
             // enabled. For example, 10 parts with GPS gives 6.
             Int32 expected_record_parts = record_parts.Length - 1;          // date is 1 part
             if ( header.record_description.gps_enabled )
-                expected_record_parts -= 3;     // Subtract the GPS data count
+                expected_record_parts -= LogHeader.PARTS_GPS_COUNT;     // Subtract the GPS data count
 
             // Check we got the expected number of record parts
             if ( record_parts.Length == 0 || expected_record_parts < 0 || expected_record_parts < header.record_description.probe.Count )
