@@ -42,13 +42,13 @@ namespace WavemonModels
         {
             model_out = null;
 
-            string tmp1, tmp2;
+            string class_name, product_part;
             string postfix1 = string.Empty;
             string postfix2 = string.Empty;
             switch (product)
             {
                 case WavemonProductSpecs.Product.Broadband:
-                    tmp2 = "Broadband";
+                    product_part = "Broadband";
                     // Order matters: each later range check assumes the earlier ones failed, and
                     // the 40 GHz range comes before the 60 GHz ranges.
                     if (serial.Is40GHzSerial())
@@ -70,34 +70,34 @@ namespace WavemonModels
                     }
                     break;
                 case WavemonProductSpecs.Product.LF:
-                    tmp2 = "LF";
+                    product_part = "LF";
                     break;
                 default:
                     // Unknown product gives "WavemonModel_X", which matches no class, so an
                     // unknown model is returned.
-                    tmp2 = string.Empty;
+                    product_part = string.Empty;
                     break;
             }
 
             // Type.GetType with a plain name searches only this assembly and mscorlib, so model
             // classes must live here.
-            tmp1 = MethodBase.GetCurrentMethod().DeclaringType.Namespace + ".WavemonModel" + tmp2 + "_" + serial.model.ToString();
+            class_name = MethodBase.GetCurrentMethod().DeclaringType.Namespace + ".WavemonModel" + product_part + "_" + serial.model.ToString();
             if (!string.IsNullOrEmpty(postfix1))
-                tmp1 += "_" + postfix1;
+                class_name += "_" + postfix1;
             if (!string.IsNullOrEmpty(postfix2))
-                tmp1 += "_" + postfix2;
+                class_name += "_" + postfix2;
 
-            var tmp3 = Type.GetType(tmp1);
-            if (tmp3 != null)
+            var type = Type.GetType(class_name);
+            if (type != null)
             {
                 // Abstract base classes have no public parameterless constructor and are never
                 // produced here.
-                var tmp4 = tmp3.GetConstructor(
+                var constructor = type.GetConstructor(
                         BindingFlags.Instance | BindingFlags.Public, null,
                         new Type[0],
                         null);
-                if (tmp4 != null)
-                    model_out = (WavemonModel)tmp4.Invoke(new object[0]);
+                if (constructor != null)
+                    model_out = (WavemonModel)constructor.Invoke(new object[0]);
             }
 
             return model_out != null;
