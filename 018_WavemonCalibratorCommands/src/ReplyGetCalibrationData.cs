@@ -94,7 +94,7 @@ namespace WavemonCalibratorCommands
         /// </summary>
         bool ParseCalibrationDataFrom1_13(string calib_data_str)
         {
-            string swept_E =
+            string pattern_E =
                 @"mVEx:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"FEx:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"mVEy:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
@@ -102,7 +102,7 @@ namespace WavemonCalibratorCommands
                 @"mVEz:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"FEz:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"FEt:[+-]?[0-9]+(?:\.[0-9]*)?";
-            string swept_H =
+            string pattern_H =
                 @"mVHx:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"FHx:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"mVHy:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
@@ -110,7 +110,7 @@ namespace WavemonCalibratorCommands
                 @"mVHz:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"FHz:[+-]?[0-9]+(?:\.[0-9]*)?" + "\t" +
                 @"FHt:[+-]?[0-9]+(?:\.[0-9]*)?";
-            return ParseFromPattern(swept_E, swept_H, calib_data_str);
+            return ParseFromPattern(pattern_E, pattern_H, calib_data_str);
         }
 
         /// <summary>
