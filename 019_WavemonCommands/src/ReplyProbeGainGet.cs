@@ -22,8 +22,7 @@ namespace WavemonCommands
                 GetParam(TAG_GAIN_MODE, out i32);
                 // The raw integer is cast without a range check, so an unknown number yields a
                 // GainMode value with no named member.
-                GainMode mode = (GainMode)i32;
-                return mode;
+                return (GainMode)i32;
             }
         }
 
