@@ -39,7 +39,7 @@ namespace WavemonControls
 		{
 			InitializeComponent();
 
-			this.VisibleChanged += WavemonDoubleTapControl_VisibleChanged;
+			this.VisibleChanged += WavemonSettingsOnOffControl_VisibleChanged;
 
 			// Component used for sake of factorisation
 			_edition_signaler = EditionSignaler.CreateFromControl(this);
@@ -136,7 +136,7 @@ namespace WavemonControls
 			}
 		}
 
-		private void WavemonDoubleTapControl_VisibleChanged(object sender, EventArgs e)
+		private void WavemonSettingsOnOffControl_VisibleChanged(object sender, EventArgs e)
 		{
 			GuiUtils.CallMethodThatUpdatesControlUI(this, GUI_SetData);
 		}

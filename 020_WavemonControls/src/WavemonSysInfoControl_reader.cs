@@ -68,7 +68,7 @@ namespace WavemonControls
             tip_no_bootloader_cannot_update_app.Active = false;
             ClearInfo();
 
-            VisibleChanged += WavemonFpgaRegisterControl_VisibleChanged;
+            VisibleChanged += WavemonSysInfoControl_reader_VisibleChanged;
         }
 
         ~WavemonSysInfoControl_reader()
@@ -113,7 +113,7 @@ namespace WavemonControls
         /// Only the first time the control becomes visible does it re-read versions. Later
         /// refreshes come from device and updater events.
         /// </summary>
-        private void WavemonFpgaRegisterControl_VisibleChanged(object sender, EventArgs e)
+        private void WavemonSysInfoControl_reader_VisibleChanged(object sender, EventArgs e)
         {
             if (Visible && _first_displayed)
             {
@@ -141,17 +141,17 @@ namespace WavemonControls
 
             // While any updater runs, the cancel button is shown and both file links are disabled,
             // so a second update cannot be started.
-            var pgr = UpdateInProgress();
+            var updating = UpdateInProgress();
 
             //Here are all the buttons and components that need to disable
-            buttonFactoryCancelUpdate.Visible = pgr;
-            buttonFactoryCancelUpdate.Enabled = pgr;
-            progressBarFirmwareUpdate.Enabled = pgr;
-            labelFirmDownProgress.Enabled = pgr;
-            labelFirmDownloadProgress.Enabled = pgr;
+            buttonFactoryCancelUpdate.Visible = updating;
+            buttonFactoryCancelUpdate.Enabled = updating;
+            progressBarFirmwareUpdate.Enabled = updating;
+            labelFirmDownProgress.Enabled = updating;
+            labelFirmDownloadProgress.Enabled = updating;
             linkLabelFpgaSetFile.Visible = _needs_fpga;
-            linkLabelFpgaSetFile.Enabled = !pgr;
-            linkLabelAppSetFile.Enabled = !pgr;
+            linkLabelFpgaSetFile.Enabled = !updating;
+            linkLabelAppSetFile.Enabled = !updating;
 
             labelFpgaVersion.Visible = _needs_fpga;
             textBoxFpgaVersion.Visible = _needs_fpga;

@@ -211,17 +211,17 @@ namespace WavemonControls
             // every refresh.
             this.textBoxDevSerial.Text = _wavemon.sys_info.device_serial;
             // Stays light grey when the serial's validity is neither VALID nor INVALID.
-            Color d = System.Drawing.Color.LightGray;
+            Color serial_color = System.Drawing.Color.LightGray;
             switch (this._wavemon.sys_info.device_serial_is_valid)
             {
                 case DataUtils.TriStateBool.False:
-                    d = Corporate.Bravevik.Colors.WRONG_DATA;
+                    serial_color = Corporate.Bravevik.Colors.WRONG_DATA;
                     break;
                 case DataUtils.TriStateBool.True:
-                    d = System.Drawing.Color.White;
+                    serial_color = System.Drawing.Color.White;
                     break;
             }
-            this.textBoxDevSerial.BackColor = d;
+            this.textBoxDevSerial.BackColor = serial_color;
 
 
             this.textBoxModel.Text = this._wavemon.sys_info.model.description;
@@ -381,12 +381,12 @@ namespace WavemonControls
             GuiUtils.DisableControl(this.buttonSetDeviceSerial);
 
             // Saves the previous wait-cursor state so it is restored afterwards, not forced off.
-            bool app = Application.UseWaitCursor;
+            bool previous_wait_cursor = Application.UseWaitCursor;
             Application.UseWaitCursor = true;
 
             this._wavemon.measurement_devices.SetProbesConfFromDeviceSerialBlocking(new_device_serial);
 
-            Application.UseWaitCursor = app;
+            Application.UseWaitCursor = previous_wait_cursor;
 
             GuiUtils.CallMethodThatUpdatesControlUI(this.buttonSetDeviceSerial, GUI_ButtonSetSerialSetEnabledDisabled);
         }

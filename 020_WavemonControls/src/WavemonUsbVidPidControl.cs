@@ -154,7 +154,7 @@ namespace WavemonControls
 			// A hidden control skips the refresh. Control_VisibleChanged runs it again once shown.
 			if (this.Visible)
 			{
-				bool is_visible = false;
+				bool is_enabled = false;
 				bool show_fix_link = false;
 				string vid_text = string.Empty;
 				string pid_text = string.Empty;
@@ -165,7 +165,7 @@ namespace WavemonControls
 				if (_wavemon != null)
 				{
 					// Only Enabled follows this flag, never Visible.
-					is_visible = true;
+					is_enabled = true;
 
 					// Update text
 					vid_text = vid.ToString("X4");
@@ -196,7 +196,7 @@ namespace WavemonControls
 
 
 				// Update lock state
-				this.Enabled = is_visible;
+				this.Enabled = is_enabled;
 				
 				linkLabelDataChangeID.Enabled = show_fix_link;
 				linkLabelDataChangeID.Visible = show_fix_link;
