@@ -442,14 +442,14 @@ namespace WaveMon_Reader
             {
                 // The averaging group and the alarm average or instant choices are shown only for
                 // the WAVEMON product.
-                bool is_rsma = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.Broadband);
-                groupBoxParametersWaveMonAverage.Visible = is_rsma;
-                radioButtonAlarm0Avg.Visible = is_rsma;
-                radioButtonAlarm0Instant.Visible = is_rsma;
-                radioButtonAlarm1Avg.Visible = is_rsma;
-                radioButtonAlarm1Instant.Visible = is_rsma;
-                labelBasedOnAlarm0.Visible = is_rsma;
-                labelBasedOnAlarm1.Visible = is_rsma;
+                bool is_broadband = (_wavemon.sys_info.model.product_specs.product_id == WavemonSpecs.WavemonProductSpecs.Product.Broadband);
+                groupBoxParametersWaveMonAverage.Visible = is_broadband;
+                radioButtonAlarm0Avg.Visible = is_broadband;
+                radioButtonAlarm0Instant.Visible = is_broadband;
+                radioButtonAlarm1Avg.Visible = is_broadband;
+                radioButtonAlarm1Instant.Visible = is_broadband;
+                labelBasedOnAlarm0.Visible = is_broadband;
+                labelBasedOnAlarm1.Visible = is_broadband;
             }
 
             {
