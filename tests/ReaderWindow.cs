@@ -1,4 +1,4 @@
-// Test helper: runs the Reader's window (016 WavemonReaderForm) on the tests' UI thread, joined to
+// Test helper: runs the Reader's window (WavemonReaderForm) on the tests' UI thread, joined to
 // a WavemonDevice.UseRealDevice() that talks to the device stand-in, as Program.Main joins them.
 // A watcher answers the message boxes the jobs show (recording their text) and fills in the
 // save dialog. The form's handlers and controls are reached by name.

@@ -1,6 +1,6 @@
-// Serial stack (014, 012, stubs RJCP.SerialPortStream / USBClassLibrary): a transaction through
+// Serial stack (SerialDev, SerialDeviceDisk, stubs RJCP.SerialPortStream / USBClassLibrary): a transaction through
 // SerialDevice/CommsImplementation over a pseudo-terminal that the USB stand-in finds by its
-// setting, with the device unplugged and plugged back; the calibration listener (017) on such a
+// setting, with the device unplugged and plugged back; the calibration listener (WavemonCalib) on such a
 // pseudo-terminal standing for the optical bridge; and a disk transfer against the device stand-in.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Example caller of the calibration listener (017 WavemonCalibrationListener), a library class that
+// Example caller of the calibration listener (WavemonCalibrationListener in WavemonCalib), a library class that
 // nothing in the project uses. It creates the listener, which finds the optical bridge through the
 // USB layer and only listens, and prints each calibration frame that GetCalibrationData returns,
 // until stopped. Start it with a socat pseudo-terminal pair standing for the bridge, as the README says.

@@ -1,5 +1,6 @@
-// Example host for the controls and forms that WaveMon_Reader does not place (020's other controls,
-// 009's probe views, 010's adjustment reports, 004's restricted-access form, 014's console). It does
+// Example host for the controls and forms that WaveMon_Reader does not place (the other controls of
+// WavemonControls, the probe views of ProbeSpecs, the adjustment reports of Production, the
+// restricted-access form of Corporate, the console of SerialDev). It does
 // the host's part only: it connects the device the way the program does (UseRealDevice) and binds
 // each control to it; the actions on the device are the controls' own buttons and handlers. Start it
 // with the device stand-in as the README says.

@@ -2,7 +2,7 @@
 // is attached. It is not the device's firmware: it creates a pseudo-terminal, links the terminal's
 // slave side at a path it prints (--link), and answers the device's text protocol on it: one command
 // line "CMD p1 p2 ...\r\n" in, exactly one reply line "...\r\n" out, no echo, "ERROR ..." for what it
-// refuses. The commands and replies are those of 019_WavemonCommands (and 018's CAL_DATA_GET).
+// refuses. The commands and replies are those of WavemonCommands (and the CAL_DATA_GET of WavemonCalibratorCommands).
 // State (system info, clock, EEPROM variables, settings, probes, GPS, FPGA registers) is kept in
 // memory, so what the program writes it later reads back. The device disk A:\ is a folder: by
 // default a fresh copy of the sample disk of the chosen product (disk-broadband or disk-lf).
@@ -573,7 +573,7 @@ namespace DeviceStandIn
             };
 
             // EEPROM-backed modes (CommandModeCalib/Demo, CommandGpsEnabled) use EEPROM_VAR_GET/SET above.
-            // The calibrator's command (018), answered so the calibration listener can be tried too.
+            // The calibrator's command (WavemonCalibratorCommands), answered so the calibration listener can be tried too.
             c["CAL_DATA_GET"] = p => "WP19F/W15/LF/OCT13/2013\tRef_mV:1000.00;" +
                 "1/WP03/DC\tmVEx:-0.024708\tFEx:22.1025\tmVEy:-0.085665\tFEy:14.5032\tmVEz:-0.048942\tFEz:7.7209\tFEt:27.6003;" +
                 "1/WP03/PEAK\tmVHx:-0.001872\tFHx:0.1172\tmVHy:-0.004721\tFHy:0.2814\tmVHz:-0.027346\tFHz:0.6884\tFHt:0.7529";
