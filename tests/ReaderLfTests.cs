@@ -63,8 +63,8 @@ public class ReaderLfTests : IClassFixture<ReaderLf>
         ui.UI(() => ui.Get<CheckBox>("checkBoxLimitLfAIMDuser").Checked = true);
         Assert.Equal(ProbeSpecs.Limit.getByName(ui.UI(() => (string)dc.Items[0])), dc_probe.current_limit);
         Assert.Equal(ProbeSpecs.Limit.getByName(ui.UI(() => (string)ac.Items[2])), ac_probe.current_limit);
-        // Read in the same UI call: the device still holds the AIMD limits, so its next probe update ticks the box again.
-        Assert.True(ui.UI(() => { ui.Get<CheckBox>("checkBoxLimitLfAIMDuser").Checked = false; return dc.Enabled && ac.Enabled; }), "limits not open again");
+        // The window then repaints the limits the device confirmed. This model has no Aim limits, so the repaint unticks the box, and that opens the lists again.
+        Assert.True(ui.WaitUI(() => !ui.Get<CheckBox>("checkBoxLimitLfAIMDuser").Checked && dc.Enabled && ac.Enabled), "limits not open again");
         ui.Run("toolStripLabelBack_Click", ui.Get<ToolStripLabel>("toolStripLabelBack"));
     }
 

@@ -552,15 +552,17 @@ namespace WaveMon_Reader
 
 			// The AIMD user profile locks DC to item 0 and AC to item 2. The count checks avoid an
 			// out-of-range index while the lists are still being filled. Changing the index raises
-			// SelectedIndexChanged, which sends the limit to the probe.
+			// SelectedIndexChanged, which sends the limit to the probe. Both lists are locked
+			// before either is sent: a repaint that unticks the box while a send waits opens them
+			// again, and none is locked after it.
 			if (checkBoxLimitLfAIMDuser.Checked == true)
             {
 				comboBoxLimitLfDc.Enabled = false;
+				comboBoxLimitLfAc.Enabled = false;
                 if (comboBoxLimitLfDc.Items.Count > 0)
                 {
 					comboBoxLimitLfDc.SelectedIndex = 0;
                 }
-				comboBoxLimitLfAc.Enabled = false;
                 if (comboBoxLimitLfAc.Items.Count > 2)
                 {
 					comboBoxLimitLfAc.SelectedIndex = 2;
