@@ -49,6 +49,8 @@ public class ReaderFormTests : IClassFixture<ReaderBroadband>
         Assert.True(ui.WaitUI(() => ui.Get<Panel>("panelOffline").Visible), "offline panel not shown");
         Assert.True(ui.WaitUI(() => !ui.Get<Panel>("panelOffline").Visible, 30000), "not reconnected");
         Assert.True(ui.WaitUI(() => status() == "Wavemon @ " + _dev.wavemon.comms.serial_port.PortName), status());
+        // The wait cursor is the window's busy mark: a session click is ignored while it shows.
+        Assert.True(ui.WaitUI(() => !Application.UseWaitCursor), "still busy after reconnecting");
     }
 
     [Fact]

@@ -494,7 +494,9 @@ namespace WaveMon_Reader
 
         private void OnCommEventDetected()
         {
-            SetCommStateDependantControls();
+            // Run on the window's thread, one event after another: each reads the state it paints
+            // when it runs, so a late event cannot leave the wait cursor of an earlier state on.
+            GuiUtils.CallMethodThatUpdatesControlUI(this, SetCommStateDependantControls);
             // On disconnect the measurement panel is hidden and the measurement tree is emptied.
             if (_wavemon.is_connected == false)
             {
