@@ -292,8 +292,10 @@ public class FpgaSweepTests : IClassFixture<LfHighSpeedProbeStandIn>
         var finished = new ManualResetEventSlim();
         sweeper.OnNewValue += points.Add;
         sweeper.OnFinished += finished.Set;
+        // Each event is raised on its own task, so the last point can come in after the end.
+        Func<int, bool> reported = count => finished.Wait(30000) && DeviceStandIn.WaitFor(() => points.Count >= count, 5000);
         Assert.True(sweeper.Run());
-        Assert.True(finished.Wait(30000));
+        Assert.True(reported(3));
         Assert.Equal(new[] { 10.0, 55.0, 100.0 }, points.Select(p => Math.Round(p.f_hz)));
         Assert.All(points, p => Assert.True(p.rms.total > 0 && p.peak.total > p.rms.total));
 
@@ -304,7 +306,8 @@ public class FpgaSweepTests : IClassFixture<LfHighSpeedProbeStandIn>
         sweeper.OnNewValue += points.Add;
         sweeper.OnFinished += finished.Set;
         Assert.True(sweeper.Run());
-        Assert.True(finished.Wait(30000));
+        Assert.True(reported(1));
+        Assert.False(DeviceStandIn.WaitFor(() => points.Count > 1, 1000), "a point past the 1 MHz top");
         Assert.Equal(new[] { 1e6 }, points.Select(p => Math.Round(p.f_hz)));
     }
 }
