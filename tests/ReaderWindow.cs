@@ -134,7 +134,8 @@ public class ReaderWindow
             Run("treeViewMeasurementList_MouseClick", tree, new MouseEventArgs(MouseButtons.Left, 1, node.Bounds.X + 2, node.Bounds.Y + 2, 0));
             return 0;
         });
-        Assert.True(WaitUI(() => !Application.UseWaitCursor && Get<Panel>("panelMeasurement").Visible), "no download");
+        Assert.True(WaitUI(() => !Application.UseWaitCursor && Get<Panel>("panelMeasurement").Visible), UI(() => "no download: wait cursor " + Application.UseWaitCursor
+            + ", status " + Get<ToolStripStatusLabel>("toolStripStatusLabelConnectionStatus").Text + ", clicked " + tree.GetNodeAt(node.Bounds.X + 2, node.Bounds.Y + 2)?.FullPath));
     }
 
     /// <summary>
@@ -208,7 +209,9 @@ public static class UiThread
     /// <summary>
     /// Started as the tests load, before any control is made: Mono posts the completions of
     /// BackgroundWorkers (a transfer's end, a session listing's end) to the thread that made the
-    /// process's first control, as the program's main thread is.
+    /// process's first control, as the program's main thread is. The tests wait until it has
+    /// opened the display: the display's name is read from the environment, which a test that
+    /// sets a variable meanwhile can hide from it.
     /// </summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Start()
@@ -216,6 +219,7 @@ public static class UiThread
         var ui = new Thread(() => { _host = new Control(); _host.Handle.ToString(); _ready.Set(); Application.Run(); }) { IsBackground = true };
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
+        _ready.Wait(20000);
     }
 
     public static T Invoke<T>(Func<T> f)
