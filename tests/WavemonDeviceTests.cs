@@ -268,6 +268,8 @@ public class WavemonLfDeviceTests : IClassFixture<LfStandIn>
         Assert.Equal(FirmFileValidation.ValidationOverriden, validation);
         Assert.True(DeviceStandIn.WaitFor(() => finished != null, 30000));
         Assert.True(finished.Value);
+        // As with the bitstream, the device reboots after the end and comes back running the new version.
+        Assert.True(DeviceStandIn.WaitFor(() => wavemon.sys_info.fw_version == new VersionNumber(1, 40), 30000), "not rebooted");
         _dev.ListSessions(4);
     }
 }
