@@ -216,10 +216,25 @@ public static class UiThread
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Start()
     {
-        var ui = new Thread(() => { _host = new Control(); _host.Handle.ToString(); _ready.Set(); Application.Run(); }) { IsBackground = true };
+        var ui = new Thread(() => { OpenDisplay(); _host = new Control(); _host.Handle.ToString(); _ready.Set(); Application.Run(); }) { IsBackground = true };
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
         _ready.Wait(20000);
+    }
+
+    /// <summary>
+    /// Mono's X11 driver at times fails to open the display on a loaded machine, and the type
+    /// initializer that first makes it keeps that failure for the whole run; it is made here
+    /// first, with a few tries.
+    /// </summary>
+    private static void OpenDisplay()
+    {
+        var driver = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetMethod("GetInstance", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+        for (int tries = 1; ; tries++)
+        {
+            try { driver.Invoke(null, null); return; }
+            catch (TargetInvocationException e) when (tries < 5) { Console.Error.WriteLine("display not opened, try " + tries + ": " + e.InnerException.Message); Thread.Sleep(500); }
+        }
     }
 
     public static T Invoke<T>(Func<T> f)
