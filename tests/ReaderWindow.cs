@@ -209,9 +209,7 @@ public static class UiThread
     /// <summary>
     /// Started as the tests load, before any control is made: Mono posts the completions of
     /// BackgroundWorkers (a transfer's end, a session listing's end) to the thread that made the
-    /// process's first control, as the program's main thread is. The tests wait until it has
-    /// opened the display: the display's name is read from the environment, which a test that
-    /// sets a variable meanwhile can hide from it.
+    /// process's first control, as the program's main thread is.
     /// </summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Start()
@@ -219,13 +217,12 @@ public static class UiThread
         var ui = new Thread(() => { OpenDisplay(); _host = new Control(); _host.Handle.ToString(); _ready.Set(); Application.Run(); }) { IsBackground = true };
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
-        _ready.Wait(20000);
     }
 
     /// <summary>
-    /// Mono's X11 driver at times fails to open the display on a loaded machine, and the type
-    /// initializer that first makes it keeps that failure for the whole run; it is made here
-    /// first, with a few tries.
+    /// Mono's X11 driver at times fails to open the display (on a loaded machine, or while a test
+    /// sets an environment variable), and the type initializer that first makes it keeps that
+    /// failure for the whole run; it is made here first, with a few tries.
     /// </summary>
     private static void OpenDisplay()
     {
