@@ -209,7 +209,8 @@ public static class UiThread
     /// <summary>
     /// Started as the tests load, before any control is made: Mono posts the completions of
     /// BackgroundWorkers (a transfer's end, a session listing's end) to the thread that made the
-    /// process's first control, as the program's main thread is.
+    /// process's first control, as the program's main thread is. The tests wait for it, since a
+    /// test that makes a control on its own thread before then would take that place.
     /// </summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Start()
@@ -217,6 +218,7 @@ public static class UiThread
         var ui = new Thread(() => { OpenDisplay(); _host = new Control(); _host.Handle.ToString(); _ready.Set(); Application.Run(); }) { IsBackground = true };
         ui.SetApartmentState(ApartmentState.STA);
         ui.Start();
+        _ready.Wait(20000);
     }
 
     /// <summary>
