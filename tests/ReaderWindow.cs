@@ -69,8 +69,10 @@ public class ReaderWindow
         answer = DialogResult.Cancel;
         try
         {
-            UI(() => { form.Close(); return 0; });
-            DeviceStandIn.WaitFor(() => UI(() => !Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox"))), 10000);
+            // A window does not close while one of its message boxes is open, so it is closed again
+            // until it is gone: one left open would go on setting the shared wait cursor from its
+            // device's events.
+            DeviceStandIn.WaitFor(() => UI(() => { form.Close(); return form.IsDisposed && !Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("MessageBox")); }), 10000);
         }
         catch (Exception) { }
         _closing = true;
