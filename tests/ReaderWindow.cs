@@ -224,9 +224,9 @@ public static class UiThread
     }
 
     /// <summary>
-    /// Mono's X11 driver at times fails to open the display (on a loaded machine, or while a test
-    /// sets an environment variable), and the type initializer that first makes it keeps that
-    /// failure for the whole run; it is made here first, with a few tries.
+    /// Mono's X11 driver at times fails to open the display on a loaded machine, and the type
+    /// initializer that first makes it keeps that failure for the whole run; it is made here
+    /// first, with a few tries.
     /// </summary>
     private static void OpenDisplay()
     {
