@@ -11,7 +11,7 @@ namespace Wavemon
     /// </summary>
     public class AvgOnLeds : ConfigurableFeature<CommandAvgOnLedsGet, ReplyAvgOnLedsGet>
     {
-        public override DataUtils.TriStateBool available
+        public override DataUtils.TriStateBool is_available
         {
             get
             {
@@ -38,7 +38,7 @@ namespace Wavemon
             get
             {
                 DataUtils.TriStateBool ret = DataUtils.TriStateBool.Unknown;
-                if (available == DataUtils.TriStateBool.True)
+                if (is_available == DataUtils.TriStateBool.True)
                 {
                     ret = _is_on;
                 }

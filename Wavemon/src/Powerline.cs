@@ -15,19 +15,19 @@ namespace Wavemon
             get { return _powerline; }
         }
         
-        public override DataUtils.TriStateBool available
+        public override DataUtils.TriStateBool is_available
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.unknown;
+                    ret = DataUtils.TriStateBool.Unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_POWERLINE)
                 {
-                    ret = DataUtils.TriStateBool.yes;
+                    ret = DataUtils.TriStateBool.True;
                 }
                 return ret;
             }
@@ -50,7 +50,7 @@ namespace Wavemon
             if ((new_powerline != null) &&
                 (RunOperationBlocking<
                         ReplyPowerlineSet>(new CommandPowerlineSet(new_powerline), out reply) ==
-                                                    TransactionResult.completed))
+                                                    TransactionResult.Ok))
             {
                 // Stores the value echoed in the reply, which may differ from what was requested.
                 _powerline = reply.powerline;

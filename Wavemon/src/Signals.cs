@@ -21,19 +21,19 @@ namespace Wavemon
         /// Unknown while the firmware version is not yet valid, so callers can tell "not read yet"
         /// from "too old"; yes only at or above the model's signals version.
         /// </summary>
-        public override DataUtils.TriStateBool available
+        public override DataUtils.TriStateBool is_available
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.unknown;
+                    ret = DataUtils.TriStateBool.Unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_SIGNALS)
                 {
-                    ret = DataUtils.TriStateBool.yes;
+                    ret = DataUtils.TriStateBool.True;
                 }
                 return ret;
             }
@@ -56,7 +56,7 @@ namespace Wavemon
             if ((new_signals.Count == 2) &&
                 (RunOperationBlocking<
                         ReplySignalsSet>(new CommandSignalsSet(new_signals[0], new_signals[1]),
-                        out reply) == TransactionResult.completed))
+                        out reply) == TransactionResult.Ok))
             {
                 // A new list replaces the old one instead of being cleared in place, so a list a
                 // caller already got from values keeps its old contents.

@@ -10,19 +10,19 @@ namespace Wavemon
     /// </summary>
     public class Snooze : ConfigurableFeature<CommandSnoozeGet, ReplySnoozeGet>
     {
-        public override DataUtils.TriStateBool available
+        public override DataUtils.TriStateBool is_available
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.no;
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.False;
                 if (!_wavemon.sys_info.fw_version_is_valid)
                 {
-                    ret = DataUtils.TriStateBool.unknown;
+                    ret = DataUtils.TriStateBool.Unknown;
                 }
                 else if (_wavemon.sys_info.fw_version >=
                             _wavemon.sys_info.model.product_specs.FW_VERSION_SNOOZE)
                 {
-                    ret = DataUtils.TriStateBool.yes;
+                    ret = DataUtils.TriStateBool.True;
                 }
                 return ret;
             }
@@ -36,8 +36,8 @@ namespace Wavemon
         {
             get
             {
-                DataUtils.TriStateBool ret = DataUtils.TriStateBool.unknown;
-                if (available == DataUtils.TriStateBool.yes)
+                DataUtils.TriStateBool ret = DataUtils.TriStateBool.Unknown;
+                if (is_available == DataUtils.TriStateBool.True)
                 {
                     ret = _is_on;
                 }
@@ -63,11 +63,11 @@ namespace Wavemon
         {
             ReplySnoozeSet reply;
             if (RunOperationBlocking<ReplySnoozeSet>(new CommandSnoozeSet(enabled),
-                    out reply) == TransactionResult.completed)
+                    out reply) == TransactionResult.Ok)
             {
                 // Maps the reply flag straight to yes or no, so a set that turns snooze off also
                 // yields no.
-                _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
+                _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
                 RaiseDataUpdatedEvent();
                 return true;
             }
@@ -76,12 +76,12 @@ namespace Wavemon
 
         override protected void ClearData()
         {
-            _is_on = DataUtils.TriStateBool.unknown;
+            _is_on = DataUtils.TriStateBool.Unknown;
         }
 
         override protected bool ParseReply(ReplySnoozeGet reply)
         {
-            _is_on = reply.result_ok ? DataUtils.TriStateBool.yes : DataUtils.TriStateBool.no;
+            _is_on = reply.result_ok ? DataUtils.TriStateBool.True : DataUtils.TriStateBool.False;
             return true;
         }
     }
