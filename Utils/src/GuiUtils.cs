@@ -537,18 +537,19 @@ namespace Utils
         /// Compares two collections by item Text only, ignoring order but counting duplicates,
         /// case-sensitively. ["a","b","a"] against ["a","a","b"] gives true, ["a","b"] against
         /// ["a","c"] gives false, and two empty collections give true. Different counts give false
-        /// without comparing. The texts are copied into scratch collections owned by a hidden
-        /// ListView, so the inputs are never modified. Cost grows with the square of the count.
+        /// without comparing. The texts are copied into scratch collections, each owned by a hidden
+        /// ListView of its own, so the inputs are never modified. Cost grows with the square of the count.
         /// </summary>
         public static bool ListViewItemCollectionContainSameElements(ListView.ListViewItemCollection list1_original, ListView.ListViewItemCollection list2_original)
         {
             bool contain_same = false;
             ListView dummy = new ListView();
+            ListView dummy2 = new ListView();
 
             if (list1_original.Count == list2_original.Count)
             {
                 ListView.ListViewItemCollection list1 = new ListView.ListViewItemCollection(dummy);
-                ListView.ListViewItemCollection list2 = new ListView.ListViewItemCollection(dummy);
+                ListView.ListViewItemCollection list2 = new ListView.ListViewItemCollection(dummy2);
 
                 for (int i = 0; i < list1_original.Count && i < list2_original.Count; i++)
                 {
@@ -595,11 +596,12 @@ namespace Utils
                 }
             }
 
-            // The hidden ListView is disposed even when the counts differed and no scratch
+            // The hidden ListViews are disposed even when the counts differed and no scratch
             // collections were built.
             try
             {
                 dummy.Dispose();
+                dummy2.Dispose();
             }
             catch
             {
