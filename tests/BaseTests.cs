@@ -96,6 +96,28 @@ public class BaseTests
     }
 
     [Fact]
+    public void LockLimitedQueueRefusesCallersPastItsLength()
+    {
+        // One holder and one waiter fill a queue of two; a third caller is refused at once.
+        var queue = new LockLimitedQueue(2);
+        Assert.True(queue.TryEnter());
+        var waiter = System.Threading.Tasks.Task.Run(() => { bool ok = queue.TryEnter(); if (ok) queue.Exit(); return ok; });
+        try
+        {
+            Assert.True(DeviceStandIn.WaitFor(() => queue.counter == 2, 5000), "no waiter");
+            var third = System.Threading.Tasks.Task.Run(() => queue.TryEnter(0));
+            Assert.True(third.Wait(2000), "the third caller waited");
+            Assert.False(third.Result);
+        }
+        finally
+        {
+            queue.Exit();
+        }
+        Assert.True(waiter.Wait(5000) && waiter.Result);
+        Assert.Equal(0, queue.counter);
+    }
+
+    [Fact]
     public void FileUtilsFindsAndDeletes()
     {
         string dir = Path.Combine(Path.GetTempPath(), "base_tests_" + Guid.NewGuid().ToString("N"));

@@ -102,7 +102,7 @@ namespace Utils
         /// <summary>
         /// Decrements the internal counter and releases the lock.
         /// </summary>
-        public void Exit()
+        public virtual void Exit()
         {
             /* Decrement _counter inside a finally block so that it cannot be interrupted. */
             try { }

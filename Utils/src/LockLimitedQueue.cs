@@ -9,10 +9,14 @@ namespace Utils
     public class LockLimitedQueue : LockCounted
     {
         /// <summary>
-        /// Caps counter, which counts waiting and holding threads together; a cap of zero refuses
+        /// Caps _queued, which counts waiting and holding threads together; a cap of zero refuses
         /// every call.
         /// </summary>
         private uint _max_queue_len;
+        /// <summary>
+        /// Callers let in and not yet gone by Exit or a failed wait, counted under lock(this).
+        /// </summary>
+        private uint _queued = 0;
         public LockLimitedQueue(uint max_queue_len_, object lock_object)
             : base(lock_object)
         {
@@ -30,21 +34,15 @@ namespace Utils
         {
             bool success = false;
 
-            /* Lock down the access counter so that nobody else can update it. */
-            lock (this)
+            // No lock is held here: base.TryEnter() dispatches to this class's TryEnter(-1), which
+            // checks the limit again and counts the caller under lock(this), then waits unbounded.
+            if (_queued < _max_queue_len)
             {
-                // Checking and incrementing counter under lock(this) keeps two callers from both
-                // passing the limit at the same count.
-                if (counter < _max_queue_len)
-                {
-                    // base.TryEnter() dispatches to this class's TryEnter(-1), so the limit is
-                    // checked again under the same re-entrant lock, and the wait is unbounded.
-                    success = base.TryEnter();
-                }
-                else
-                {
-                    DebugUtils.Trace(String.Format("LockLimitedQueue - queue full ({0} threads), access denied", _max_queue_len));
-                }
+                success = base.TryEnter();
+            }
+            else
+            {
+                DebugUtils.Trace(String.Format("LockLimitedQueue - queue full ({0} threads), access denied", _max_queue_len));
             }
 
             return success;
@@ -53,18 +51,18 @@ namespace Utils
         public override bool TryEnter(int timeout_ms)
         {
             bool success = false;
+            bool admitted = false;
 
             /* Lock down the access counter so that nobody else can update it. */
             lock (this)
             {
-                if (counter < _max_queue_len)
+                // Checking and incrementing _queued under lock(this) keeps two callers from both
+                // passing the limit at the same count. The wait runs outside this lock, so a
+                // caller past the limit is refused at once instead of waiting for the lock.
+                if (_queued < _max_queue_len)
                 {
-
-                    success = base.TryEnter(timeout_ms);
-                    if (!success)
-                    {
-                        DebugUtils.Trace(String.Format("LockLimitedQueue - access denied by timeout"));
-                    }
+                    _queued++;
+                    admitted = true;
                 }
                 else
                 {
@@ -72,7 +70,29 @@ namespace Utils
                 }
             }
 
+            if (admitted)
+            {
+                success = base.TryEnter(timeout_ms);
+                if (!success)
+                {
+                    lock (this)
+                    {
+                        _queued--;
+                    }
+                    DebugUtils.Trace(String.Format("LockLimitedQueue - access denied by timeout"));
+                }
+            }
+
             return success;
+        }
+
+        public override void Exit()
+        {
+            lock (this)
+            {
+                _queued--;
+            }
+            base.Exit();
         }
 
 
