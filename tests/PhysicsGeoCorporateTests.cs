@@ -36,6 +36,11 @@ namespace Tests
             Assert.Equal(EmData.Magnitude.FieldStrength, v.magnitude);
             // Power-density percent is strength percent squared over 100.
             Assert.Equal(25, FieldUnits.convertFieldFromDefaultUnit(50, FieldUnits.Units.E_power_density_percent));
+            // A relative power density is not compared with an absolute one (377 W/m2 is 377 V/m).
+            FieldValue percent = FieldValue.NewSample(377, 0, 0, 377, FieldUnits.Units.E_power_density_percent, EmData.DetectorType.Rms, EmData.Filtering.Variable);
+            FieldValue absolute = FieldValue.NewSample(377, 0, 0, 377, FieldUnits.Units.W_m2, EmData.DetectorType.Rms, EmData.Filtering.Variable);
+            Assert.False(percent == absolute);
+            Assert.Throws<ArgumentException>(() => percent < absolute);
 
             Assert.Equal("Unknown unit", FieldUnits.GetUnitString(FieldUnits.Units.Invalid));
             Assert.Throws<ArgumentException>(() => FieldValue.NewSample(1, 1, 0, 0, FieldUnits.Units.Invalid, EmData.DetectorType.Rms, EmData.Filtering.Variable));

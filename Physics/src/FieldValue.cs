@@ -245,8 +245,7 @@ namespace Physics
 					throw new ArgumentException("Cannot compare fields of different magnitudes");
 
 				//Couldn't find a suitable criteria for comparing relative vs absolute magnitudes
-				if ((unit == FieldUnits.Units.E_field_strength_percent || unit == FieldUnits.Units.H_field_strength_percent)
-					^ (v.unit == FieldUnits.Units.E_field_strength_percent || v.unit == FieldUnits.Units.H_field_strength_percent))
+				if (!FieldUnits.IsAbsoluteUnit(unit) ^ !FieldUnits.IsAbsoluteUnit(v.unit))
 					throw new ArgumentException("Cannot compare relative vs absolute magnitudes ");
 
 				FieldUnits.Units this_unit = _converted_units;
