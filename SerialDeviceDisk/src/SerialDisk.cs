@@ -29,7 +29,7 @@ namespace SerialDeviceDisk
     /// Active file transfers; every access is under a lock on this list because transfers complete
     /// on other threads.
     /// </summary>
-    private List<SerialDiskFileTransferrer> _file_transfers;
+    private List<SerialDiskFileTransferrer> _file_transfers = new List<SerialDiskFileTransferrer>();
     private Int32 _device_default_in_buffer_size;
     private Int32 _device_default_out_buffer_size;
     /// <summary>
@@ -197,9 +197,6 @@ namespace SerialDeviceDisk
 
       _device_default_out_buffer_size = device_out_buffer_size_bytes;
       _device_out_buffer_size = device_out_buffer_size_bytes;
-
-      //Initialize transfer list
-      _file_transfers = new List<SerialDiskFileTransferrer>();
 
       //Setup internal folder object in the PC
       DiscardFolderData();
