@@ -184,8 +184,8 @@ namespace SerialDev
             try
             {
                 // TryEnter does not wait: if another thread holds the port, this attach
-                // notification is dropped.
-                if (Monitor.TryEnter(port))
+                // notification is dropped, as it is while no channel has a usable port yet.
+                if (port != null && Monitor.TryEnter(port))
                 {
                     lock_taken = true;
                     // The _port_active check keeps repeated attach notifications from subscribing
