@@ -99,4 +99,4 @@ public abstract class DeviceStandIn : IDisposable
 
 public class BroadbandStandIn : DeviceStandIn { public BroadbandStandIn() : base("broadband") { } }
 public class LfStandIn : DeviceStandIn { public LfStandIn() : base("lf") { } }
-public class LfHighSpeedProbeStandIn : DeviceStandIn { public LfHighSpeedProbeStandIn() : base("lf", "--probes 6,7") { } }
+public class LfHighSpeedProbeStandIn : DeviceStandIn { public LfHighSpeedProbeStandIn() : base("lf", "--probes 6,12") { } }

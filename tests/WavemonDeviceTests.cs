@@ -274,7 +274,7 @@ public class WavemonLfDeviceTests : IClassFixture<LfStandIn>
     }
 }
 
-/// <summary>The DDS sweep on the LF device with a high-speed E-field probe in its first slot.</summary>
+/// <summary>The DDS sweep on the LF device with a high-speed E-field probe in its first slot (a DC probe in its second).</summary>
 [Collection(DeviceStandIn.COLLECTION)]
 public class FpgaSweepTests : IClassFixture<LfHighSpeedProbeStandIn>
 {
@@ -285,9 +285,17 @@ public class FpgaSweepTests : IClassFixture<LfHighSpeedProbeStandIn>
     [Fact]
     public void SweepReportsRmsAndPeakOfEachTone()
     {
-        Probe probe;
+        Probe probe = null;
         Assert.True(DeviceStandIn.WaitFor(() => wavemon.fpga.scratch_ok == DataUtils.TriStateBool.True &&
             wavemon.measurement_devices.GetProbe(0, out probe) && probe.definition.p_type == Probes.ProbeType.HIGH_SPEED_E_FIELD, 30000));
+        // A reading of this probe gives an RMS sample, then a peak one with the peak voltages.
+        ProbeSampleSet set;
+        Assert.True(probe.GetSampleBlocking(out set));
+        Assert.True(set.data[1].voltages_field.x > set.data[0].voltages_field.x);
+        // The DC probe in the second slot gives its DC voltages (48 x 11 mV in the stand-in).
+        Assert.True(DeviceStandIn.WaitFor(() => wavemon.measurement_devices.GetProbe(1, out probe) && probe.definition.p_type == Probes.ProbeType.PB_FL_DC_27k, 30000));
+        Assert.True(probe.GetSampleBlocking(out set));
+        Assert.Equal(528, set.data[0].voltages_field.x.value, 1);
         // 10 Hz to 100 Hz in 2 points: 10 and 55 Hz, then the decade's end.
         var sweeper = new FpgaDigitalSynthSweeper(wavemon, 10, 100, 2);
         var points = new List<FpgaDigitalSynthSweeperPoint>();

@@ -315,7 +315,7 @@ namespace Wavemon
                                                             (current_limit == ProbeSpecs.Limit.Id.TRMS_10V)? Physics.FieldValueH.Units_H.A_m_H : Physics.FieldValueH.Units_H.nT,
                                                             Physics.EmData.DetectorType.Dc,
                                                             Physics.EmData.Filtering.CUTOFF_FREQ_10Hz);
-                                samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
+                                samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.dc_signal, samples_reply.dc_noise));
                                 samples.SetTimestamp((long)samples_reply.stamp_ms);
                             }
                         break;
@@ -352,7 +352,7 @@ namespace Wavemon
                                                                     (current_limit == ProbeSpecs.Limit.Id.TRMS_10V) ? Physics.FieldValueH.Units_H.A_m_H : Physics.FieldValueH.Units_H.nT,
                                                                     Physics.EmData.DetectorType.Peak,
                                                                     Physics.EmData.Filtering.Variable);
-                                samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.rms_signal, samples_reply.rms_noise));
+                                samples.Add(new ProbeSpecs.ProbeSample(fv, samples_reply.p_signal, samples_reply.p_noise));
                                 samples.SetTimestamp((long)samples_reply.stamp_ms);
                             }
                         break;
