@@ -120,6 +120,8 @@ public class SerialStackTests
                 var probe = Assert.Single(frame.adjustment_data.samples);
                 Assert.Equal(3, (int)probe.Key);
                 Assert.Equal(22.1025, probe.Value.data[0].field.x, 4);
+                // With no total field in the record, the total is the axes' root-sum-square.
+                Assert.Equal(27.540, probe.Value.data[0].field.total, 3);
                 // A malformed line gives nothing.
                 pty.Write("Ref_mV:1000.00;1/WP03/DC\tmVEx:none\r\n");
                 Assert.False(DeviceStandIn.WaitFor(() => listener.GetCalibrationData(out frame), 1500));

@@ -226,9 +226,9 @@ namespace WavemonCalibratorCommands
                     }
                     else if (vals.Length >= 6)
                     {
-                        // With no total in the reply, the total is the plain sum of the axes. For
-                        // example, 22.1 + 14.5 + 7.7 = 44.3.
-                        reply_data = Physics.FieldValue.NewSample(vals[1] + vals[3] + vals[5], vals[1], vals[3], vals[5], units, detector, Physics.EmData.Filtering.Variable);
+                        // With no total in the reply, the total is the root-sum-square of the
+                        // field-strength axes. For example, 22.1, 14.5 and 7.7 give about 27.5.
+                        reply_data = Physics.FieldValue.NewSample(System.Math.Sqrt(vals[1] * vals[1] + vals[3] * vals[3] + vals[5] * vals[5]), vals[1], vals[3], vals[5], units, detector, Physics.EmData.Filtering.Variable);
                     }
                     ProbeSampleSet sample_set = new ProbeSampleSet();
                     sample_set.Add(new ProbeSample(reply_data, voltages));
