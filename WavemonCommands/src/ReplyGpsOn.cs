@@ -18,9 +18,6 @@ namespace WavemonCommands
 
     public class ReplyGpsOnSet : ReplyGpsOn
     {
-        /// <summary>
-        /// This reply uses the id GPS_ON_GET, the same as ReplyGpsOnGet.
-        /// </summary>
-        public ReplyGpsOnSet(string text) : base("GPS_ON_GET", text) { }
+        public ReplyGpsOnSet(string text) : base("GPS_ON_SET", text) { }
     }
 }
