@@ -20,7 +20,7 @@ namespace WavemonSpecs
 		public static string DEVICE_SERIAL_PATTERN = @"[0-9]{2}LF[A-Z]{1}[0-9]{5}";
 		public static string UPDATES_FOLDER_APP = @"\\server\Tecnics\Release\Wavemon-LF\Firmware\Application";
 		public static string UPDATES_FOLDER_APP_RELEASE_CANDIDATES = @"\\server\Tecnics\Release\Wavemon-LF\Firmware\Application\ReleaseCandidates";
-		public static string UPDATES_FOLDER_BOOTLOADER = @"\\server\Tecnics\Release\Wavemon-Broadband\Firmware\Bootloader";
+		public static string UPDATES_FOLDER_BOOTLOADER = @"\\server\Tecnics\Release\Wavemon-LF\Firmware\Bootloader";
 		public static string UPDATES_FOLDER_FPGA = @"\\server\Tecnics\Release\Wavemon-LF\Firmware\FPGA";
 
 		internal WavemonProductSpecsLF() : base()
