@@ -538,7 +538,8 @@ namespace Utils
         /// case-sensitively. ["a","b","a"] against ["a","a","b"] gives true, ["a","b"] against
         /// ["a","c"] gives false, and two empty collections give true. Different counts give false
         /// without comparing. The texts are copied into scratch collections, each owned by a hidden
-        /// ListView of its own, so the inputs are never modified. Cost grows with the square of the count.
+        /// ListView of its own, so the inputs are never modified. Cost grows with the square of the
+        /// count.
         /// </summary>
         public static bool ListViewItemCollectionContainSameElements(ListView.ListViewItemCollection list1_original, ListView.ListViewItemCollection list2_original)
         {
